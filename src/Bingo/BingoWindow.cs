@@ -1,0 +1,290 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using APICommon;
+using beans;
+using UnityEngine;
+using UnityEngine.UI;
+using UIParts;
+
+namespace Bingo {
+	/// <summary>
+	/// Paged window showing one bingo sheet per page, syncing local progress and claiming line
+	/// rewards.
+	/// </summary>
+	public class BingoWindow : Home.WindowBase {
+		[SerializeField]
+		private GameObject sheetMatrix3Prefab_;
+		[SerializeField]
+		private GameObject sheetMatrix5Prefab_;
+		[SerializeField]
+		private Transform sheetRoot_;
+		[SerializeField]
+		private ScrollRect scrollRect_;
+		[SerializeField]
+		private Button sheetSelectButton_;
+		[SerializeField]
+		private GameObject cursol_;
+		[SerializeField]
+		private BingoCompleteWindow bingoCompleteWindow_;
+		[SerializeField]
+		private GameObject allowRight_;
+		[SerializeField]
+		private GameObject allowLeft_;
+		[SerializeField]
+		private Home.BingoIcon bingoIcon_;
+		private bool facebookLoginStatus_;
+		private BingoLocalMissionData localMissionData_ = new BingoLocalMissionData();
+		private Dictionary<int, BingoSheetContent> bingoSheetContents_ = new Dictionary<int, BingoSheetContent>();
+		public BingoWindow() {
+		}
+		protected void Awake() {
+			this.bingoCompleteWindow_.gameObject.SetActive(false);
+		}
+		protected override void Initialize() {
+			this.CreateSheet();
+			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			component.AddListener(new UnityEngine.Events.UnityAction<int, PagingScrollViewController.Status>(this.OnPageChanged));
+			// Loaded after the sheets exist; the Facebook state is cached so ShowCalledTask can
+			// detect a login change.
+			this.localMissionData_.Load();
+			this.facebookLoginStatus_ = Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
+		}
+		private void CreateSheet() {
+			int num = 0;
+			foreach (BingoMaster.Response.Bingo current in MasterDataManager.Instance.BingoData.Values) {
+				GameObject gameObject = this.CreateSheetObject(current.GetType_());
+				gameObject.transform.SetParent(this.sheetRoot_, false);
+				gameObject.name = current.GetName_();
+				BingoSheetContent component = gameObject.GetComponent<BingoSheetContent>();
+				component.Setup(current, new System.Action(this.Close), new System.Action<Vector3>(this.OnPushCell));
+				// Page index is the enumeration order of the master bingo data, so paging and this
+				// key must stay aligned.
+				this.bingoSheetContents_.Add(num, component);
+				num++;
+			}
+		}
+		/// <summary>
+		/// Type 0 uses the 5x5 prefab and type 1 the 3x3 prefab, matching BingoLocalMissionData;
+		/// other types return null and CreateSheet then fails on it.
+		/// </summary>
+		private GameObject CreateSheetObject(int type) {
+			if (type != 0) {
+				if (type != 1) {
+				} else {
+					return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix3Prefab_);
+				}
+			} else {
+				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix5Prefab_);
+			}
+			return null;
+		}
+		protected override void ShowCalledTask() {
+			// Local progress is reloaded only when the login state changed since it was last
+			// loaded.
+			bool flag = this.facebookLoginStatus_ != Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
+			if (flag) {
+				this.localMissionData_.Load();
+				this.facebookLoginStatus_ = Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
+			}
+			// Local state is applied first, then server line state, so lines draw over the saved
+			// cells.
+			this.SetActiveSheet();
+			this.SetMissionStatusForLocal();
+			this.SetBingoLineStatus();
+			this.bingoIcon_.BadgeDisable();
+		}
+		private void SetMissionStatusForLocal() {
+			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
+				List<int> missionData = this.localMissionData_.GetMissionData(current.ID);
+				bool flag = missionData == null;
+				if (!flag) {
+					current.UpdateCellStatus(missionData);
+				}
+			}
+		}
+		private void SetBingoLineStatus() {
+			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
+				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(current.ID);
+				bool flag = bingoData == null;
+				if (!flag) {
+					current.UpdateLineStatus(bingoData);
+				}
+			}
+		}
+		private void SetActiveSheet() {
+			// Falls back to page 0 when no sheet matches the selected id.
+			int pageIndex = 0;
+			this.PassSelectedSheetContent(delegate(int key, BingoSheetContent sheetContent) {
+				pageIndex = key;
+			});
+			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			component.PageSet(pageIndex);
+		}
+		protected override void ShowTransformTweenExit() {
+			this.scrollRect_.enabled = true;
+			this.StartCoroutine(this.MissionStatusUpdate());
+		}
+		/// <summary>
+		/// Input is blocked while cell animations play; progress is saved only after they finish,
+		/// so an interrupted animation leaves the old state on disk to replay.
+		/// </summary>
+		private IEnumerator MissionStatusUpdate() {
+			GameObject eventSystem = GameObject.FindGameObjectWithTag("EventSystem");
+			eventSystem.SetActive(false);
+			bool isNewClearMission = this.IsNewClearMission();
+			if (isNewClearMission) {
+				this.UpdateMissionClear();
+				BingoSheetContent activeBingoSheet = null;
+				this.PassSelectedSheetContent(delegate(int page, BingoSheetContent content) {
+					activeBingoSheet = content;
+				});
+				// Null if no sheet matches the selected id; IsNewClearMission has already returned
+				// false in that case.
+				while (!activeBingoSheet.IsAnimationEnd()) {
+					yield return null;
+				}
+				this.localMissionData_.Save();
+			}
+			// Re-enabled before the reward request, then disabled again inside BingoStateUpdate
+			// once the response arrives.
+			eventSystem.SetActive(true);
+			bool isNewBingoLine = this.IsNewBingoLine();
+			if (isNewBingoLine) {
+				BingoReward.Request bingoRewardRequest = new BingoReward.Request();
+				// A fresh GUID per request token.
+				bingoRewardRequest.SetRequestToken_(Guid.NewGuid().ToString());
+				Utility.SingletonMonobehaviour<NetAPI>.Instance.RunBingoReward(bingoRewardRequest, delegate(BingoReward.Response response) {
+					this.StartCoroutine(this.BingoStateUpdate(response, eventSystem));
+					// The response is stored after the coroutine starts; the coroutine's first
+					// frame still runs synchronously.
+					ConnectionData.Instance.SetBingoReward(response);
+					this.BackKeyEnable(true);
+				}, null);
+			} else {
+				this.BackKeyEnable(true);
+			}
+		}
+		private IEnumerator BingoStateUpdate(BingoReward.Response response, GameObject eventSystem) {
+			eventSystem.SetActive(false);
+			BingoSheetContent activeBingoSheet = null;
+			this.PassSelectedSheetContent(delegate(int key, BingoSheetContent sheetContent) {
+				activeBingoSheet = sheetContent;
+			});
+			activeBingoSheet.UpdateLineStatus(response.GetReward_());
+			while (!activeBingoSheet.IsAnimationEnd()) {
+				yield return null;
+			}
+			this.bingoCompleteWindow_.Setup(response);
+			this.bingoCompleteWindow_.Show(null, null);
+			eventSystem.SetActive(true);
+		}
+		/// <summary>
+		/// False when no sheet matches the selected id.
+		/// </summary>
+		public bool IsNewClearMission() {
+			bool newClearMission = false;
+			this.PassSelectedSheetContent(delegate(int pageIndex, BingoSheetContent sheetContent) {
+				newClearMission = sheetContent.IsNewClearMission(this.localMissionData_);
+			});
+			return newClearMission;
+		}
+		public void UpdateMissionClear() {
+			this.PassSelectedSheetContent(delegate(int page, BingoSheetContent sheetContent) {
+				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(sheetContent.ID);
+				bool flag = bingoData != null;
+				if (flag) {
+					sheetContent.UpdateCellStatus(bingoData);
+					this.localMissionData_.UpdateMissionData(sheetContent.ID, bingoData.GetMission_());
+				}
+			});
+		}
+		public bool IsNewBingoLine() {
+			bool newBingoLine = false;
+			this.PassSelectedSheetContent(delegate(int pageIndex, BingoSheetContent sheetContent) {
+				newBingoLine = sheetContent.IsNewBingoLines();
+			});
+			return newBingoLine;
+		}
+		public override void Close() {
+			this.scrollRect_.enabled = false;
+			base.Close();
+		}
+		public void OnPageChanged(int pageIndex, PagingScrollViewController.Status status) {
+			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
+			// The select button is disabled when the shown page is already the active sheet.
+			bool flag = selectedSheetID == this.bingoSheetContents_[pageIndex].ID;
+			if (flag) {
+				this.sheetSelectButton_.interactable = false;
+			} else {
+				this.sheetSelectButton_.interactable = true;
+			}
+			this.cursol_.SetActive(false);
+			// Cursor and mission text are reset on every page change, so a cell's description
+			// never carries over to another sheet.
+			this.bingoSheetContents_[pageIndex].SetMissionText(string.Empty);
+			this.cursol_.transform.SetParent(this.bingoSheetContents_[pageIndex].transform, false);
+			this.UpdateAllow(status);
+		}
+		public void OnPushSheetChallenge() {
+			Sound.SoundManager.Instance.Play(Sound.SoundType.ACTIVE_SHEET_CHANGE);
+			BingoSelect.Request request = new BingoSelect.Request();
+			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			request.SetBingoId_(this.bingoSheetContents_[component.PageIndex].ID);
+			Utility.SingletonMonobehaviour<NetAPI>.Instance.RunBingoSelect(request, delegate(BingoSelect.Response response) {
+				ConnectionData.Instance.SetBingoSelect(response);
+				this.SetActiveSheet();
+				this.StartCoroutine(this.MissionStatusUpdate());
+			});
+		}
+		public void OnPushCell(Vector3 position) {
+			Sound.SoundManager.Instance.Play(Sound.SoundType.MISSION);
+			this.cursol_.SetActive(true);
+			this.cursol_.transform.position = position;
+		}
+		/// <summary>
+		/// Invokes the callback at most once, for the first sheet whose ID equals the selected
+		/// sheet id; does nothing if none matches.
+		/// </summary>
+		private void PassSelectedSheetContent(Action<int, BingoSheetContent> callback) {
+			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
+			foreach (KeyValuePair<int, BingoSheetContent> current in this.bingoSheetContents_) {
+				bool flag = current.Value.ID == selectedSheetID;
+				if (flag) {
+					callback(current.Key, current.Value);
+					break;
+				}
+			}
+		}
+		public void OnPushAllowLeft() {
+			Sound.SoundManager.Instance.Play(Sound.SoundType.SHEET_CHANGE_ARRAW);
+			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			int pageIndex = component.PageIndex;
+			// No bounds check here; the arrows are hidden at the ends by UpdateAllow.
+			component.PageSet(pageIndex - 1);
+		}
+		public void OnPushAllowRight() {
+			Sound.SoundManager.Instance.Play(Sound.SoundType.SHEET_CHANGE_ARRAW);
+			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			int pageIndex = component.PageIndex;
+			component.PageSet(pageIndex + 1);
+		}
+		private void UpdateAllow(PagingScrollViewController.Status status) {
+			PagingScrollViewController.Status status2 = status;
+			switch (status2) {
+			case PagingScrollViewController.Status.Left:
+				this.allowLeft_.SetActive(false);
+				this.allowRight_.SetActive(true);
+				break;
+			case PagingScrollViewController.Status.Medium:
+				this.allowLeft_.SetActive(true);
+				this.allowRight_.SetActive(true);
+				break;
+			case PagingScrollViewController.Status.Right:
+				this.allowLeft_.SetActive(true);
+				this.allowRight_.SetActive(false);
+				break;
+			}
+		}
+	}
+}

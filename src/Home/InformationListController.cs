@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Home
+{
+	public class InformationListController : MonoBehaviour
+	{
+        #region property
+		public bool IsShowView {
+            get {
+                return showView_;
+            }
+            set {
+                showView_ = value;
+            }
+        }
+        #endregion
+
+        [SerializeField]
+        private Transform contents_ = null;
+
+        [SerializeField]
+        private GameObject informationContent_ = null;
+        
+        [SerializeField]
+        private Text badgeText_= null;
+        
+        private bool showView_;
+
+		public void Setup()
+		{
+			foreach(var i in ConnectionData.Instance.InfoList)
+			{
+				if(!i.IsShow()) {
+					continue;
+				}
+				GameObject instObj = Instantiate(informationContent_);
+				InformationContent content = instObj.GetComponent<InformationContent>();
+				content.Setup(i, this);
+				instObj.transform.SetParent(contents_, false);
+			}
+			// The badge counts every item, including ones skipped as not shown.
+			badgeText_.text = ConnectionData.Instance.InfoList.Count.ToString();
+		}
+
+        public void Close() {
+            // Destroy is deferred, so the rows stay in the hierarchy until the frame ends.
+            foreach(Transform t in contents_) {
+                Destroy(t.gameObject);
+            }
+        }
+    }
+}

@@ -59,12 +59,12 @@ public class BootScene : MonoBehaviour
             Request request = new Request();
             request.SetVersion_(NativePluginManager.PlatformBundleVersionCode());
             SingletonMonobehaviour<NetAPI>.Instance.RunVersionCheck(
-                request, addOnClickRetry: true, isNeedMask: true,
-                success: response=> {
+                request, errorDialog: true, autoMask: true,
+                successCallback: response=> {
                     apiConnectComplete_ = true;
                     global.mapRetType = GlobalValue.enumMapRetType.type_boot;
                 },
-                failure: status => {
+                finallyEvent: status => {
                     // On any failure except going back to title, both flags are reset so the next
                     // Update resends the check.
                     if (status != NetAPI.Status.TITLE_BACK) {

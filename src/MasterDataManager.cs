@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Reflection;
-using Bingo.Data;
 using Utility;
-using Product.Tools;
 using Goods;
-using GoldShop;
 
 /// <summary>
 /// Process-wide holder for server-synced masters (stage, item, bingo, product) and resource-bundled

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BingoMaster.Response;
 using UnityEngine;
 
 namespace Bingo {

@@ -1,4 +1,3 @@
-using BingoMaster.Response;
 
 namespace Bingo {
 	/// <summary>

@@ -23,6 +23,14 @@ namespace BingoReward
         /// </summary>
         public class Reward
         {
+            /// <summary>The values of the "type" field.</summary>
+            public enum Type
+            {
+                COIN = REWARD_GOLD,
+                ITEM = REWARD_ITEM,
+                LIFE,
+            }
+
             private int line_;
             private bool lineOutput_;
             private int type_;

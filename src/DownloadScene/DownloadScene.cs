@@ -19,9 +19,6 @@ namespace DownloadScene
             CreateSession,                // セッション作成
             StageMasterDownload,          // ステージマスタ
             ItemMasterDownload,           // アイテムマスタ
-            /// <summary>
-            /// Not in StatusSequence, so the flow never enters this step.
-            /// </summary>
             BingoMasterDownload,          // ビンゴマスタ
             ProductMasterDownload,        // 商品マスタ
             Exit,                         // 終了
@@ -47,7 +44,8 @@ namespace DownloadScene
         {
             { Status.CreateSession,         Status.StageMasterDownload},
             { Status.StageMasterDownload,   Status.ItemMasterDownload},
-            { Status.ItemMasterDownload,    Status.ProductMasterDownload},
+            { Status.ItemMasterDownload,    Status.BingoMasterDownload},
+            { Status.BingoMasterDownload,   Status.ProductMasterDownload},
             { Status.ProductMasterDownload, Status.Exit},
         };
 
@@ -92,6 +90,9 @@ namespace DownloadScene
                         break;
                     case Status.ItemMasterDownload:
                         this.LoadItemMaster();
+                        break;
+                    case Status.BingoMasterDownload:
+                        this.LoadBingoMaster();
                         break;
                     case Status.ProductMasterDownload:
                         this.LoadProductMaster();
@@ -157,8 +158,8 @@ namespace DownloadScene
             MasterDataManager.Instance.LoadStageMaster(
                 this.NextStatus,
                 this.NextTask,
-                addOnClickRetry:false,
-                isNeedMask:true
+                dialog:false,
+                mask:true
             );
         }
 
@@ -168,9 +169,15 @@ namespace DownloadScene
             MasterDataManager.Instance.LoadItemMaster(
                 this.NextStatus,
                 this.NextTask,
-                addOnClickRetry:false,
-                isNeedMask:true
+                dialog:false,
+                mask:true
             );
+        }
+
+        /// <summary>ビンゴマスタを読み込み</summary>
+        private void LoadBingoMaster()
+        {
+            MasterDataManager.Instance.LoadBingoMaster(this.NextStatus, this.NextTask, dialog: false, mask: true);
         }
 
         /// <summary>商品マスタ</summary>
@@ -179,8 +186,8 @@ namespace DownloadScene
             MasterDataManager.Instance.LoadProductMaster(
                 this.NextStatus,
                 this.NextTask,
-				addOnClickRetry: false,
-				isNeedMask:true
+				dialog: false,
+				mask:true
             );
         }
 

@@ -47,7 +47,7 @@ namespace Home
 				if(!mapObject.gameObject.activeSelf) {
 					float max = mapObject.offsetMax.y;
 					if(localMaskHeight > max) {
-						var mapObjectScript = mapObject.GetComponent<Home.MapObject>();
+						var mapObjectScript = mapObject.GetComponent<MapObject>();
 						if(mapObjectScript != null) {
 							mapObjectScript.Show();
 						} else {

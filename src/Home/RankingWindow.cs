@@ -6,6 +6,7 @@ using Facebook.Unity;
 using UnityEngine.UI;
 using System;
 using Sound;
+using Title;
 
 namespace Home
 {
@@ -136,7 +137,7 @@ namespace Home
             foreach (StageScore.Response.Friend friend in friendsScore)
             {
                 // FB固有IDからUserDataを取得し、UserData、スコア、パラメーターの種類情報をつめたデータをリストに加える
-                FacebookController.Instance.FindFriendData(friend.GetFb_uid_(), (FacebookController.UserData friendData) =>
+                FacebookController.Instance.FindFriendData(friend.GetFacebookId_(), (FacebookController.UserData friendData) =>
                 {
                     ScoreData data = new ScoreData();
                     data.friendData_ = friendData;

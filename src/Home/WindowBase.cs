@@ -5,6 +5,7 @@ namespace Home
 	using UnityEngine;
 	using System;
 	using UITween;
+	using beans;
 
 	/// <summary>
 	/// Base for pop-up windows. Show and Close play the transform and mask tweens. The back key is
@@ -46,7 +47,7 @@ namespace Home
 			return backKey_ && Utility.Platform.Instance.IsBackKey() && !NetAPI.Instance.IsConnectionTask();
 		}
 
-		public void Show(System.Action<WindowBase> windowClosedCallback, System.Action tweenExitCallback = null)
+		public void Show(System.Action<WindowBase> windowClosedCallback = null, System.Action tweenExitCallback = null)
 		{
 			if (init_ == false)
 			{

@@ -2,7 +2,6 @@ namespace beans
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Sprites;
 
 	/// <summary>
 	/// Stage intro banner; call SetGameMain before Show so the countdown gets a game reference.

@@ -2,7 +2,6 @@ namespace beans
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using Sprites;
 
 	/// <summary>
 	/// Passes countdown ticks to InGameMain.

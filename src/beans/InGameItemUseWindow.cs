@@ -2,9 +2,6 @@ namespace beans
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using UnityEngine.EventSystems;
-	using UniRx;
-	using Sprites;
 	using Sound;
 	using UITween;
 	using Utility;

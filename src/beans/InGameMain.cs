@@ -2982,7 +2982,7 @@ namespace beans
 			uiContinueWindow.Setup(selectStageNum,
 				(ContinueWindow.BuyState buyState)=>{
 					flagCloseContinueAns = true;
-					if(buyState == ContinueWindow.BuyState.notBuy)
+					if(buyState == ContinueWindow.BuyState.NotBuy)
 						flagCloseContinueAns = false;
 					flagCloseContinueWindow = true;
 				});

@@ -58,6 +58,23 @@ namespace beans
             Success,
             StatusError,
             ConnectError,
+            NO_WAIT,
+            TITLE_BACK,
+            SUCCESS = Success,
+        }
+
+        /// <summary>
+        /// Status codes of the server's answers that are named, as ApiStatusCodeTask handles them.
+        /// </summary>
+        public enum ERROR
+        {
+            USER_NOT_FOUND = 101,
+            OVERLOAD_ITEM = 117,
+            NOT_UPDATE_MASTER = 700,
+            MAINTENANCE = 800,
+            MAINTENANCE_391 = 801,
+            UPDATE_VERSION_901 = 901,
+            UPDATE_VERSION_902 = 902,
         }
 
 		const bool flagNinja = true;
@@ -878,6 +895,22 @@ namespace beans
             });
 
             const ApiType apiType = ApiType.ItemMaster;
+
+            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+        }
+
+        public void RunBingoMasterAPI(BingoMaster.Request request, Action<BingoMaster.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
+        {
+            var connectResultParse = CreateResultCallback(BingoMaster.Response.Parse, (response, autoMaskFlag, errorDialogFlag) =>
+            {
+                ApiStatusCodeTask(ApiType.BingoMaster, response,
+                    response.GetStatus_(), response.GetServerTime_(),
+                    successCallback,
+                    autoMask, errorDialog,
+                    finallyEvent);
+            });
+
+            const ApiType apiType = ApiType.BingoMaster;
 
             StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }

@@ -92,6 +92,14 @@ namespace beans
          }
          return false;
       }
+
+      /// <summary>
+      /// Frees the memory that ntEncrypt or ntDecrypt handed out in result.
+      /// </summary>
+      public static void ntFree(ref AlgorithmResult result)
+      {
+         sf(ref result);
+      }
       #endregion
 
       #region Private Method

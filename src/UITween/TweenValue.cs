@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace UITween
+{
+	/// <summary>
+	/// Tweens a number that its owner reads through Current.
+	/// </summary>
+	public class TweenValue : ITweener
+	{
+		[SerializeField]
+		private float from_ = 0f;
+		[SerializeField]
+		private float to_ = 1f;
+
+		public float Current { get; private set; }
+
+		/// <summary>Plays on from the current value.</summary>
+		public void Play()
+		{
+			Resume();
+		}
+
+		/// <summary>Plays again from the start.</summary>
+		public void Restart()
+		{
+			Play(false);
+		}
+
+		protected override void Apply(float t)
+		{
+			Current = from_ + (to_ - from_) * t;
+		}
+	}
+}

@@ -1,0 +1,129 @@
+// Stand-in for Unity's UI (UnityEngine.UI) and events (UnityEngine.Events): components that hold
+// their values, and events that call their listeners. Nothing is drawn.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public abstract class UnityEventBase
+    {
+        public abstract void RemoveAllListeners();
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        private readonly List<UnityAction> listeners_ = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) { listeners_.Add(call); }
+        public override void RemoveAllListeners() { listeners_.Clear(); }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners_.ToArray()) call();
+        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        private readonly List<UnityAction<T0>> listeners_ = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners_.Add(call); }
+        public override void RemoveAllListeners() { listeners_.Clear(); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in listeners_.ToArray()) call(arg0);
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class Text : Graphic
+    {
+        public string text { get; set; } = string.Empty;
+        public Font font { get; set; }
+    }
+
+    public class Selectable : MonoBehaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        private bool isOn_;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public bool isOn
+        {
+            get { return isOn_; }
+            set { Set(value, true); }
+        }
+
+        /// <summary>Sets the value, calling onValueChanged on a change only when sendCallback.</summary>
+        public void Set(bool value, bool sendCallback)
+        {
+            if (isOn_ == value) return;
+            isOn_ = value;
+            if (sendCallback) onValueChanged.Invoke(value);
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public float value { get; set; }
+    }
+
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = string.Empty;
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public RectTransform content { get; set; }
+        public void StopMovement() { }
+    }
+
+    public class GridLayoutGroup : MonoBehaviour
+    {
+        public Vector2 cellSize { get; set; }
+        public Vector2 spacing { get; set; }
+    }
+}

@@ -1,0 +1,218 @@
+// Plain stand-ins for the parts of Unity that draw, animate, simulate or read the device:
+// renderers, Camera, Canvas, Animator (a played state ends at once), ParticleSystem, Physics2D
+// (no hits), Input (no touches, no keys), GUI (no clicks but those a host makes) and the Android
+// bridge (default answers).
+using System;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        public Material material { get; set; } = new Material();
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 5f;
+
+        public static Camera main
+        {
+            get
+            {
+                GameObject go = GameObject.FindGameObjectWithTag("MainCamera");
+                return go != null ? go.GetComponent<Camera>() : null;
+            }
+        }
+
+        /// <summary>An orthographic camera at its object's position, on a 640x1136 screen.</summary>
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float unit = orthographicSize * 2f / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, p.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            float halfHeight = orthographicSize;
+            float halfWidth = halfHeight * Screen.width / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / (2f * halfWidth) + 0.5f, (p.y - c.y) / (2f * halfHeight) + 0.5f, p.z - c.z);
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string name_;
+
+        public bool IsName(string name) { return name_ == name; }
+        public float normalizedTime { get { return 1f; } }
+        public int fullPathHash { get { return Animator.StringToHash(name_ ?? string.Empty); } }
+    }
+
+    public class Animator : Behaviour
+    {
+        private string state_;
+
+        public float speed { get; set; } = 1f;
+
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                int h = (int)2166136261;
+                foreach (char c in name) h = (h ^ c) * 16777619;
+                return h;
+            }
+        }
+
+        public void Play(string stateName) { state_ = stateName; }
+        public void Play(int stateNameHash, int layer, float normalizedTime) { state_ = stateNameHash.ToString(); }
+        public void SetBool(string name, bool value) { }
+        public void SetTrigger(string name) { }
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { name_ = state_ };
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float startSpeed { get; set; }
+        public void Play(bool withChildren) { }
+        public void Pause(bool withChildren) { }
+    }
+
+    public class Collider2D : Behaviour
+    {
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public void Sleep() { }
+        public void WakeUp() { }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get { return null; } }
+        public Transform transform { get { return null; } }
+        public Vector2 normal { get { return Vector2.zero; } }
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return new Collider2D[0]; }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(); }
+
+        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
+        {
+            return new RaycastHit2D[0];
+        }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get { return 0; } }
+        public Vector2 position { get { return Vector2.zero; } }
+        public TouchPhase phase { get { return TouchPhase.Began; } }
+    }
+
+    public enum KeyCode { Escape }
+
+    public static class Input
+    {
+        public static Touch[] touches { get { return new Touch[0]; } }
+        public static bool GetKeyDown(KeyCode key) { return false; }
+    }
+
+    public class GUIStyle
+    {
+        public int fontSize { get; set; }
+    }
+
+    public class GUISkin : ScriptableObject
+    {
+        public GUIStyle box { get; set; } = new GUIStyle();
+        public GUIStyle button { get; set; } = new GUIStyle();
+        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle textArea { get; set; } = new GUIStyle();
+        public GUIStyle textField { get; set; } = new GUIStyle();
+        public GUIStyle toggle { get; set; } = new GUIStyle();
+    }
+
+    public static class GUI
+    {
+        private static string clicked_;
+
+        /// <summary>Stand-in only: the next GUI.Button with this text reports a click, once.</summary>
+        public static void Click(string text)
+        {
+            clicked_ = text;
+        }
+
+        public static GUISkin skin { get; set; } = new GUISkin();
+        public static void BeginGroup(Rect position) { }
+        public static void EndGroup() { }
+        public static void Box(Rect position, string text) { }
+        public static void Label(Rect position, string text) { }
+        public static bool Button(Rect position, string text)
+        {
+            if (clicked_ != text) return false;
+            clicked_ = null;
+            return true;
+        }
+
+        public static bool Toggle(Rect position, bool value, string text) { return value; }
+        public static string TextField(Rect position, string text) { return text; }
+        public static string TextArea(Rect position, string text) { return text; }
+    }
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject()
+        {
+        }
+
+        /// <summary>A Java object answers a plain object; any other type its default value.</summary>
+        public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
+        public T GetStatic<T>(string fieldName) { return Answer<T>(); }
+        public T Get<T>(string fieldName) { return Answer<T>(); }
+        public void CallStatic(string methodName, params object[] args) { }
+
+        private static T Answer<T>()
+        {
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T);
+        }
+        public IntPtr GetRawObject() { return IntPtr.Zero; }
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+        {
+        }
+    }
+}

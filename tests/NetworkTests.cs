@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using beans;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The network layer: boot's version check, the session, the masters, the HTTP test scene, and their errors.</summary>
+    public class NetworkTests : StandInTest
+    {
+        [Fact]
+        public void BootChecksTheVersionThenLoadsTheDownloadScene()
+        {
+            Load("BootScene");
+            RunUntil(() => Application.loadedLevelName == "DownloadScene");
+            Assert.Equal(GlobalValue.enumMapRetType.type_boot, GlobalValue.Instance.mapRetType);
+        }
+
+        [Fact]
+        public void SessionKeyOpensTheNextCall()
+        {
+            Example.Scenes.Persistent();
+            bool created = false;
+            NetAPI.Instance.CreateSession(() => created = true, true);
+            Assert.True(NetAPI.Instance.IsShowMask());
+            RunUntil(() => created);
+
+            StageMaster.Response answer = null;
+            StageMaster.Request request = new StageMaster.Request();
+            request.SetSerialNo_(0);
+            NetAPI.Instance.RunStageMasterAPI(request, response => answer = response);
+            RunUntil(() => answer != null);
+            Assert.Equal(0, answer.GetStatus_().GetCode_());
+            Assert.Equal(6, answer.GetStage_().Count);
+            Assert.False(NetAPI.Instance.IsShowMask());
+        }
+
+        [Fact]
+        public void MastersAreStoredAndTheCachedOneIsKept()
+        {
+            Example.Scenes.Persistent();
+            CreateSession();
+            MasterDataManager masters = MasterDataManager.Instance;
+            int loaded = 0;
+            masters.LoadStageMaster(() => loaded++, null, true, true);
+            RunUntil(() => loaded == 1);
+            masters.LoadItemMaster(() => loaded++, null, true, true);
+            masters.LoadBingoMaster(() => loaded++, null, true, true);
+            masters.LoadProductMaster(() => loaded++, null, true, true);
+            RunUntil(() => loaded == 4);
+            Assert.Equal(6, masters.StageData.Count);
+            Assert.Equal(3, masters.ItemData.Count);
+            Assert.Single(masters.BingoData);
+            Assert.Equal(2, masters.ProductData.Count);
+            Assert.True(File.Exists(LoadFilePath.ProductMasterFilePath));
+
+            // The next load sends the cached serial number, and the server's "not updated" keeps
+            // the cached copy (marked here, to tell it from a new download).
+            File.WriteAllText(LoadFilePath.StageMasterFilePath, File.ReadAllText(LoadFilePath.StageMasterFilePath).Replace("Stage 1", "Cached 1"));
+            masters.LoadStageMaster(() => loaded++, null, true, true);
+            RunUntil(() => loaded == 5);
+            Assert.Equal("Cached 1", masters.StageData[1].GetName_());
+        }
+
+        [Fact]
+        public void HttpTestScenePostsGetsAndCreatesASession()
+        {
+            TestMain scene = Example.Scenes.Add<TestMain>(Example.Scenes.Node("TestMain", null));
+            Func<string> log = () => (string)typeof(TestMain).GetField("strLog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
+            Func<bool> idle = () => typeof(TestMain).GetField("phase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene).ToString() == "phase_mainloop";
+            RunUntil(idle);
+
+            GUI.Click("SESSION");
+            Host.Frame();
+            RunUntil(() => idle() && NetManager.Instance.GetSessionCreateState() == NetManager.enumSessionState.success);
+
+            GUI.Click("POST");
+            Host.Frame();
+            RunUntil(idle);
+            Assert.EndsWith("{\"id\":999}", log());
+
+            GUI.Click("GET");
+            Host.Frame();
+            RunUntil(idle);
+            Assert.Contains("PNG", log());
+        }
+
+        [Fact]
+        public void UnreachableServerIsRetriedThenOffersTheRetryDialog()
+        {
+            Example.Scenes.Persistent();
+            string server = ServerUrl;
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
+            VersionCheck.Response answer = null;
+            NetAPI.Instance.RunVersionCheck(new VersionCheck.Request(), response => answer = response, null, true, true);
+            RunUntil(() => ErrorDialog.activeSelf);
+            Assert.Equal("リトライ", DialogText("ButtonText"));
+            Assert.Null(answer);
+
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
+            PressDialogButton();
+            RunUntil(() => answer != null);
+            Assert.False(ErrorDialog.activeSelf);
+        }
+
+        [Fact]
+        public void FullQueueRefusesARequest()
+        {
+            NetManager net = NetManager.Instance;
+            for (int i = 0; i < 100; i++) Assert.Equal(i, net.SetNetworkTask_POST("https://api.game.example", "version", "{}", 5, 1, false));
+            Assert.Equal(-1, net.SetNetworkTask_POST("https://api.game.example", "version", "{}", 5, 1, false));
+            net.ResetNetworkTask(0);
+            Assert.Equal(0, net.SetNetworkTask_GET("https://api.game.example", "version", 5, 1, false));
+        }
+
+        [Fact]
+        public void AnswerThatIsNotJsonFallsBackToCode9999()
+        {
+            Example.Scenes.Persistent();
+            int port = FreePort();
+            using (HttpListener busy = new HttpListener())
+            {
+                busy.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                busy.Start();
+                busy.BeginGetContext(result =>
+                {
+                    HttpListenerResponse response = busy.EndGetContext(result).Response;
+                    byte[] page = Encoding.UTF8.GetBytes("<html>busy</html>");
+                    response.OutputStream.Write(page, 0, page.Length);
+                    response.Close();
+                }, null);
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
+                NetAPI.Status? status = null;
+                NetAPI.Instance.RunVersionCheck(new VersionCheck.Request(), response => { }, s => status = s, true, true);
+                RunUntil(() => ErrorDialog.activeSelf);
+                Assert.Contains("エラー（9999）", DialogText("Message"));
+                PressDialogButton();
+                Assert.Equal(NetAPI.Status.StatusError, status);
+            }
+        }
+
+        private static void CreateSession()
+        {
+            bool created = false;
+            NetAPI.Instance.CreateSession(() => created = true, false);
+            RunUntil(() => created);
+        }
+    }
+}

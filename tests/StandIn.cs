@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The Unity stand-in runs one player loop: the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Each test starts the app anew on the Unity stand-in, with its own data folder, against the
+    /// game server stand-in, which runs on 127.0.0.1 for the whole test run.
+    /// </summary>
+    public abstract class StandInTest : IDisposable
+    {
+        private static GameServer.Server server_;
+        private readonly string dataRoot_;
+
+        protected StandInTest()
+        {
+            if (server_ == null)
+            {
+                server_ = new GameServer.Server(FreePort());
+                server_.Start();
+            }
+            ServerUrl = "http://127.0.0.1:" + server_.Port;
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
+            Host.Reset();
+            dataRoot_ = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Host.DataRoot = dataRoot_;
+            Example.Scenes.Register();
+        }
+
+        protected static string ServerUrl { get; private set; }
+
+        public void Dispose()
+        {
+            Host.Reset();
+            if (Directory.Exists(dataRoot_)) Directory.Delete(dataRoot_, true);
+        }
+
+        protected static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Runs frames until the condition holds; fails the test when it does not in time.</summary>
+        protected static void RunUntil(Func<bool> condition, float seconds = 20f)
+        {
+            Assert.True(Host.RunUntil(condition, seconds), "the condition did not come true in time");
+        }
+
+        /// <summary>Loads a scene as Unity's first scene load does, and waits for it.</summary>
+        protected static void Load(string level)
+        {
+            Application.LoadLevel(level);
+            RunUntil(() => Application.loadedLevelName == level);
+        }
+
+        protected static GameObject ErrorDialog { get { return GameObject.Find("NetAPI").transform.Find("ConnectionLayer/ErrorDialog").gameObject; } }
+
+        protected static string DialogText(string label)
+        {
+            return ErrorDialog.GetComponentsInChildren<Text>().First(t => t.name == label).text;
+        }
+
+        /// <summary>Presses the error dialog's button.</summary>
+        protected static void PressDialogButton()
+        {
+            ErrorDialog.GetComponentsInChildren<Button>().First().onClick.Invoke();
+        }
+    }
+}

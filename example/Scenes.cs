@@ -16,7 +16,9 @@ namespace Example
         {
             Host.RegisterScene("BootScene", Boot);
             Host.RegisterScene("DownloadScene", Download);
-            Host.RegisterScene("Title", () => { });
+            Host.RegisterScene("Title", Title);
+            Host.RegisterScene("Home", () => { });
+            Host.RegisterScene("InGameScene", () => { });
         }
 
         /// <summary>The boot scene, with what lives from there on (Persistent).</summary>
@@ -45,6 +47,22 @@ namespace Example
             Add<NetAPI>(net, "connectionLayerController_", connection);
             net.SetActive(true);
 
+            GameObject facebook = Node("FacebookController", null, false);
+            GameObject connectWarning = Node("ConnectWarning", facebook.transform, false);
+            GameObject disconnectWarning = Node("DisconnectWarning", facebook.transform, false);
+            GameObject connectError = Node("ConnectError", facebook.transform, false);
+            Add<FacebookController>(facebook, "connectionLayerController_", connection,
+                "connectWarning_", connectWarning, "disconnectWarning_", disconnectWarning, "connectError_", connectError,
+                "connectWarningConfirm_", Button("Confirm", connectWarning), "connectWarningCancel_", Button("Cancel", connectWarning),
+                "disconnectWarningConfirm_", Button("Confirm", disconnectWarning), "disconnectWarningCancel_", Button("Cancel", disconnectWarning),
+                "connectErrorConfirm_", Button("Confirm", connectError));
+            facebook.SetActive(true);
+
+            GameObject purchase = Node("PurchaseObserver", null, false);
+            purchase.tag = "PurchaseObserver";
+            Add<Gold.PurchaseObserver>(purchase);
+            purchase.SetActive(true);
+
             GameObject soundData = Host.Prefab("SoundData");
             TextAsset[] files = new TextAsset[Enum.GetValues(typeof(SoundFileId)).Length];
             for (int i = 0; i < files.Length; i++) files[i] = new TextAsset(new byte[0]);
@@ -61,6 +79,29 @@ namespace Example
             Add<UITween.TweenValue>(root, "duration_", 0.5f);
             Add<DownloadScene.DownloadScene>(root,
                 "slider_", Add<Slider>(Node("Slider", root.transform)), "percent_", Label("Percent", root));
+            root.SetActive(true);
+        }
+
+        /// <summary>
+        /// The title: the Play and Facebook buttons, the version text and the terms window shown
+        /// on first boot, their buttons wired to the scene's handlers as in the scene file.
+        /// </summary>
+        public static void Title()
+        {
+            GameObject root = Node("Title", null, false);
+            GameObject terms = Node("TermsService", root.transform, false);
+            Title.TermsService termsService = Add<Title.TermsService>(terms);
+            Button("Confirm", terms).onClick.AddListener(termsService.OnPushComfirm);
+            Button("Cancel", terms).onClick.AddListener(termsService.OnPushCancel);
+            Button play = Button("PlayButton", root);
+            Button facebookLogin = Button("FacebookLogin", root);
+            Button facebookLogout = Button("FacebookLogout", root);
+            Title.TitleScene title = Add<Title.TitleScene>(root, "playButton_", play,
+                "facebookLogin_", facebookLogin.gameObject, "facebookLogout_", facebookLogout.gameObject,
+                "appVersion_", Label("AppVersion", root), "termsServiceWindow_", termsService);
+            play.onClick.AddListener(title.OnPushPlay);
+            facebookLogin.onClick.AddListener(title.OnPushFacebookLogin);
+            facebookLogout.onClick.AddListener(title.OnPushFacebookLogout);
             root.SetActive(true);
         }
 
@@ -84,6 +125,11 @@ namespace Example
         public static Text Label(string name, GameObject parent)
         {
             return Add<Text>(Node(name, parent.transform));
+        }
+
+        public static Button Button(string name, GameObject parent)
+        {
+            return Add<Button>(Node(name, parent.transform));
         }
     }
 }

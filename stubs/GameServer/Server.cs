@@ -32,6 +32,9 @@ namespace GameServer
 
     public partial class Server
     {
+        /// <summary>The answer to a session that another sign-in of the same player replaced.</summary>
+        public const int UserNotFound = 101;
+
         private static readonly byte[] BlankPng = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
 
@@ -158,7 +161,9 @@ namespace GameServer
                 Reply(context, 400, Encoding.UTF8.GetBytes("not sealed with the session key"));
                 return;
             }
-            JsonObject answer = (JsonObject)api.Invoke(this, new object[] { session.User, ParseBody(plain) });
+            JsonObject answer = session.User.CurrentSession != path.Substring(slash + 1)
+                ? Answer(UserNotFound)
+                : (JsonObject)api.Invoke(this, new object[] { session.User, ParseBody(plain) });
             Reply(context, 200, Native.Encrypt(Json(answer), session.Key));
         }
 
@@ -191,11 +196,12 @@ namespace GameServer
             User user;
             if (!users_.TryGetValue(native.Key, out user))
             {
-                user = new User(users_.Count + 1);
+                user = new User(users_.Count + 1, Now);
                 users_[native.Key] = user;
             }
             string session = Guid.NewGuid().ToString("N");
             sessions_[session] = new Session { Key = native.Value, User = user };
+            user.CurrentSession = session;
             Reply(context, 200, Native.Encrypt(Json(Answer(0, new JsonObject { ["session"] = session })), native.Value));
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity), a sign-in service: not rebuilt. Init
-// calls its delegate; a login signs in one local user with a made-up id and token; the Graph API
+// calls its delegate; a login signs in one local user with a made-up id and a token that carries
+// it ("fb-<id>-<random>", which the server stand-in reads in place of asking Facebook); the Graph API
 // answers "me" with that user and "me/friends" with the friends a test adds; an app request
 // answers with the ids it was sent to; LogOut signs out. Picture URLs are Graph URLs, which the
 // GAME_SERVER_URL setting turns towards the server stand-in.
@@ -75,6 +76,13 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
+        /// <summary>Stand-in only, for tests: the next login signs in another person.</summary>
+        public static void NewUser()
+        {
+            LogOut();
+            userId_ = null;
+        }
+
         /// <summary>Stand-in only, for tests: a friend that "me/friends" lists from now on.</summary>
         public static void AddFriend(string id, string name)
         {
@@ -90,7 +98,7 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             if (userId_ == null) userId_ = (10000000000L + new Random().Next(1, int.MaxValue)).ToString();
-            AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString("N"), userId_);
+            AccessToken.CurrentAccessToken = new AccessToken("fb-" + userId_ + "-" + Guid.NewGuid().ToString("N"), userId_);
             if (callback != null) callback(new Result(AccessToken.CurrentAccessToken.ToJson()));
         }
 

@@ -1,0 +1,72 @@
+using System;
+using System.Reflection;
+using Sound;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Example.Scenes;
+
+namespace Game.Tests
+{
+    /// <summary>The sound manager over the native sound stand-in, and the sound test scene.</summary>
+    public class SoundTests : StandInTest
+    {
+        [Fact]
+        public void ManagerPlaysAndStopsBgmAndSeAtTheSavedVolumes()
+        {
+            Utility.PlayerPrefsWrapper.BgmVolume = 0.5f;
+            Utility.PlayerPrefsWrapper.SeVolume = 0.25f;
+            Persistent();
+            Host.Frame();
+            SoundManager sound = SoundManager.Instance;
+
+            sound.Play(SoundType.TITLE_BGM);
+            sound.Play(SoundType.START_BUTTON);
+            int title = Playing(sound, SoundFileId.BGM_Title);
+            Assert.Equal(0.5f, SdLibAPI.SdSoundSystem_SoundCtrl_GetVolume(title));
+            Assert.Equal(0.25f, SdLibAPI.SdSoundSystem_SoundCtrl_GetVolume(Playing(sound, SoundFileId.SE_UI_Tap)));
+
+            // One BGM at a time: the map's stops the title's.
+            sound.Play(SoundType.MAP_BGM);
+            Assert.Equal(0, SdLibAPI.SdSoundSystem_SoundCtrl_IsExist(title));
+            int map = Playing(sound, SoundFileId.BGM_Map);
+            sound.Stop(SoundType.MAP_BGM);
+            Assert.Equal(0, SdLibAPI.SdSoundSystem_SoundCtrl_IsExist(map));
+        }
+
+        [Fact]
+        public void TestScenePlaysAndStopsTheSoundOfTheNumberTyped()
+        {
+            Persistent();
+            GameObject root = Node("SoundTestScene", null, false);
+            SoundTestScene scene = Add<SoundTestScene>(root, "textSeName", Label("Name", root), "inputSeNum", Label("Number", root), "textNumLength", Label("Length", root));
+            root.SetActive(true);
+            Host.Frame();
+            Assert.Equal("0 - 108", scene.textNumLength.text);
+
+            scene.inputSeNum.text = "4";
+            scene.OnNumChange(scene.inputSeNum.text);
+            Assert.Equal("MAP_BGM", scene.textSeName.text);
+            scene.OnUIButton(1);
+            SoundManager sound = GameObject.Find("SoundManager(Clone)").GetComponent<SoundManager>();
+            int map = Playing(sound, SoundFileId.BGM_Map);
+            scene.OnUIButton(2);
+            Assert.Equal(0, SdLibAPI.SdSoundSystem_SoundCtrl_IsExist(map));
+
+            // An empty field is not a number: the sound chosen stays.
+            scene.inputSeNum.text = string.Empty;
+            Assert.Throws<FormatException>(() => scene.OnNumChange(scene.inputSeNum.text));
+            Assert.Equal("MAP_BGM", scene.textSeName.text);
+        }
+
+        /// <summary>The id of the sound playing from that file, checked with the native library.</summary>
+        private static int Playing(SoundManager sound, SoundFileId file)
+        {
+            Array table = (Array)typeof(SoundManager).GetField("soundControlTbl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sound);
+            object row = table.GetValue((int)file);
+            int id = (int)row.GetType().GetField("soundID").GetValue(row);
+            Assert.NotEqual(0, SdLibAPI.SdSoundSystem_SoundCtrl_IsExist(id));
+            return id;
+        }
+    }
+}

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace Example
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         /// <summary>Registers the builder of every scene that Application.LoadLevel loads.</summary>
         public static void Register()
@@ -17,8 +17,8 @@ namespace Example
             Host.RegisterScene("BootScene", Boot);
             Host.RegisterScene("DownloadScene", Download);
             Host.RegisterScene("Title", Title);
-            Host.RegisterScene("Home", () => { });
-            Host.RegisterScene("InGameScene", () => { });
+            Host.RegisterScene("Home", Home);
+            Host.RegisterScene("InGameScene", InGame);
         }
 
         /// <summary>The boot scene, with what lives from there on (Persistent).</summary>

@@ -1,0 +1,106 @@
+// The host's part of loading the Home scene: the map (backgrounds, stages and their routes, the
+// player's character), the header icons and the window controller, with the windows built in
+// HomeWindows.cs and StageScenes.cs.
+using System.Collections.Generic;
+using Home;
+using StageIconData = ScriptableObjectData.StageIconData;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>
+        /// The Home scene. Home's script comes last, as Unity's script order has it: its Start
+        /// opens the stages that the stage manager's Start makes.
+        /// </summary>
+        public static void Home()
+        {
+            GameObject root = Node("HomeRoot", null, false);
+
+            GameObject scroll = Node("MapScroll", root.transform);
+            GameObject content = Node("Content", scroll.transform);
+            Add<ScrollRect>(scroll).content = content.GetComponent<RectTransform>();
+            GameObject mapRoot = Node("MapRoot", content.transform);
+            MapScrollControl mapScroll = Add<MapScrollControl>(scroll, "contentsRootRectTransform_", mapRoot.GetComponent<RectTransform>());
+
+            GameObject windows = Node("Windows", root.transform);
+            Add<UITween.TweenValue>(windows, "duration_", 0.2f);
+            GameObject header = Node("Header", root.transform);
+            WindowController windowController = Add<WindowController>(windows,
+                "stageWindow_", StageSelectWindow(windows.transform),
+                "birthWindow_", BirthWindow(windows.transform),
+                "lockStageWindow_", LockStageWindow(windows.transform),
+                "friendRequestWindow_", FriendRequestWindow(windows.transform),
+                "optionWindow_", OptionWindow(windows.transform),
+                "buyGoldWindow_", BuyGoldWindow(windows.transform),
+                "lifeNoticeWindow_", LifeNoticeWindow(windows.transform),
+                "informationWindow_", InformationWindow(windows.transform),
+                "facbookConnectNotificationWindow_", FacebookConnectWindow(windows.transform),
+                "stageEndWindow_", StageEndWindow(windows.transform),
+                "messageListWindow_", MessageListWindow(windows.transform),
+                "windowOpenDisableObject_", new[] { header });
+
+            StageManager stageManager = Add<StageManager>(Node("Stages", mapRoot.transform),
+                "windowController_", windowController, "stagePrefab_", StagePrefab(),
+                "stages_", new Utility.SerializableDictionary.IntStageDictionary(), "stageClearMass_", Node("ClearMass", mapRoot.transform));
+
+            GameObject characters = Node("Characters", mapRoot.transform);
+            Character player = Add<Character>(Node("Player", characters.transform), "iconImage_", Add<RawImage>(Node("Icon", characters.transform)));
+            GameObject friendPrefab = Host.Prefab("Friend");
+            Add<Character>(friendPrefab, "iconImage_", Add<RawImage>(Node("Icon", friendPrefab.transform)));
+            CharacterManager characterManager = Add<CharacterManager>(characters, "player_", player, "mapScrollControl_", mapScroll,
+                "characterPrefab_", friendPrefab, "friendsPlacePositionDiff_", new[] { new Vector2(-40, 0), new Vector2(40, 0) });
+
+            GameObject completeMap = Node("CompleteMap", mapRoot.transform);
+            Add<UITween.TweenValue>(completeMap, "duration_", 0.5f);
+            GameObject border = Node("BorderLine", mapRoot.transform);
+            GameObject mapPrefab = Host.Prefab("Map");
+            Add<MapBG>(mapPrefab);
+            MapBGManager mapManager = Add<MapBGManager>(Node("Maps", mapRoot.transform),
+                "mapPrefab_", mapPrefab, "mapDecorationPrefab_", Host.Prefab("MapDecoration"),
+                "mapRoot_", Node("Backgrounds", mapRoot.transform), "completeMapRoot_", completeMap,
+                "decorationRoot_", Node("Decorations", mapRoot.transform), "completeMapImage_", Node("CompleteImage", completeMap.transform).GetComponent<RectTransform>(),
+                "borderLine_", Add<BorderLine>(border, "visibleLine_", Node("Line", border.transform)));
+
+            GameObject tutorial = Node("TutorialMap", root.transform);
+            TutorialMap tutorialMap = Add<TutorialMap>(tutorial, "pages_", new[] { Node("Page1", tutorial.transform), Node("Page2", tutorial.transform) });
+
+            Add<LifeIcon>(Node("LifeIcon", header.transform), "lifeNums_", Label("Lives", header), "recoveryTime_", Label("Recovery", header),
+                "lifeMaxDeactiveObjects_", new List<GameObject>());
+            Add<GoldIcon>(Node("GoldIcon", header.transform), "goldNum_", Label("Gold", header));
+            GameObject messageIcon = Node("MessageIcon", header.transform);
+            Add<MessageUI>(messageIcon, "badge_", Node("Badge", messageIcon.transform), "messageCount_", Label("MessageCount", messageIcon));
+
+            Add<global::Home.Home>(Node("Home", root.transform), "stageManager_", stageManager, "characterManager_", characterManager,
+                "windowController_", windowController, "mapManager_", mapManager, "mapScrollControl_", mapScroll,
+                "touchGuard_", Node("TouchGuard", root.transform), "tutorialMap_", tutorialMap);
+            root.SetActive(true);
+        }
+
+        /// <summary>A stage on the map: its name, its icon in each state, and its route line.</summary>
+        private static GameObject StagePrefab()
+        {
+            GameObject stage = Host.Prefab("Stage");
+            GameObject icon = Node("Icon", stage.transform);
+            Add<Image>(Node("Open", icon.transform));
+            StageIcon stageIcon = Add<StageIcon>(icon, "open_", icon.transform.Find("Open").gameObject, "close_", Node("Close", icon.transform),
+                "hideLock_", Node("HideLock", icon.transform), "lock_", Node("Lock", icon.transform), "unlock_", Node("Unlock", icon.transform),
+                "stop_", Node("Stop", icon.transform), "cleard_", Node("Cleared", icon.transform));
+            Host.SetField(stageIcon, "gradeIcon_", new StageIcon.GradeIcon
+            {
+                grade1_ = Node("Grade1", icon.transform), grade2_ = Node("Grade2", icon.transform), grade3_ = Node("Grade3", icon.transform),
+            });
+            GameObject line = Host.Prefab("MapLine");
+            Add<MapLine>(line, "closeLine_", Node("Close", line.transform), "openLine_", Node("Open", line.transform));
+            StageIconData icons = new StageIconData();
+            Utility.SerializableDictionary.StringStageIconDictionary byRule = new Utility.SerializableDictionary.StringStageIconDictionary();
+            foreach (string rule in new[] { "area", "enemy", "create" }) byRule[rule] = new ScriptableObjectData.StageIcon { mapIcon_ = new Sprite(), stageSelectWindowIcon_ = new Sprite() };
+            Host.SetField(icons, "stageTypeIcons_", byRule);
+            Add<Stage>(stage, "stageText_", Label("Name", stage), "icon_", stageIcon, "lineRoot_", Node("Lines", stage.transform),
+                "mapLinePrefab_", line, "stageIconData_", icons);
+            return stage;
+        }
+    }
+}

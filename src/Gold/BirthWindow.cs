@@ -163,12 +163,13 @@ namespace Gold
         }
 
         /// <summary>
-        /// The confirm texts are never filled here. OnPushConformOK parses conformMonthText_, so
-        /// those labels must hold the entered values before this panel is shown.
+        /// The confirm panel shows the values entered; OnPushConformOK sends them from there.
         /// </summary>
         public void OnPushInputOK()
         {
             Sound.SoundManager.Instance.Play(Sound.SoundType.REGISTRATION_BUTTON);
+            conformYearText_.text = inputYearText_.text;
+            conformMonthText_.text = inputMonthText_.text;
             SetMode(Mode.Conform);
         }
 

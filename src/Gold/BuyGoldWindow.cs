@@ -100,6 +100,8 @@ namespace Gold
             GoogleIABManager.queryInventoryFailedEvent += QueryInventoryFailedEvent;
             GoogleIABManager.purchaseCompleteAwaitingVerificationEvent += PurchaseCompleteAwaitingVerificationEvent;
             GoogleIABManager.purchaseFailedEvent += PurchaseFailedEvent;
+            GoogleIABManager.consumePurchaseSucceededEvent += ConsumePurchaseSucceededEvent;
+            GoogleIABManager.consumePurchaseFailedEvent += ConsumePurchaseFailedEvent;
         }
 
         protected void OnDisable()
@@ -107,6 +109,8 @@ namespace Gold
             GoogleIABManager.queryInventoryFailedEvent -= QueryInventoryFailedEvent;
             GoogleIABManager.purchaseCompleteAwaitingVerificationEvent -= PurchaseCompleteAwaitingVerificationEvent;
             GoogleIABManager.purchaseFailedEvent -= PurchaseFailedEvent;
+            GoogleIABManager.consumePurchaseSucceededEvent -= ConsumePurchaseSucceededEvent;
+            GoogleIABManager.consumePurchaseFailedEvent -= ConsumePurchaseFailedEvent;
         }
 
 		protected override void CloseCalledTask()

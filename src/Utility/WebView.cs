@@ -6,12 +6,16 @@ namespace Utility
 {
     /// <summary>
     /// An in-app page over the game: a URL or a piece of HTML under a title bar, closed by its
-    /// close button or by the owner.
+    /// close button or by the owner. Its object stays active, so that it is found by its tag; the
+    /// page under it is what shows and hides.
     /// </summary>
     public class WebView : MonoBehaviour
     {
         [SerializeField]
         private Text title_;
+
+        [SerializeField]
+        private GameObject page_;
 
         private Canvas canvas_;
         private Action closeCallback_;
@@ -36,7 +40,7 @@ namespace Utility
         /// </summary>
         public void Close(bool callCallback)
         {
-            gameObject.SetActive(false);
+            page_.SetActive(false);
             Action callback = closeCallback_;
             closeCallback_ = null;
             if (callCallback && callback != null)
@@ -62,7 +66,7 @@ namespace Utility
         {
             title_.text = title;
             closeCallback_ = closeCallback;
-            gameObject.SetActive(true);
+            page_.SetActive(true);
         }
     }
 }

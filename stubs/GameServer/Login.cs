@@ -61,12 +61,13 @@ namespace GameServer
             return Answer(0, new JsonObject { ["friend"] = friends });
         }
 
-        /// <summary>The gate at the player's next stage: when it opens by itself, and who opened it.</summary>
+        /// <summary>The gate at the player's next stage: when it opens by itself (0: open), and who opened it.</summary>
         [Api("gate/info")]
         private JsonObject GateInfo(User user, JsonObject request)
         {
             int stage = user.Deepest + 1;
             Gate gate = GateOf(user, stage);
+            if (stage == GateStage && gate.Unlock <= Now) OpenGate(user, stage);
             return Answer(0, new JsonObject
             {
                 ["facebookId"] = new JsonArray(gate.Helpers.Select(h => (JsonNode)h).ToArray()),

@@ -1,9 +1,10 @@
 // Stand-in for the Prime31 Google In-App Billing plug-in (Prime31), a billing service: not
-// rebuilt. It answers unpaid: init reports billing supported, an inventory query finds no
-// purchase, and a purchase fails, unless a test's own call to ApproveNextPurchase lets the next
-// one through.
+// rebuilt. It answers unpaid: init reports billing supported, and a purchase fails, unless a
+// test's own call to ApproveNextPurchase lets the next one through. A purchase paid is owned until
+// it is consumed: an inventory query finds it until then.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Boomlagoon.JSON;
@@ -33,9 +34,13 @@ namespace Prime31
         public static event Action<string, string> purchaseCompleteAwaitingVerificationEvent;
         public static event Action<GooglePurchase> purchaseSucceededEvent;
         public static event Action<string, int> purchaseFailedEvent;
+        public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+        public static event Action<string> consumePurchaseFailedEvent;
 
         internal static void BillingSupported() { billingSupportedEvent?.Invoke(); }
-        internal static void InventoryFound() { queryInventorySucceededEvent?.Invoke(new List<GooglePurchase>(), new List<GoogleSkuInfo>()); }
+        internal static void InventoryFound(List<GooglePurchase> owned) { queryInventorySucceededEvent?.Invoke(owned, new List<GoogleSkuInfo>()); }
+        internal static void Consumed(GooglePurchase purchase) { consumePurchaseSucceededEvent?.Invoke(purchase); }
+        internal static void ConsumeFailed(string error) { consumePurchaseFailedEvent?.Invoke(error); }
         internal static void PurchaseFailed(string error, int response) { purchaseFailedEvent?.Invoke(error, response); }
 
         internal static void Purchased(GooglePurchase purchase)
@@ -48,6 +53,7 @@ namespace Prime31
     public static class GoogleIAB
     {
         private static bool approveNext_;
+        private static readonly Dictionary<string, GooglePurchase> owned_ = new Dictionary<string, GooglePurchase>();
 
         /// <summary>Stand-in only, for a test: the next purchase is paid.</summary>
         public static void ApproveNextPurchase()
@@ -62,7 +68,7 @@ namespace Prime31
 
         public static void queryInventory(string[] skus)
         {
-            GoogleIABManager.InventoryFound();
+            GoogleIABManager.InventoryFound(owned_.Values.Where(p => skus.Contains(p.productId)).ToList());
         }
 
         public static void purchaseProduct(string sku, string developerPayload)
@@ -75,11 +81,15 @@ namespace Prime31
             approveNext_ = false;
             string orderId = "GPA." + Guid.NewGuid().ToString("N");
             string json = new JSONObject { { "orderId", orderId }, { "productId", sku }, { "purchaseState", 0 }, { "developerPayload", developerPayload } }.ToString();
-            GoogleIABManager.Purchased(new GooglePurchase { orderId = orderId, productId = sku, originalJson = json, signature = Sign(json) });
+            owned_[sku] = new GooglePurchase { orderId = orderId, productId = sku, originalJson = json, signature = Sign(json) };
+            GoogleIABManager.Purchased(owned_[sku]);
         }
 
         public static void consumeProduct(string sku)
         {
+            GooglePurchase purchase;
+            if (owned_.Remove(sku, out purchase)) GoogleIABManager.Consumed(purchase);
+            else GoogleIABManager.ConsumeFailed("Item not owned");
         }
 
         /// <summary>The signature the server stand-in checks a paid purchase against.</summary>

@@ -13,6 +13,23 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         public abstract void RemoveAllListeners();
+
+        internal abstract System.Collections.IList Listeners();
+
+        /// <summary>
+        /// The event of a clone made by Instantiate: listeners on objects of the original call
+        /// their copies, as Unity does with the listeners set in a prefab.
+        /// </summary>
+        internal UnityEventBase CopyFor(Func<object, object> map)
+        {
+            UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType());
+            foreach (Delegate call in Listeners())
+            {
+                object target = map(call.Target);
+                copy.Listeners().Add(ReferenceEquals(target, call.Target) ? call : Delegate.CreateDelegate(call.GetType(), target, call.Method));
+            }
+            return copy;
+        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -21,6 +38,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners_.Add(call); }
         public override void RemoveAllListeners() { listeners_.Clear(); }
+        internal override System.Collections.IList Listeners() { return listeners_; }
 
         public void Invoke()
         {
@@ -34,6 +52,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { listeners_.Add(call); }
         public override void RemoveAllListeners() { listeners_.Clear(); }
+        internal override System.Collections.IList Listeners() { return listeners_; }
 
         public void Invoke(T0 arg0)
         {

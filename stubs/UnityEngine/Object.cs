@@ -253,6 +253,7 @@ namespace UnityEngine
                     if (f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
                     object value = f.GetValue(from);
                     if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
+                    else if (value is Events.UnityEventBase ev) value = ev.CopyFor(x => x is Object xo && map.TryGetValue(xo, out Object m) ? m : x);
                     else if (value is Object[] array)
                     {
                         Object[] copy = (Object[])array.Clone();

@@ -92,10 +92,10 @@ namespace Example
             GoldContents product = Add<GoldContents>(row, "button_", buy, "coinNumsText_", Format("Gold", row, "{0}"),
                 "yenText_", Format("Yen", row, "{0}円"), "freeGoldText_", Format("FreeGold", row, "+{0}"));
             buy.onClick.AddListener(product.OnPushBuy);
-            GameObject failed = Node("Failed", root.transform);
-            GameObject success = Node("Success", root.transform);
-            GameObject limit = Node("Limit", root.transform);
-            GameObject history = Node("History", root.transform);
+            GameObject failed = Node("FailedWindow", root.transform);
+            GameObject success = Node("SuccessWindow", root.transform);
+            GameObject limit = Node("PurchaseLimitWindow", root.transform);
+            GameObject history = Node("PurchaseHistoryWindow", root.transform);
             PurchaseLimitWindow limitWindow = Add<PurchaseLimitWindow>(limit, "birth_", Label("Birth", limit), "purchaseThisMonth_", Label("ThisMonth", limit));
             PurchaseHistoryWindow historyWindow = Add<PurchaseHistoryWindow>(history, "goldNum_", Label("Paid", history), "freeGoldNum_", Label("Free", history));
             global::Gold.BuyGoldWindow window = Add<global::Gold.BuyGoldWindow>(root, "scrollContentsRoot_", Node("Products", root.transform).transform, "contentPrefab_", row,

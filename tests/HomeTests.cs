@@ -1,0 +1,468 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using beans;
+using GameServer;
+using Home;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Example.Scenes;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Home's windows, each job from its start, against the server stand-in. Where a job needs the
+    /// player somewhere (lives spent, stages cleared, messages read on another device), the test
+    /// puts the player's server state there before the login.
+    /// </summary>
+    public class HomeTests : StandInTest
+    {
+        public HomeTests()
+        {
+            Facebook.Unity.FB.NewUser();
+            NewProcess();
+        }
+
+        [Fact]
+        public void HomeStartShowsUnreadNewsAndLivesAndRefreshesMessagesOnResume()
+        {
+            LoginToHome(false, user => user.RecoveryTime = Server.Now + 4000);
+
+            GameObject window = GameObject.Find("MessageListWindow");
+            Assert.True(window.transform.Find("News").gameObject.activeSelf);
+            Assert.Equal("Welcome", Row(window, "News/Contents").Find("Title").GetComponent<Text>().text);
+            Assert.Equal("2", Shown("Lives"));
+            Assert.Matches(@"^6:\d+$", Shown("Recovery"));
+            Assert.Equal("2", Shown("MessageCount"));
+
+            Press(window, "Close");
+            Send(ServerUser(), new Message { Text = "Back soon", Gift = GiftKind.Gold, Count = 10 });
+            Host.Pause(true);
+            Host.Pause(false);
+            RunUntil(() => ConnectionData.Instance.MessageList.Count == 2 && !NetAPI.Instance.IsShowMask());
+            Host.Frame();
+            Assert.Equal("3", Shown("MessageCount"));
+        }
+
+        [Fact]
+        public void GateOpensByItselfWhenItsTimeComes()
+        {
+            LoginToHome(false, user => { ClearStages(user, 3); user.Gates[4] = new Gate { Unlock = Server.Now + 3 }; });
+            Assert.True(ConnectionData.Instance.GateUnlockTime > 0);
+            Press(GameObject.Find("MessageListWindow"), "Close");
+
+            RunUntil(() => ConnectionData.Instance.DeepestStageID == 5);
+            Assert.True(ServerUser().Stages.ContainsKey(4));
+        }
+
+        [Fact]
+        public void LifeBuyFillsLivesForGoldAtZeroLivesOnly()
+        {
+            LoginToHome(false, user => user.RecoveryTime = Server.Now + 5 * 1800);
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            FindObjectOfType<WindowController>().ShowLifeWindow();
+            GameObject notice = GameObject.Find("LifeNoticeWindow");
+
+            Press(notice, "BuyVisible");
+            Press(notice, "LifeBuyWindow/Buy");
+            RunUntil(() => notice.transform.Find("LifeBuyCompleteWindow").gameObject.activeSelf);
+            Assert.Equal(5, ConnectionData.Instance.GetLifeStatus().currentLife_);
+            Assert.Equal(10, ConnectionData.Instance.GoldCount);
+            Assert.False(notice.transform.Find("BuyVisible").gameObject.activeSelf);
+
+            Press(notice, "LifeBuyCompleteWindow/OK");
+            notice.transform.Find("LifeBuyWindow").GetComponent<LifeBuyWindow>().OnPushBuy();
+            Assert.Equal("ライフが残っています", DialogText("Header"));
+            Assert.Equal(10, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void FriendsGetALifeARequestAndAGateCall()
+        {
+            LoginToHome(true);
+            long friendId = FacebookController.Instance.UserID;
+            User friend = ServerUser();
+            Restart(Path.Combine(Host.DataRoot, "player"));
+            Facebook.Unity.FB.NewUser();
+            Facebook.Unity.FB.AddFriend(friendId.ToString(), "Friend");
+            for (int i = 1; i < 10; i++) Facebook.Unity.FB.AddFriend((900 + i).ToString(), "Other " + i);
+            LocalData.LocalData.Instance.InformationReadData.Add(1);
+            LoginToHome(true, user => { ClearStages(user, 3); user.Messages.ForEach(m => m.Read = true); });
+            long playerId = FacebookController.Instance.UserID;
+
+            // Ten friends or more: after login the information window sends lives.
+            GameObject information = GameObject.Find("InformationWindow");
+            SendToFriend(information.transform.Find("LifeSelector"));
+            RunUntil(() => !information.activeSelf);
+
+            FindObjectOfType<WindowController>().ShowLifeWindow();
+            GameObject notice = GameObject.Find("LifeNoticeWindow");
+            Press(notice, "LifeRequest");
+            SendToFriend(notice.transform.Find("LifeSelector(Clone)"));
+            Press(notice, "Close");
+
+            FindObjectOfType<StageManager>().OpenStageWindow(4);
+            GameObject gate = null;
+            RunUntil(() => (gate = GameObject.Find("LockStageWindow")) != null);
+            Press(gate, "FriendRequest");
+            SendToFriend(gate.transform.Find("LifeSelector(Clone)"));
+            Press(gate, "Close");
+
+            // A row of the stage window's friend ranking, as its prefab is.
+            GameObject ranking = Node("RankingContent", null, false);
+            RankingContent content = Add<RankingContent>(ranking, "score_", Label("Score", ranking), "name_", Label("Name", ranking),
+                "rank_", Label("Rank", ranking), "picture_", Add<RawImage>(Node("Picture", ranking.transform)));
+            Button("LifeSend", ranking).onClick.AddListener(content.OnPushLifeSend);
+            ranking.SetActive(true);
+            FacebookController.Instance.FindFriendData(friendId, data => content.Setup(new RankingWindow.ScoreData { friendData_ = data, score_ = 1000 }, 1));
+            Press(ranking, "LifeSend");
+
+            RunUntil(() => friend.Messages.Count == 5);
+            Assert.Equal(new[] { "2 0", "3 0", "4 4", "2 0" }, friend.Messages.Skip(1).Select(m => m.Type + " " + m.Stage).ToArray());
+            Assert.All(friend.Messages.Skip(1), m => Assert.Equal(playerId, m.From));
+        }
+
+        [Fact]
+        public void MessagesAreReadOneThenAllWithTheirGifts()
+        {
+            LoginToHome(false, user =>
+            {
+                user.RecoveryTime = Server.Now + 2 * 1800;
+                Send(user, new Message { Type = 2, Text = "A life", Gift = GiftKind.Life, Count = 1 });
+                Send(user, new Message { Text = "Some gold", Gift = GiftKind.Gold, Count = 10 });
+            });
+            GameObject window = GameObject.Find("MessageListWindow");
+            window.transform.Find("MessageTab").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(3, window.transform.Find("Messages/Contents").childCount);
+
+            Row(window, "Messages/Contents").Find("Check").GetComponent<Toggle>().isOn = true;
+            Press(window, "Messages/Receive");
+            RunUntil(() => ConnectionData.Instance.MessageList.Count == 2 && !NetAPI.Instance.IsShowMask());
+            Host.Frame();
+            Assert.Equal(1, ConnectionData.Instance.ItemCount(1));
+            Assert.Equal(2, window.transform.Find("Messages/Contents").childCount);
+
+            window.transform.Find("Messages/AllSelect").GetComponent<Toggle>().isOn = true;
+            Press(window, "Messages/Receive");
+            RunUntil(() => ConnectionData.Instance.MessageList.Count == 0 && !NetAPI.Instance.IsShowMask());
+            Host.Frame();
+            Assert.Equal(4, ConnectionData.Instance.GetLifeStatus().currentLife_);
+            Assert.Equal(110, ServerUser().Gold);
+            Assert.True(window.transform.Find("Messages/NoMessage").gameObject.activeSelf);
+            Assert.Equal("1", Shown("MessageCount"));
+        }
+
+        [Fact]
+        public void NewsIsReadInTheWebViewAndRemembered()
+        {
+            LoginToHome();
+            GameObject window = GameObject.Find("MessageListWindow");
+            Press(Row(window, "News/Contents").gameObject, "Detail");
+            GameObject web = GameObject.FindWithTag("WebView");
+            RunUntil(() => web.transform.Find("Page").gameObject.activeSelf);
+            Assert.Equal("Welcome", web.transform.Find("Page/Title").GetComponent<Text>().text);
+            InformationListController news = window.transform.Find("News").GetComponent<InformationListController>();
+            Assert.True(news.IsShowView);
+            Press(web, "Page/Close");
+            Assert.False(news.IsShowView);
+            Assert.Contains(1, ServerUser().ReadNews);
+            Assert.Equal(0, ConnectionData.Instance.GetNotificationCount - ConnectionData.Instance.GetMessageCount);
+            Press(Row(window, "News/Contents").gameObject, "Detail");
+            Assert.True(web.transform.Find("Page").gameObject.activeSelf);
+
+            // Started again, the app has the news as read from its file: the messages show instead.
+            Restart(Host.DataRoot);
+            LoginToHome();
+            Assert.True(LocalData.LocalData.Instance.InformationReadData.IsRead(1));
+            Assert.True(GameObject.Find("MessageListWindow").transform.Find("Messages").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void GateOpensWithGoldAndTheMapGoesOn()
+        {
+            LoginToHome(false, user => ClearStages(user, 3));
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            FindObjectOfType<StageManager>().OpenStageWindow(4);
+            GameObject gate = null;
+            RunUntil(() => (gate = GameObject.Find("LockStageWindow")) != null);
+            Host.Frame();
+            Assert.Matches("^(2日23時間59分|3日0時間0分)$", gate.transform.Find("UnlockTime").GetComponent<Text>().text);
+
+            Press(gate, "Buy");
+            Press(gate, "StageLockBuyWindow(Clone)/Buy");
+            GameObject bought = gate.transform.Find("StageLockBuyCompleteWindow(Clone)").gameObject;
+            RunUntil(() => bought.activeSelf);
+            Assert.Equal(10, ConnectionData.Instance.GoldCount);
+            Send(ServerUser(), new Message { Text = "Welcome to area 2" });
+            Press(bought, "OK");
+            Assert.False(gate.activeSelf);
+
+            // With no window left, Home opens the next area, then fetches messages and news again.
+            RunUntil(() => ConnectionData.Instance.DeepestStageID == 5 && ConnectionData.Instance.MessageList.Count == 2);
+            Assert.True(ServerUser().Stages.ContainsKey(4));
+        }
+
+        [Fact]
+        public void GoldWindowRegistersTheBirthShowsTheDetailAndBuys()
+        {
+            LoginToHome();
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            FindObjectOfType<WindowController>().ShowGoldWindowBirthCheck();
+            GameObject birth = GameObject.Find("BirthWindow");
+            Gold.BirthWindow birthWindow = birth.GetComponent<Gold.BirthWindow>();
+            birth.transform.Find("Input/Year").GetComponent<InputField>().text = "2000";
+            birthWindow.OnYearEditEnd("2000");
+            Assert.False(birth.transform.Find("Input/OK").GetComponent<Button>().interactable);
+            birth.transform.Find("Input/Month").GetComponent<InputField>().text = "7";
+            birthWindow.OnMonthEditEnd("7");
+            Press(birth, "Input/OK");
+            Assert.Equal("7", birth.transform.Find("Confirm/Month").GetComponent<Text>().text);
+            Press(birth, "Confirm/OK");
+            GameObject shop = null;
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+            Assert.Equal("2000-07", ServerUser().Birth);
+            Assert.True(ConnectionData.Instance.IsBirthRegisted);
+
+            Press(shop, "History");
+            RunUntil(() => shop.transform.Find("PurchaseHistoryWindow").gameObject.activeSelf);
+            Assert.Equal("100個", shop.transform.Find("PurchaseHistoryWindow/Free").GetComponent<Text>().text);
+            Press(shop, "PurchaseHistoryWindow/Close");
+
+            Transform product = Row(shop, "Products");
+            Assert.Equal("120円", product.Find("Yen").GetComponent<Text>().text);
+            Prime31.GoogleIAB.ApproveNextPurchase();
+            Press(product.gameObject, "Buy");
+            RunUntil(() => shop.transform.Find("SuccessWindow").gameObject.activeSelf);
+            Press(shop, "SuccessWindow/OK");
+            RunUntil(() => ConnectionData.Instance.GoldCount == 200);
+            Assert.Equal(100, ServerUser().PaidGold);
+            Assert.Empty(Gold.PurchaseObserver.Instance.Purchases);
+            Assert.False(PlayerPrefs.HasKey("gold_100"));
+            Assert.False(NetAPI.Instance.IsShowMask());
+        }
+
+        [Fact]
+        public void PurchaseNotCommittedBeforeTheAppEndedIsCommittedAtTheNextStart()
+        {
+            LoginToHome(false, user => user.Birth = "1990-01");
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            FindObjectOfType<WindowController>().ShowGoldWindowBirthCheck();
+            GameObject shop = null;
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+            Prime31.GoogleIAB.ApproveNextPurchase();
+            Press(shop.transform.Find("Products").GetChild(1).gameObject, "Buy");
+            RunUntil(() => Gold.PurchaseObserver.Instance.Purchases.Count == 1);
+
+            Restart(Host.DataRoot);
+            LoginToHome();
+            Assert.Equal("ジェム購入エラー", DialogText("Header"));
+            PressDialogButton();
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+            RunUntil(() => shop.transform.Find("SuccessWindow").gameObject.activeSelf);
+            Press(shop, "SuccessWindow/OK");
+            RunUntil(() => ConnectionData.Instance.GoldCount == 650);
+            Assert.Equal(480, ServerUser().ChargeMoneyThisMonth);
+        }
+
+        [Fact]
+        public void OptionsKeepAndApplyVolumesAndSwitchPush()
+        {
+            NativePluginManager.Instance.OnRegistered("device-token");
+            LoginToHome();
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            FindObjectOfType<WindowController>().ShowOptionWindow();
+            GameObject options = GameObject.Find("OptionWindow");
+            Host.Frame();
+            Home.OptionWindow window = options.GetComponent<Home.OptionWindow>();
+            Assert.Equal(1f, options.transform.Find("Bgm").GetComponent<Slider>().value);
+
+            // What the sliders' change events call.
+            options.transform.Find("Bgm").GetComponent<Slider>().value = 0.3f;
+            window.OnChangedBGM();
+            options.transform.Find("Se").GetComponent<Slider>().value = 0.6f;
+            window.OnChangedSE();
+            Assert.Equal(0.3f, Utility.PlayerPrefsWrapper.BgmVolume);
+            Assert.Equal(0.6f, Utility.PlayerPrefsWrapper.SeVolume);
+            Assert.Equal(0.3f, SdLibAPI.SdSoundSystem_SoundCtrl_GetVolume(Playing(Sound.SoundFileId.BGM_Map)));
+
+            Assert.Equal("device-token", ServerUser().RegistrationId);
+            Press(options, "PushSetting");
+            RunUntil(() => !Utility.PlayerPrefsWrapper.Notification);
+            Assert.Equal(string.Empty, ServerUser().RegistrationId);
+            Assert.True(options.transform.Find("PushSetting/Off").gameObject.activeSelf);
+            Press(options, "PushSetting");
+            RunUntil(() => Utility.PlayerPrefsWrapper.Notification);
+            Assert.Equal("device-token", ServerUser().RegistrationId);
+        }
+
+        [Fact]
+        public void FacebookPlayerWithFewFriendsInvitesThemAfterLogin()
+        {
+            Facebook.Unity.FB.AddFriend("801", "One");
+            Facebook.Unity.FB.AddFriend("802", "Two");
+            LocalData.LocalData.Instance.InformationReadData.Add(1);
+            LoginToHome(true, user => user.Messages.ForEach(m => m.Read = true));
+            RunUntil(() => ServerUser().Invites == 2 && !NetAPI.Instance.IsShowMask());
+
+            // Back from the invite dialog, the window closes.
+            Host.Pause(true);
+            Host.Pause(false);
+            Assert.Null(GameObject.Find("InformationWindow"));
+        }
+
+        [Fact]
+        public void NotEnoughGoldForLivesOrAGateOpensTheShopInstead()
+        {
+            LoginToHome(false, user => { ClearStages(user, 3); user.RecoveryTime = Server.Now + 5 * 1800; user.FreeGold = 50; });
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            WindowController windows = FindObjectOfType<WindowController>();
+            windows.ShowLifeWindow();
+            GameObject notice = GameObject.Find("LifeNoticeWindow");
+            Press(notice, "BuyVisible");
+            Press(notice, "LifeBuyWindow/Buy");
+            RunUntil(() => GameObject.Find("BirthWindow") != null);
+            Assert.False(notice.activeSelf);
+            Assert.Equal(0, ConnectionData.Instance.GetLifeStatus().currentLife_);
+            Press(GameObject.Find("BirthWindow"), "Close");
+
+            FindObjectOfType<StageManager>().OpenStageWindow(4);
+            GameObject gate = null;
+            RunUntil(() => (gate = GameObject.Find("LockStageWindow")) != null);
+            Press(gate, "Buy");
+            Press(gate, "StageLockBuyWindow(Clone)/Buy");
+            RunUntil(() => GameObject.Find("BirthWindow") != null);
+            Assert.False(gate.activeSelf);
+            Assert.False(ServerUser().Gates[4].Open);
+            Assert.Equal(50, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void MessageReadElsewhereGivesNoSecondGift()
+        {
+            LoginToHome();
+            GameObject window = GameObject.Find("MessageListWindow");
+            window.transform.Find("MessageTab").GetComponent<Toggle>().isOn = true;
+            ServerUser().Messages[0].Read = true;
+
+            Row(window, "Messages/Contents").Find("Check").GetComponent<Toggle>().isOn = true;
+            Press(window, "Messages/Receive");
+            RunUntil(() => ErrorDialog.activeSelf);
+            Assert.Contains("エラー（120）", DialogText("Message"));
+            PressDialogButton();
+            Host.Frame();
+            Assert.Equal(0, window.transform.Find("Messages/Contents").childCount);
+            Assert.Equal(0, ConnectionData.Instance.ItemCount(1));
+            Assert.Empty(ServerUser().Items);
+            Assert.False(NetAPI.Instance.IsShowMask());
+        }
+
+        [Fact]
+        public void PurchaseLeftUnpaidCreditsNothing()
+        {
+            LoginToHome(false, user => user.Birth = "1990-01");
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            FindObjectOfType<WindowController>().ShowGoldWindowBirthCheck();
+            GameObject shop = null;
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+            Press(Row(shop, "Products").gameObject, "Buy");
+            RunUntil(() => shop.transform.Find("FailedWindow").gameObject.activeSelf);
+            Assert.False(NetAPI.Instance.IsShowMask());
+            Assert.Empty(Gold.PurchaseObserver.Instance.Purchases);
+            Assert.Equal(100, ServerUser().Gold);
+            Assert.Equal(0, ServerUser().ChargeMoneyThisMonth);
+        }
+
+        /// <summary>Boots to the title, logs in (with Facebook when asked) and loads Home.</summary>
+        private static void LoginToHome(bool facebook = false, Action<User> setUp = null)
+        {
+            Load("BootScene");
+            RunUntil(() => Application.loadedLevelName == "Title");
+            Host.Frame();
+            if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
+            if (setUp != null) setUp(ServerUser());
+            bool done = false;
+            Title.LoginSequence.Start(() => done = true);
+            RunUntil(() => done);
+            Load("Home");
+            Host.Frame();
+        }
+
+        /// <summary>Ends the app and starts it again, with the data of the given folder.</summary>
+        private static void Restart(string dataRoot)
+        {
+            Host.Reset();
+            Host.DataRoot = dataRoot;
+            Register();
+            NewProcess();
+        }
+
+        /// <summary>The app's own static data, which a new process of the app starts without.</summary>
+        private static void NewProcess()
+        {
+            typeof(LocalData.LocalData).GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(ConnectionData).GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        /// <summary>The server stand-in's state of this device's player.</summary>
+        private static User ServerUser()
+        {
+            object server = typeof(StandInTest).GetField("server_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            object users = typeof(Server).GetField("users_", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
+            return ((Dictionary<string, User>)users)[Utility.PlayerPrefsWrapper.UUID];
+        }
+
+        private static void ClearStages(User user, int count)
+        {
+            for (int id = 1; id <= count; id++) user.Stages[id] = new[] { 1000, 1 };
+        }
+
+        /// <summary>A message from the game, as the server sends one.</summary>
+        private static void Send(User user, Message message)
+        {
+            message.Id = user.Messages.Count + 1;
+            message.Time = Server.Now + message.Id;
+            message.Expire = Server.Now + 86400;
+            user.Messages.Add(message);
+        }
+
+        /// <summary>Ticks the friend named Friend in the selector and sends.</summary>
+        private static void SendToFriend(Transform selector)
+        {
+            Transform row = selector.Find("Friends").Cast<Transform>().First(r => r.Find("Name").GetComponent<Text>().text == "Friend");
+            row.Find("Toggle").GetComponent<Toggle>().isOn = true;
+            Press(selector.gameObject, "Send");
+            RunUntil(() => !selector.gameObject.activeSelf);
+        }
+
+        private static Transform Row(GameObject window, string list)
+        {
+            return window.transform.Find(list).GetChild(0);
+        }
+
+        private static void Press(GameObject root, string path)
+        {
+            root.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+        }
+
+        private static string Shown(string name)
+        {
+            return GameObject.Find(name).GetComponent<Text>().text;
+        }
+
+        private static T FindObjectOfType<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        /// <summary>The id of the sound playing from that file.</summary>
+        private static int Playing(Sound.SoundFileId file)
+        {
+            Array table = (Array)typeof(Sound.SoundManager).GetField("soundControlTbl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Sound.SoundManager.Instance);
+            object row = table.GetValue((int)file);
+            return (int)row.GetType().GetField("soundID").GetValue(row);
+        }
+    }
+}

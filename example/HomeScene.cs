@@ -1,5 +1,5 @@
 // The host's part of loading the Home scene: the map (backgrounds, stages and their routes, the
-// player's character), the header icons and the window controller, with the windows built in
+// player's character), the header icons (the bingo icon opens the bingo window) and the window controller, with the windows built in
 // HomeWindows.cs and StageScenes.cs.
 using System.Collections.Generic;
 using Home;
@@ -28,6 +28,9 @@ namespace Example
             GameObject windows = Node("Windows", root.transform);
             Add<UITween.TweenValue>(windows, "duration_", 0.2f);
             GameObject header = Node("Header", root.transform);
+            GameObject bingoIcon = Node("BingoIcon", header.transform);
+            Add<BingoIcon>(bingoIcon, "badge_", Node("Badge", bingoIcon.transform));
+            Node("EventSystem", root.transform).tag = "EventSystem";
             WindowController windowController = Add<WindowController>(windows,
                 "stageWindow_", StageSelectWindow(windows.transform),
                 "birthWindow_", BirthWindow(windows.transform),
@@ -40,6 +43,7 @@ namespace Example
                 "facbookConnectNotificationWindow_", FacebookConnectWindow(windows.transform),
                 "stageEndWindow_", StageEndWindow(windows.transform),
                 "messageListWindow_", MessageListWindow(windows.transform),
+                "bingoWindow_", BingoWindow(windows.transform, bingoIcon.GetComponent<BingoIcon>()),
                 "windowOpenDisableObject_", new[] { header });
 
             StageManager stageManager = Add<StageManager>(Node("Stages", mapRoot.transform),
@@ -73,9 +77,11 @@ namespace Example
             GameObject messageIcon = Node("MessageIcon", header.transform);
             Add<MessageUI>(messageIcon, "badge_", Node("Badge", messageIcon.transform), "messageCount_", Label("MessageCount", messageIcon));
 
-            Add<global::Home.Home>(Node("Home", root.transform), "stageManager_", stageManager, "characterManager_", characterManager,
+            global::Home.Home home = Add<global::Home.Home>(Node("Home", root.transform), "stageManager_", stageManager, "characterManager_", characterManager,
                 "windowController_", windowController, "mapManager_", mapManager, "mapScrollControl_", mapScroll,
                 "touchGuard_", Node("TouchGuard", root.transform), "tutorialMap_", tutorialMap);
+            Add<Button>(bingoIcon).onClick.AddListener(home.OnPushBingoIcon);
+            bingoIcon.GetComponent<Button>().onClick.AddListener(windowController.ShowBingoWindow);
             root.SetActive(true);
         }
 

@@ -459,7 +459,7 @@ public class ConnectionData
 		UpdateServerTime(response.GetServerTime_());
 	}
 	public void ResetStageScore() {
-		frinedScore_ = null;
+		frinedScore_ = new List<StageScore.Response.Friend>();
 	}
 	//ステージ終了通知の結果
 	public void SetStageEnd(StageEnd.Response response, int clearStageID, int score, int grade, GlobalValue globalValue) {

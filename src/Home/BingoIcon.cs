@@ -15,6 +15,17 @@ namespace Home
 			BadgeDisable();
 		}
 
+		protected void Start()
+		{
+			BingoList.Request request = new BingoList.Request();
+			request.SetFacebookFriend_(FacebookController.Instance.FriendCount);
+			beans.NetAPI.Instance.RunBingoList(request, (BingoList.Response response) =>
+			{
+				ConnectionData.Instance.SetBingoList(response);
+				UpdateMissionStatus(response);
+			}, false, true);
+		}
+
 		/// <summary>
 		/// Only the bingo whose id matches the selected id decides the badge. If none matches, the
 		/// badge keeps its current state.

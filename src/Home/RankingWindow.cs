@@ -132,6 +132,8 @@ namespace Home
         private IEnumerator CreateRankingDataInternal(List<StageScore.Response.Friend> friendsScore, int playerScore, Action<List<ScoreData>> completeCallback)
         {
             List<ScoreData> rankingData = new List<ScoreData>();
+            // The player's own row, with the player's user data.
+            rankingData.Add(new ScoreData { score_ = playerScore, type_ = ScoreData.Type.Player, friendData_ = FacebookController.Instance.PlayerData });
 
             // フレンドのスコア情報を抽出
             foreach (StageScore.Response.Friend friend in friendsScore)
@@ -152,8 +154,7 @@ namespace Home
             // 適当なアカウントがない・指定したIDが怪しいかなんかによってユーザーデータがnullの場合のチェック
             bool isUserDataExist = false;
 
-            // Waits until at least one entry has user data; if the list is empty or has none, this
-            // loop waits every frame and the callback is never called.
+            // Waits until at least one entry has user data (the player's row has).
             while (!isUserDataExist)
             {
 

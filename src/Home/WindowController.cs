@@ -39,6 +39,8 @@ namespace Home
 		[SerializeField]
 		private GameObject messageListWindow_;
 		[SerializeField]
+		private GameObject bingoWindow_;
+		[SerializeField]
 		private List<WindowBase> openedWindowList_ = new List<WindowBase>();
 		[SerializeField, Tooltip("ウィンドウ表示時にオブジェクのアルファ値を0に")]
 		private GameObject[] windowOpenDisableObject_;
@@ -278,6 +280,15 @@ namespace Home
 		{
 			MessageListWindow window = messageListWindow_.GetComponent<MessageListWindow>();
 			window.InfoActive();
+			window.Show(OnWindowClose, OnWindowCloseTweenExit);
+			openedWindowList_.Add(window);
+
+			StartCoroutine(DisableObjectAlphaChange(false));
+		}
+
+		public void ShowBingoWindow()
+		{
+			WindowBase window = bingoWindow_.GetComponent<WindowBase>();
 			window.Show(OnWindowClose, OnWindowCloseTweenExit);
 			openedWindowList_.Add(window);
 

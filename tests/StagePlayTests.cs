@@ -35,7 +35,97 @@ namespace Game.Tests
             Assert.Equal("ステージStage 2", Find<Text>(StageWindow(), "Level").text);
         }
 
+        [Fact]
+        public void PlayOnTheStageWindowSpendsALifeAndLoadsTheStage()
+        {
+            PlayerAtHome();
+            // The ranking has the player's own row.
+            RunUntil(() => StageWindow().GetComponentsInChildren<Home.RankingContent>().Length == 1);
+            Assert.Equal("あなた", Find<Text>(StageWindow(), "Name").text);
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            Assert.Equal(2, GlobalValue.Instance.selectedStageID);
+            Assert.Equal(ServerUser().StageSession, ConnectionData.Instance.StageSession);
+            Assert.Equal(3, ServerUser().Lives(GameServer.Server.Now));
+            Assert.Equal(3, ConnectionData.Instance.GetLifeStatus().currentLife_);
+        }
+
+        [Fact]
+        public void TimeUpWithoutContinueFailsTheStageBackToHome()
+        {
+            PlayStage2();
+            GameObject continueWindow = TimeUp();
+            Press(continueWindow, "CloseButton");
+            // The result takes its buttons once it has shown for a second.
+            RunUntil(() => GameObject.Find("ResultFaild(Clone)") != null && GameMain().checkGameMainStateStep() == 2);
+            Press(GameObject.Find("ResultFaild(Clone)"), "CloseButton");
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(GlobalValue.enumMapRetType.type_failed, GlobalValue.Instance.mapRetType);
+            Assert.False(ServerUser().Stages.ContainsKey(2));
+            Assert.Equal(100, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void ContinueSpendsGoldAddsTimeAndWhenShortOpensTheBirthThenGoldWindow()
+        {
+            PlayStage2();
+            GameObject continueWindow = TimeUp();
+            Press(continueWindow, "OKButton");
+            RunUntil(() => GameObject.Find("ContinueCompleteWindow(Clone)") != null);
+            Assert.Equal(10, ServerUser().Gold);
+            Assert.Equal(10, ConnectionData.Instance.GoldCount);
+            Press(GameObject.Find("ContinueCompleteWindow(Clone)"), "OKButton");
+            RunUntil(() => !continueWindow.activeSelf && GameObject.Find("InGameBeginTitle(Clone)") != null);
+            CountDown();
+            RunUntil(() => GameMain().GetContinueCount() == 1 && GameObject.Find("InGameBeginTitle(Clone)") == null);
+            Assert.InRange(GameMain().GetLeftTime(), 14f, 15f);
+
+            continueWindow = TimeUp();
+            Press(continueWindow, "OKButton");
+            RunUntil(() => GameObject.Find("BirthWindow(Clone)") != null);
+            Assert.Equal(10, ServerUser().Gold);
+            Assert.True(continueWindow.activeSelf);
+        }
+
         // ---- helpers ----
+
+        /// <summary>A new player past the tutorial, on Home with stage 2's window open.</summary>
+        private static void PlayerAtHome()
+        {
+            BootAndPlay();
+            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Host.Frame();
+            Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
+            tutorial.OnTouchScreen();
+            tutorial.OnTouchScreen();
+            RunUntil(() => StageWindow().activeSelf);
+        }
+
+        /// <summary>Stage 2 started from its window, its countdown run: the puzzle is in play.</summary>
+        private static void PlayStage2()
+        {
+            PlayerAtHome();
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            StageBuilt();
+            CountDown();
+            RunUntil(() => GameObject.Find("Enemy(Clone)") != null);
+        }
+
+        /// <summary>The countdown's last animation event.</summary>
+        private static void CountDown()
+        {
+            UnityEngine.Object.FindObjectOfType<InGameCountDown>().CountDownCall(0);
+        }
+
+        /// <summary>Runs the puzzle untouched until its time is up and the continue window shows.</summary>
+        private static GameObject TimeUp()
+        {
+            GameObject window = null;
+            RunUntil(() => (window = GameObject.Find("ContinueWindow(Clone)")) != null && window.activeSelf, 120f);
+            return window;
+        }
 
         /// <summary>Boots, logs in as a new player and waits for the tutorial's InGameScene.</summary>
         private static void BootAndPlay()
@@ -81,11 +171,9 @@ namespace Game.Tests
             return root.GetComponentsInChildren<T>(true).First(c => c.name == name);
         }
 
-        private static void Press(string path)
+        private static void Press(GameObject root, string button)
         {
-            Transform node = GameObject.Find(path.Split('/')[0]).transform;
-            if (path.Contains("/")) node = node.Find(path.Substring(path.IndexOf('/') + 1));
-            node.GetComponent<Button>().onClick.Invoke();
+            Find<Button>(root, button).onClick.Invoke();
         }
 
         /// <summary>The server stand-in's state of the player signed in.</summary>

@@ -13,6 +13,9 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         public abstract void RemoveAllListeners();
+
+        /// <summary>A copy with each listener remapped, as Instantiate remaps persistent listeners.</summary>
+        internal abstract UnityEventBase CloneWith(Func<Delegate, Delegate> remap);
     }
 
     public class UnityEvent : UnityEventBase
@@ -21,6 +24,13 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners_.Add(call); }
         public override void RemoveAllListeners() { listeners_.Clear(); }
+
+        internal override UnityEventBase CloneWith(Func<Delegate, Delegate> remap)
+        {
+            UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType(), true);
+            foreach (UnityAction call in listeners_) copy.listeners_.Add((UnityAction)remap(call));
+            return copy;
+        }
 
         public void Invoke()
         {
@@ -34,6 +44,13 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { listeners_.Add(call); }
         public override void RemoveAllListeners() { listeners_.Clear(); }
+
+        internal override UnityEventBase CloneWith(Func<Delegate, Delegate> remap)
+        {
+            UnityEvent<T0> copy = (UnityEvent<T0>)Activator.CreateInstance(GetType(), true);
+            foreach (UnityAction<T0> call in listeners_) copy.listeners_.Add((UnityAction<T0>)remap(call));
+            return copy;
+        }
 
         public void Invoke(T0 arg0)
         {

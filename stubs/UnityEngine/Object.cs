@@ -253,6 +253,7 @@ namespace UnityEngine
                     if (f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
                     object value = f.GetValue(from);
                     if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
+                    else if (value is Events.UnityEventBase e) value = e.CloneWith(d => Remap(d, map));
                     else if (value is Object[] array)
                     {
                         Object[] copy = (Object[])array.Clone();
@@ -265,6 +266,28 @@ namespace UnityEngine
                     f.SetValue(to, value);
                 }
             }
+        }
+
+        /// <summary>
+        /// A listener of a cloned event, calling the clone's components where it called the
+        /// source's: directly, or through the captured variables of a lambda.
+        /// </summary>
+        private static Delegate Remap(Delegate call, Dictionary<Object, Object> map)
+        {
+            object target = RemapTarget(call.Target, map);
+            return target == call.Target ? call : Delegate.CreateDelegate(call.GetType(), target, call.Method);
+        }
+
+        private static object RemapTarget(object target, Dictionary<Object, Object> map)
+        {
+            if (target is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : target;
+            if (target == null || !target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) return target;
+            object closure = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+            foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                f.SetValue(closure, RemapTarget(f.GetValue(closure), map));
+            }
+            return closure;
         }
     }
 

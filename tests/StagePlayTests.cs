@@ -87,6 +87,104 @@ namespace Game.Tests
             Assert.True(continueWindow.activeSelf);
         }
 
+        [Fact]
+        public void StageClearSendsTheScoreKeepsTheBestAndOpensTheNextStage()
+        {
+            PlayStage2();
+            ReportEnd(InGameMain.enumInGameEndType.clear, 2500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(GlobalValue.enumMapRetType.type_clear, GlobalValue.Instance.mapRetType);
+            Assert.Equal(new[] { 2500, 2 }, ServerUser().Stages[2]);
+            Assert.Equal(3, ConnectionData.Instance.DeepestStageID);
+            // The player walks to stage 3, whose window then opens.
+            RunUntil(() => StageWindow().activeSelf && Find<Text>(StageWindow(), "Level").text == "ステージStage 3");
+
+            // A worse replay keeps the best score and grade, on the server and on the map.
+            Press(StageWindow(), "CloseButton");
+            MapStage(2).OnPushOpenStage();
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            ReportEnd(InGameMain.enumInGameEndType.clear_close, 1000, 1);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(new[] { 2500, 2 }, ServerUser().Stages[2]);
+            Assert.Equal(2500, ConnectionData.Instance.Stages[2].GetScore_());
+            Assert.Equal(2, ConnectionData.Instance.Stages[2].GetGrade_());
+            Assert.Equal(3, ConnectionData.Instance.DeepestStageID);
+        }
+
+        [Fact]
+        public void ItemBuyInTheGameSpendsGoldThenUsesTheItemAndUseTakesOneFromStock()
+        {
+            PlayStage2();
+            ConnectionData.Instance.SetBirth(new Birth.Response(), "2000-1");
+            GameObject header = GameObject.Find("UIHead(Clone)");
+            Press(header, "(Button)Item3");
+            GameObject itemUse = null;
+            RunUntil(() => (itemUse = GameObject.Find("ItemUseWindow(Clone)")) != null);
+            Assert.True(Find<Button>(itemUse, "(button)Buy").gameObject.activeSelf);
+            Press(itemUse, "(button)Buy");
+            RunUntil(() => GameObject.Find("ItemBuyCompleteWindow(Clone)") != null);
+            Assert.Equal(20, ServerUser().Gold);
+            Assert.Equal(20, ConnectionData.Instance.GoldCount);
+            Press(GameObject.Find("ItemBuyCompleteWindow(Clone)"), "OKButton");
+            // Bought, then used: the slow item's effect runs.
+            RunUntil(() => GameMain().CheckSpecialTypeSlow());
+            Assert.Equal(2, ServerUser().Items[3]);
+            Assert.Equal(2, ConnectionData.Instance.ItemCount(3));
+            Assert.Equal("2", header.transform.Find("ButtonGroupe/(Button)Item3/badge/(text)ItemHas").GetComponent<Text>().text);
+
+            RunUntil(() => !GameMain().CheckSpecialTypeSlow() && !itemUse.activeSelf);
+            Press(header, "(Button)Item3");
+            RunUntil(() => itemUse.activeSelf);
+            Assert.True(Find<Button>(itemUse, "(button)Use").gameObject.activeSelf);
+            Press(itemUse, "(button)Use");
+            RunUntil(() => GameMain().CheckSpecialTypeSlow());
+            Assert.Equal(1, ServerUser().Items[3]);
+            Assert.Equal(1, ConnectionData.Instance.ItemCount(3));
+            Assert.Equal(20, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void BingoSheetSelectSavesProgressAndACompletedLineIsRewarded()
+        {
+            PlayerAtHome();
+            Press(StageWindow(), "CloseButton");
+            Press(GameObject.Find("BingoIcon"), "BingoIcon");
+            GameObject bingo = GameObject.Find("BingoWindow");
+            RunUntil(() => bingo.activeSelf && NetAPI.Instance.IsConnectionTask() == false);
+            Press(bingo, "SelectButton");
+            // The sheet's "start bingo" cell clears: its animation plays, then the progress is saved.
+            RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Any(c => c.IsAnimation));
+            EndCellAnimations(bingo);
+            RunUntil(() => Utility.Reader.ReadText(LoadFilePath.BingoMissionFilePath) != null);
+            Bingo.BingoLocalMissionData saved = new Bingo.BingoLocalMissionData();
+            saved.Load();
+            Assert.Equal(new[] { -1, 0, 0, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));
+
+            // Stage 1 played and cleared completes the first row (start, challenge 1, clear 1).
+            Press(bingo, "CloseButton");
+            MapStage(1).OnPushOpenStage();
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            ReportEnd(InGameMain.enumInGameEndType.clear, 3000, 3);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            GameObject badge = GameObject.Find("BingoIcon").transform.Find("Badge").gameObject;
+            RunUntil(() => badge.activeSelf);
+
+            Press(GameObject.Find("BingoIcon"), "BingoIcon");
+            bingo = GameObject.Find("BingoWindow");
+            RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 2);
+            EndCellAnimations(bingo);
+            // The row's line plays, then the reward window shows the row's reward.
+            RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 3);
+            EndCellAnimations(bingo);
+            RunUntil(() => GameObject.Find("BingoCompleteWindow") != null && Find<Text>(bingo, "Text").text == "10ジェム");
+            Assert.Equal(110, ServerUser().Gold);
+            Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, ServerUser().BingoMissions[1]);
+            saved.Load();
+            Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));
+        }
+
         // ---- helpers ----
 
         /// <summary>A new player past the tutorial, on Home with stage 2's window open.</summary>
@@ -169,6 +267,18 @@ namespace Game.Tests
         private static T Find<T>(GameObject root, string name) where T : Component
         {
             return root.GetComponentsInChildren<T>(true).First(c => c.name == name);
+        }
+
+        private static Home.Stage MapStage(int id)
+        {
+            FieldInfo stageId = typeof(Home.Stage).GetField("id_", BindingFlags.Instance | BindingFlags.NonPublic);
+            return GameObject.Find("HomeRoot").GetComponentsInChildren<Home.Stage>().First(s => (int)stageId.GetValue(s) == id);
+        }
+
+        /// <summary>Ends the cells' animations, as their animator's clips do.</summary>
+        private static void EndCellAnimations(GameObject bingo)
+        {
+            foreach (Bingo.BingoCell cell in bingo.GetComponentsInChildren<Bingo.BingoCell>()) Host.SetField(cell, "animation_", false);
         }
 
         private static void Press(GameObject root, string button)

@@ -1,6 +1,6 @@
 // The host's part of loading the Home scene: the map (backgrounds, stages and their routes, the
-// player's character), the header icons (the bingo icon opens the bingo window) and the window controller, with the windows built in
-// HomeWindows.cs and StageScenes.cs.
+// player's character), the header icons (the bingo icon opens the bingo window) and the window
+// controller, with the windows built in HomeWindows.cs and StageScenes.cs.
 using System.Collections.Generic;
 using Home;
 using StageIconData = ScriptableObjectData.StageIconData;

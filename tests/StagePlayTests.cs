@@ -17,6 +17,11 @@ namespace Game.Tests
     /// </summary>
     public class StagePlayTests : StandInTest
     {
+        public StagePlayTests()
+        {
+            Facebook.Unity.FB.NewUser();
+        }
+
         [Fact]
         public void TutorialEndReportsTheClearAndOpensStageTwo()
         {
@@ -185,7 +190,95 @@ namespace Game.Tests
             Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));
         }
 
+        [Fact]
+        public void WithNoLifeLeftPlayAnswers103AndTheStageDoesNotLoad()
+        {
+            PlayerAtHome();
+            for (int i = 0; i < 4; i++) Assert.Equal(0, StageStart(2).GetStatus_().GetCode_());
+            Assert.Equal(GameServer.Server.NoLife, StageStart(2).GetStatus_().GetCode_());
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => !StageWindow().activeSelf);
+            Host.Frame();
+            Assert.Equal("Home", Application.loadedLevelName);
+            Assert.Equal(0, ServerUser().Lives(GameServer.Server.Now));
+        }
+
+        [Fact]
+        public void NotEnoughGoldAnswers111AndNothingIsSpentOrGiven()
+        {
+            LoggedIn();
+            ItemBuy.Request buy = new ItemBuy.Request();
+            buy.SetItemId_(3);
+            Assert.Equal(0, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
+            Assert.Equal(GameServer.Server.GoldShort, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
+            Assert.Equal(3, ServerUser().Items[3]);
+
+            StageContinue.Request continueRequest = new StageContinue.Request();
+            continueRequest.SetSession_(StageStart(2).GetSession_());
+            Assert.Equal(GameServer.Server.GoldShort, Run<StageContinue.Response>(done => NetAPI.Instance.RunStageContinue(continueRequest, done)).GetStatus_().GetCode_());
+            Assert.Equal(20, ServerUser().Gold);
+
+            // An item the player has none of is not used; the answer still carries its count.
+            ItemUse.Request use = new ItemUse.Request();
+            use.SetItemId_(1);
+            ItemUse.Response used = Run<ItemUse.Response>(done => NetAPI.Instance.RunItemUse(use, done));
+            Assert.Equal(GameServer.Server.GoldShort, used.GetStatus_().GetCode_());
+            Assert.Equal(0, used.GetItem_().GetCount_());
+        }
+
+        [Fact]
+        public void ACompletedLineIsRewardedOnceAndMissionsCountOnlyOnTheSelectedSheet()
+        {
+            LoggedIn();
+            StageEnd(StageStart(1).GetSession_(), 100);
+            Assert.Empty(ServerUser().BingoMissions);
+            BingoSelect.Request select = new BingoSelect.Request();
+            select.SetBingoId_(1);
+            Run<BingoSelect.Response>(done => NetAPI.Instance.RunBingoSelect(select, done));
+            StageEnd(StageStart(1).GetSession_(), 100);
+
+            BingoReward.Response first = Run<BingoReward.Response>(done => NetAPI.Instance.RunBingoReward(new BingoReward.Request(), done, null));
+            Assert.Equal(0, first.GetReward_().Single().GetLine_());
+            Assert.Empty(Run<BingoReward.Response>(done => NetAPI.Instance.RunBingoReward(new BingoReward.Request(), done, null)).GetReward_());
+            Assert.Equal(110, ServerUser().Gold);
+        }
+
         // ---- helpers ----
+
+        /// <summary>A new player logged in as a guest, on the title.</summary>
+        private static void LoggedIn()
+        {
+            Load("BootScene");
+            RunUntil(() => Application.loadedLevelName == "Title");
+            Host.Frame();
+            bool done = false;
+            Title.LoginSequence.Start(() => done = true);
+            RunUntil(() => done);
+        }
+
+        /// <summary>Runs a request through NetAPI and waits for its answer.</summary>
+        private static T Run<T>(Action<Action<T>> request) where T : class
+        {
+            T answer = null;
+            request(response => answer = response);
+            RunUntil(() => answer != null);
+            return answer;
+        }
+
+        private static StageStart.Response StageStart(int stage)
+        {
+            StageStart.Request request = new StageStart.Request();
+            request.SetStageId_(stage);
+            return Run<StageStart.Response>(done => NetAPI.Instance.RunStageStart(request, done));
+        }
+
+        private static void StageEnd(string session, int score)
+        {
+            StageEnd.Request request = new StageEnd.Request();
+            request.SetSession_(session);
+            request.SetScore_(score);
+            Assert.Equal(0, Run<StageEnd.Response>(done => NetAPI.Instance.RunStageEnd(request, done)).GetStatus_().GetCode_());
+        }
 
         /// <summary>A new player past the tutorial, on Home with stage 2's window open.</summary>
         private static void PlayerAtHome()

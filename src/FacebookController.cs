@@ -622,9 +622,7 @@ public class FacebookController : SingletonMonobehaviour<FacebookController>
             JSONObject    pictData = picture["data"].Obj;
             long          id       = long.Parse(friend["id"].Str);
             string        pictURL  = System.Text.RegularExpressions.Regex.Unescape(pictData["url"].Str);
-            // The name is taken with ToString() rather than .Str, unlike the player's name in
-            // GetUserData.
-            friends_.Add(new UserData(id, friend["name"].ToString(), pictURL, this));
+            friends_.Add(new UserData(id, friend["name"].Str, pictURL, this));
         }
 
         if (dataArray.Length == 0)

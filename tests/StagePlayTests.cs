@@ -56,6 +56,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StageWindowOfAFacebookPlayerRanksTheFriendsScores()
+        {
+            BootAndPlay(facebook: true);
+            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            long friendId = FacebookController.Instance.UserID;
+
+            Host.Reset();
+            Host.DataRoot = System.IO.Path.Combine(Host.DataRoot, "player");
+            Example.Scenes.Register();
+            Facebook.Unity.FB.NewUser();
+            Facebook.Unity.FB.AddFriend(friendId.ToString(), "Friend");
+            BootAndPlay(facebook: true);
+            ReportEnd(InGameMain.enumInGameEndType.clear, 900, 1);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Host.Frame();
+            MapStage(1).OnPushOpenStage();
+            RunUntil(() => StageWindow().GetComponentsInChildren<Home.RankingContent>().Length == 2);
+            Assert.Equal(new[] { "1:Friend:1500", "2:" + FacebookController.Instance.UserName + ":900" }, StageWindow()
+                .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
+                + Find<Text>(r.gameObject, "Name").text + ":" + Find<Text>(r.gameObject, "Score").text));
+        }
+
+        [Fact]
         public void TimeUpWithoutContinueFailsTheStageBackToHome()
         {
             PlayStage2();
@@ -319,11 +343,12 @@ namespace Game.Tests
         }
 
         /// <summary>Boots, logs in as a new player and waits for the tutorial's InGameScene.</summary>
-        private static void BootAndPlay()
+        private static void BootAndPlay(bool facebook = false)
         {
             Load("BootScene");
             RunUntil(() => Application.loadedLevelName == "Title");
             Host.Frame();
+            if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
             GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
             GameObject.Find("TermsService").transform.Find("Confirm").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => Application.loadedLevelName == "InGameScene");

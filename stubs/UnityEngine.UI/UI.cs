@@ -14,22 +14,8 @@ namespace UnityEngine.Events
     {
         public abstract void RemoveAllListeners();
 
-        internal abstract System.Collections.IList Listeners();
-
-        /// <summary>
-        /// The event of a clone made by Instantiate: listeners on objects of the original call
-        /// their copies, as Unity does with the listeners set in a prefab.
-        /// </summary>
-        internal UnityEventBase CopyFor(Func<object, object> map)
-        {
-            UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType());
-            foreach (Delegate call in Listeners())
-            {
-                object target = map(call.Target);
-                copy.Listeners().Add(ReferenceEquals(target, call.Target) ? call : Delegate.CreateDelegate(call.GetType(), target, call.Method));
-            }
-            return copy;
-        }
+        /// <summary>A copy with each listener remapped, as Instantiate remaps persistent listeners.</summary>
+        internal abstract UnityEventBase CloneWith(Func<Delegate, Delegate> remap);
     }
 
     public class UnityEvent : UnityEventBase
@@ -38,7 +24,13 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners_.Add(call); }
         public override void RemoveAllListeners() { listeners_.Clear(); }
-        internal override System.Collections.IList Listeners() { return listeners_; }
+
+        internal override UnityEventBase CloneWith(Func<Delegate, Delegate> remap)
+        {
+            UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType(), true);
+            foreach (UnityAction call in listeners_) copy.listeners_.Add((UnityAction)remap(call));
+            return copy;
+        }
 
         public void Invoke()
         {
@@ -52,7 +44,13 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { listeners_.Add(call); }
         public override void RemoveAllListeners() { listeners_.Clear(); }
-        internal override System.Collections.IList Listeners() { return listeners_; }
+
+        internal override UnityEventBase CloneWith(Func<Delegate, Delegate> remap)
+        {
+            UnityEvent<T0> copy = (UnityEvent<T0>)Activator.CreateInstance(GetType(), true);
+            foreach (UnityAction<T0> call in listeners_) copy.listeners_.Add((UnityAction<T0>)remap(call));
+            return copy;
+        }
 
         public void Invoke(T0 arg0)
         {

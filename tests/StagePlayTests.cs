@@ -1,0 +1,416 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using beans;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The stage play: stage select, the InGameScene's start and end, continue, items and bingo,
+    /// each run from where the player starts it. The puzzle needs touches, which the Unity
+    /// stand-in has not: a clear is reported the way InGameMain reports it (its end type, score
+    /// and grade), and its countdown's animation events are called in the animator's place.
+    /// </summary>
+    public class StagePlayTests : StandInTest
+    {
+        public StagePlayTests()
+        {
+            Facebook.Unity.FB.NewUser();
+        }
+
+        [Fact]
+        public void TutorialEndReportsTheClearAndOpensStageTwo()
+        {
+            BootAndPlay();
+            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(GlobalValue.enumMapRetType.type_tutorial, GlobalValue.Instance.mapRetType);
+            Assert.Equal(2, ConnectionData.Instance.DeepestStageID);
+            Assert.Equal(1500, ConnectionData.Instance.Stages[1].GetScore_());
+            Assert.Equal(new[] { 1500, 2 }, ServerUser().Stages[1]);
+            Host.Frame();
+            Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
+            tutorial.OnTouchScreen();
+            tutorial.OnTouchScreen();
+            RunUntil(() => StageWindow().activeSelf);
+            Assert.Equal("ステージStage 2", Find<Text>(StageWindow(), "Level").text);
+        }
+
+        [Fact]
+        public void PlayOnTheStageWindowSpendsALifeAndLoadsTheStage()
+        {
+            PlayerAtHome();
+            // The ranking has the player's own row.
+            RunUntil(() => StageWindow().GetComponentsInChildren<Home.RankingContent>().Length == 1);
+            Assert.Equal("あなた", Find<Text>(StageWindow(), "Name").text);
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            Assert.Equal(2, GlobalValue.Instance.selectedStageID);
+            Assert.Equal(ServerUser().StageSession, ConnectionData.Instance.StageSession);
+            Assert.Equal(3, ServerUser().Lives(GameServer.Server.Now));
+            Assert.Equal(3, ConnectionData.Instance.GetLifeStatus().currentLife_);
+        }
+
+        [Fact]
+        public void StageWindowOfAFacebookPlayerRanksTheFriendsScores()
+        {
+            BootAndPlay(facebook: true);
+            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            long friendId = FacebookController.Instance.UserID;
+
+            Host.Reset();
+            Host.DataRoot = System.IO.Path.Combine(Host.DataRoot, "player");
+            Example.Scenes.Register();
+            Facebook.Unity.FB.NewUser();
+            Facebook.Unity.FB.AddFriend(friendId.ToString(), "Friend");
+            BootAndPlay(facebook: true);
+            ReportEnd(InGameMain.enumInGameEndType.clear, 900, 1);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Host.Frame();
+            MapStage(1).OnPushOpenStage();
+            RunUntil(() => StageWindow().GetComponentsInChildren<Home.RankingContent>().Length == 2);
+            Assert.Equal(new[] { "1:Friend:1500", "2:" + FacebookController.Instance.UserName + ":900" }, StageWindow()
+                .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
+                + Find<Text>(r.gameObject, "Name").text + ":" + Find<Text>(r.gameObject, "Score").text));
+        }
+
+        [Fact]
+        public void TimeUpWithoutContinueFailsTheStageBackToHome()
+        {
+            PlayStage2();
+            GameObject continueWindow = TimeUp();
+            Press(continueWindow, "CloseButton");
+            // The result takes its buttons once it has shown for a second.
+            RunUntil(() => GameObject.Find("ResultFaild(Clone)") != null && GameMain().checkGameMainStateStep() == 2);
+            Press(GameObject.Find("ResultFaild(Clone)"), "CloseButton");
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(GlobalValue.enumMapRetType.type_failed, GlobalValue.Instance.mapRetType);
+            Assert.False(ServerUser().Stages.ContainsKey(2));
+            Assert.Equal(100, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void ContinueSpendsGoldAddsTimeAndWhenShortOpensTheBirthThenGoldWindow()
+        {
+            PlayStage2();
+            GameObject continueWindow = TimeUp();
+            Press(continueWindow, "OKButton");
+            RunUntil(() => GameObject.Find("ContinueCompleteWindow(Clone)") != null);
+            Assert.Equal(10, ServerUser().Gold);
+            Assert.Equal(10, ConnectionData.Instance.GoldCount);
+            Press(GameObject.Find("ContinueCompleteWindow(Clone)"), "OKButton");
+            RunUntil(() => !continueWindow.activeSelf && GameObject.Find("InGameBeginTitle(Clone)") != null);
+            CountDown();
+            RunUntil(() => GameMain().GetContinueCount() == 1 && GameObject.Find("InGameBeginTitle(Clone)") == null);
+            Assert.InRange(GameMain().GetLeftTime(), 14f, 15f);
+
+            continueWindow = TimeUp();
+            Press(continueWindow, "OKButton");
+            RunUntil(() => GameObject.Find("BirthWindow(Clone)") != null);
+            Assert.Equal(10, ServerUser().Gold);
+            Assert.True(continueWindow.activeSelf);
+        }
+
+        [Fact]
+        public void StageClearSendsTheScoreKeepsTheBestAndOpensTheNextStage()
+        {
+            PlayStage2();
+            ReportEnd(InGameMain.enumInGameEndType.clear, 2500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(GlobalValue.enumMapRetType.type_clear, GlobalValue.Instance.mapRetType);
+            Assert.Equal(new[] { 2500, 2 }, ServerUser().Stages[2]);
+            Assert.Equal(3, ConnectionData.Instance.DeepestStageID);
+            // The player walks to stage 3, whose window then opens.
+            RunUntil(() => StageWindow().activeSelf && Find<Text>(StageWindow(), "Level").text == "ステージStage 3");
+
+            // A worse replay keeps the best score and grade, on the server and on the map.
+            Press(StageWindow(), "CloseButton");
+            MapStage(2).OnPushOpenStage();
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            ReportEnd(InGameMain.enumInGameEndType.clear_close, 1000, 1);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(new[] { 2500, 2 }, ServerUser().Stages[2]);
+            Assert.Equal(2500, ConnectionData.Instance.Stages[2].GetScore_());
+            Assert.Equal(2, ConnectionData.Instance.Stages[2].GetGrade_());
+            Assert.Equal(3, ConnectionData.Instance.DeepestStageID);
+        }
+
+        [Fact]
+        public void ItemBuyInTheGameSpendsGoldThenUsesTheItemAndUseTakesOneFromStock()
+        {
+            PlayStage2();
+            ConnectionData.Instance.SetBirth(new Birth.Response(), "2000-1");
+            GameObject header = GameObject.Find("UIHead(Clone)");
+            Press(header, "(Button)Item3");
+            GameObject itemUse = null;
+            RunUntil(() => (itemUse = GameObject.Find("ItemUseWindow(Clone)")) != null);
+            Assert.True(Find<Button>(itemUse, "(button)Buy").gameObject.activeSelf);
+            Press(itemUse, "(button)Buy");
+            RunUntil(() => GameObject.Find("ItemBuyCompleteWindow(Clone)") != null);
+            Assert.Equal(20, ServerUser().Gold);
+            Assert.Equal(20, ConnectionData.Instance.GoldCount);
+            Press(GameObject.Find("ItemBuyCompleteWindow(Clone)"), "OKButton");
+            // Bought, then used: the slow item's effect runs.
+            RunUntil(() => GameMain().CheckSpecialTypeSlow());
+            Assert.Equal(2, ServerUser().Items[3]);
+            Assert.Equal(2, ConnectionData.Instance.ItemCount(3));
+            Assert.Equal("2", header.transform.Find("ButtonGroupe/(Button)Item3/badge/(text)ItemHas").GetComponent<Text>().text);
+
+            RunUntil(() => !GameMain().CheckSpecialTypeSlow() && !itemUse.activeSelf);
+            Press(header, "(Button)Item3");
+            RunUntil(() => itemUse.activeSelf);
+            Assert.True(Find<Button>(itemUse, "(button)Use").gameObject.activeSelf);
+            Press(itemUse, "(button)Use");
+            RunUntil(() => GameMain().CheckSpecialTypeSlow());
+            Assert.Equal(1, ServerUser().Items[3]);
+            Assert.Equal(1, ConnectionData.Instance.ItemCount(3));
+            Assert.Equal(20, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void BingoSheetSelectSavesProgressAndACompletedLineIsRewarded()
+        {
+            PlayerAtHome();
+            Press(StageWindow(), "CloseButton");
+            Press(GameObject.Find("BingoIcon"), "BingoIcon");
+            GameObject bingo = GameObject.Find("BingoWindow");
+            RunUntil(() => bingo.activeSelf && NetAPI.Instance.IsConnectionTask() == false);
+            Press(bingo, "SelectButton");
+            // The sheet's "start bingo" cell clears: its animation plays, then the progress is saved.
+            RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Any(c => c.IsAnimation));
+            EndCellAnimations(bingo);
+            RunUntil(() => Utility.Reader.ReadText(LoadFilePath.BingoMissionFilePath) != null);
+            Bingo.BingoLocalMissionData saved = new Bingo.BingoLocalMissionData();
+            saved.Load();
+            Assert.Equal(new[] { -1, 0, 0, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));
+
+            // Stage 1 played and cleared completes the first row (start, challenge 1, clear 1).
+            Press(bingo, "CloseButton");
+            MapStage(1).OnPushOpenStage();
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            ReportEnd(InGameMain.enumInGameEndType.clear, 3000, 3);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            GameObject badge = GameObject.Find("BingoIcon").transform.Find("Badge").gameObject;
+            RunUntil(() => badge.activeSelf);
+
+            Press(GameObject.Find("BingoIcon"), "BingoIcon");
+            bingo = GameObject.Find("BingoWindow");
+            RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 2);
+            EndCellAnimations(bingo);
+            // The row's line plays, then the reward window shows the row's reward.
+            RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 3);
+            EndCellAnimations(bingo);
+            RunUntil(() => GameObject.Find("BingoCompleteWindow") != null && Find<Text>(bingo, "Text").text == "10ジェム");
+            Assert.Equal(110, ServerUser().Gold);
+            Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, ServerUser().BingoMissions[1]);
+            saved.Load();
+            Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));
+        }
+
+        [Fact]
+        public void WithNoLifeLeftPlayAnswers103AndTheStageDoesNotLoad()
+        {
+            PlayerAtHome();
+            for (int i = 0; i < 4; i++) Assert.Equal(0, StageStart(2).GetStatus_().GetCode_());
+            Assert.Equal(GameServer.Server.NoLife, StageStart(2).GetStatus_().GetCode_());
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => !StageWindow().activeSelf);
+            Host.Frame();
+            Assert.Equal("Home", Application.loadedLevelName);
+            Assert.Equal(0, ServerUser().Lives(GameServer.Server.Now));
+        }
+
+        [Fact]
+        public void NotEnoughGoldAnswers111AndNothingIsSpentOrGiven()
+        {
+            LoggedIn();
+            ItemBuy.Request buy = new ItemBuy.Request();
+            buy.SetItemId_(3);
+            Assert.Equal(0, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
+            Assert.Equal(GameServer.Server.GoldShort, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
+            Assert.Equal(3, ServerUser().Items[3]);
+
+            StageContinue.Request continueRequest = new StageContinue.Request();
+            continueRequest.SetSession_(StageStart(2).GetSession_());
+            Assert.Equal(GameServer.Server.GoldShort, Run<StageContinue.Response>(done => NetAPI.Instance.RunStageContinue(continueRequest, done)).GetStatus_().GetCode_());
+            Assert.Equal(20, ServerUser().Gold);
+
+            // An item the player has none of is not used; the answer still carries its count.
+            ItemUse.Request use = new ItemUse.Request();
+            use.SetItemId_(1);
+            ItemUse.Response used = Run<ItemUse.Response>(done => NetAPI.Instance.RunItemUse(use, done));
+            Assert.Equal(GameServer.Server.GoldShort, used.GetStatus_().GetCode_());
+            Assert.Equal(0, used.GetItem_().GetCount_());
+        }
+
+        [Fact]
+        public void ACompletedLineIsRewardedOnceAndMissionsCountOnlyOnTheSelectedSheet()
+        {
+            LoggedIn();
+            StageEnd(StageStart(1).GetSession_(), 100);
+            Assert.Empty(ServerUser().BingoMissions);
+            BingoSelect.Request select = new BingoSelect.Request();
+            select.SetBingoId_(1);
+            Run<BingoSelect.Response>(done => NetAPI.Instance.RunBingoSelect(select, done));
+            StageEnd(StageStart(1).GetSession_(), 100);
+
+            BingoReward.Response first = Run<BingoReward.Response>(done => NetAPI.Instance.RunBingoReward(new BingoReward.Request(), done, null));
+            Assert.Equal(0, first.GetReward_().Single().GetLine_());
+            Assert.Empty(Run<BingoReward.Response>(done => NetAPI.Instance.RunBingoReward(new BingoReward.Request(), done, null)).GetReward_());
+            Assert.Equal(110, ServerUser().Gold);
+        }
+
+        // ---- helpers ----
+
+        /// <summary>A new player logged in as a guest, on the title.</summary>
+        private static void LoggedIn()
+        {
+            Load("BootScene");
+            RunUntil(() => Application.loadedLevelName == "Title");
+            Host.Frame();
+            bool done = false;
+            Title.LoginSequence.Start(() => done = true);
+            RunUntil(() => done);
+        }
+
+        /// <summary>Runs a request through NetAPI and waits for its answer.</summary>
+        private static T Run<T>(Action<Action<T>> request) where T : class
+        {
+            T answer = null;
+            request(response => answer = response);
+            RunUntil(() => answer != null);
+            return answer;
+        }
+
+        private static StageStart.Response StageStart(int stage)
+        {
+            StageStart.Request request = new StageStart.Request();
+            request.SetStageId_(stage);
+            return Run<StageStart.Response>(done => NetAPI.Instance.RunStageStart(request, done));
+        }
+
+        private static void StageEnd(string session, int score)
+        {
+            StageEnd.Request request = new StageEnd.Request();
+            request.SetSession_(session);
+            request.SetScore_(score);
+            Assert.Equal(0, Run<StageEnd.Response>(done => NetAPI.Instance.RunStageEnd(request, done)).GetStatus_().GetCode_());
+        }
+
+        /// <summary>A new player past the tutorial, on Home with stage 2's window open.</summary>
+        private static void PlayerAtHome()
+        {
+            BootAndPlay();
+            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Host.Frame();
+            Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
+            tutorial.OnTouchScreen();
+            tutorial.OnTouchScreen();
+            RunUntil(() => StageWindow().activeSelf);
+        }
+
+        /// <summary>Stage 2 started from its window, its countdown run: the puzzle is in play.</summary>
+        private static void PlayStage2()
+        {
+            PlayerAtHome();
+            Press(StageWindow(), "PlayButton");
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+            StageBuilt();
+            CountDown();
+            RunUntil(() => GameObject.Find("Enemy(Clone)") != null);
+        }
+
+        /// <summary>The countdown's last animation event.</summary>
+        private static void CountDown()
+        {
+            UnityEngine.Object.FindObjectOfType<InGameCountDown>().CountDownCall(0);
+        }
+
+        /// <summary>Runs the puzzle untouched until its time is up and the continue window shows.</summary>
+        private static GameObject TimeUp()
+        {
+            GameObject window = null;
+            RunUntil(() => (window = GameObject.Find("ContinueWindow(Clone)")) != null && window.activeSelf, 120f);
+            return window;
+        }
+
+        /// <summary>Boots, logs in as a new player and waits for the tutorial's InGameScene.</summary>
+        private static void BootAndPlay(bool facebook = false)
+        {
+            Load("BootScene");
+            RunUntil(() => Application.loadedLevelName == "Title");
+            Host.Frame();
+            if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
+            GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+            GameObject.Find("TermsService").transform.Find("Confirm").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+        }
+
+        private static InGameMain GameMain()
+        {
+            return UnityEngine.Object.FindObjectOfType<InGameMain>();
+        }
+
+        /// <summary>Waits until InGameMain has built the stage and waits for its countdown.</summary>
+        private static InGameMain StageBuilt()
+        {
+            RunUntil(() => GameMain() != null && GameMain().checkGameMainStateStep() == 1);
+            return GameMain();
+        }
+
+        /// <summary>Reports the end of the puzzle as InGameMain does once its result is closed.</summary>
+        private static void ReportEnd(InGameMain.enumInGameEndType type, int score, int grade)
+        {
+            InGameMain main = StageBuilt();
+            Host.SetField(main, "stageScore", score);
+            Host.SetField(main, "stageRank", grade);
+            Host.SetField(main, "endType", type);
+            Type state = typeof(InGameMain).GetNestedType("enumState", BindingFlags.NonPublic);
+            Host.SetField(main, "state", Enum.Parse(state, "end"));
+        }
+
+        private static GameObject StageWindow()
+        {
+            return GameObject.Find("HomeRoot").transform.Find("Windows/StageWindow").gameObject;
+        }
+
+        private static T Find<T>(GameObject root, string name) where T : Component
+        {
+            return root.GetComponentsInChildren<T>(true).First(c => c.name == name);
+        }
+
+        private static Home.Stage MapStage(int id)
+        {
+            FieldInfo stageId = typeof(Home.Stage).GetField("id_", BindingFlags.Instance | BindingFlags.NonPublic);
+            return GameObject.Find("HomeRoot").GetComponentsInChildren<Home.Stage>().First(s => (int)stageId.GetValue(s) == id);
+        }
+
+        /// <summary>Ends the cells' animations, as their animator's clips do.</summary>
+        private static void EndCellAnimations(GameObject bingo)
+        {
+            foreach (Bingo.BingoCell cell in bingo.GetComponentsInChildren<Bingo.BingoCell>()) Host.SetField(cell, "animation_", false);
+        }
+
+        private static void Press(GameObject root, string button)
+        {
+            Find<Button>(root, button).onClick.Invoke();
+        }
+
+        /// <summary>The server stand-in's state of the player signed in.</summary>
+        private static GameServer.User ServerUser()
+        {
+            object server = typeof(StandInTest).GetField("server_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var users = (Dictionary<string, GameServer.User>)typeof(GameServer.Server).GetField("users_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+            string session = (string)typeof(NetManager).GetField("sessionKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(NetManager.Instance);
+            return users.Values.First(u => u.CurrentSession == session);
+        }
+    }
+}

@@ -3,7 +3,6 @@
 // controller, with the windows built in HomeWindows.cs and StageScenes.cs.
 using System.Collections.Generic;
 using Home;
-using StageIconData = ScriptableObjectData.StageIconData;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -100,12 +99,8 @@ namespace Example
             });
             GameObject line = Host.Prefab("MapLine");
             Add<MapLine>(line, "closeLine_", Node("Close", line.transform), "openLine_", Node("Open", line.transform));
-            StageIconData icons = new StageIconData();
-            Utility.SerializableDictionary.StringStageIconDictionary byRule = new Utility.SerializableDictionary.StringStageIconDictionary();
-            foreach (string rule in new[] { "area", "enemy", "create" }) byRule[rule] = new ScriptableObjectData.StageIcon { mapIcon_ = new Sprite(), stageSelectWindowIcon_ = new Sprite() };
-            Host.SetField(icons, "stageTypeIcons_", byRule);
             Add<Stage>(stage, "stageText_", Label("Name", stage), "icon_", stageIcon, "lineRoot_", Node("Lines", stage.transform),
-                "mapLinePrefab_", line, "stageIconData_", icons);
+                "mapLinePrefab_", line, "stageIconData_", StageIcons());
             return stage;
         }
     }

@@ -12,10 +12,13 @@ namespace Example
 {
     public static partial class Scenes
     {
-        /// <summary>Gold.BirthWindow: the year and month fields, then their confirmation.</summary>
-        public static GameObject BirthWindow(Transform parent)
+        /// <summary>
+        /// Gold.BirthWindow: the year and month fields, then their confirmation. Built on root
+        /// when given (the game's prefab of it).
+        /// </summary>
+        public static GameObject BirthWindow(Transform parent, GameObject root = null)
         {
-            GameObject root = Node("BirthWindow", parent, false);
+            root = root ?? Node("BirthWindow", parent, false);
             GameObject input = Node("Input", root.transform);
             GameObject confirm = Node("Confirm", root.transform);
             Button ok = Button("OK", input);
@@ -82,11 +85,12 @@ namespace Example
 
         /// <summary>
         /// Gold.BuyGoldWindow: a row per product (a prefab), the purchase's failed and success
-        /// windows, the purchase limit and the history (paid and free gold).
+        /// windows, the purchase limit and the history (paid and free gold). Built on root when
+        /// given (the game's prefab of it).
         /// </summary>
-        public static GameObject BuyGoldWindow(Transform parent)
+        public static GameObject BuyGoldWindow(Transform parent, GameObject root = null)
         {
-            GameObject root = Node("BuyGoldWindow", parent, false);
+            root = root ?? Node("BuyGoldWindow", parent, false);
             GameObject row = Host.Prefab("GoldContents");
             Button buy = Button("Buy", row);
             GoldContents product = Add<GoldContents>(row, "button_", buy, "coinNumsText_", Format("Gold", row, "{0}"),

@@ -146,7 +146,7 @@ namespace Example
                 "prefabGrass05", grass, "prefabGrass06", grass, "prefabGrass07", grass, "prefabGrass08", grass,
                 "prefabUIHead", HeaderPrefab(), "prefabResultFaild", FailedResultPrefab(), "prefabWindEffect", wind, "prefabWebView", web,
                 "prefabInGameItemUseWindow", ItemUseWindowPrefab(), "prefabProductBuyResultWindow", ItemBoughtWindowPrefab(),
-                "prefabContinueWindow", ContinueWindowPrefab(), "prefabBuyGoldWindow", GoldWindowPrefab(), "prefabBirthWindow", BirthWindowPrefab(),
+                "prefabContinueWindow", ContinueWindowPrefab(), "prefabBuyGoldWindow", BuyGoldWindow(null, Host.Prefab("BuyGoldWindow")), "prefabBirthWindow", BirthWindow(null, Host.Prefab("BirthWindow")),
                 "prefabInGameOptionWindow", OptionWindowPrefab(), "prefabInGameBeginTitle", BeginTitlePrefab(), "prefabTutorial", Host.Prefab("Tutorial"));
             return main;
         }
@@ -245,34 +245,6 @@ namespace Example
                 "stageIconData_", StageIcons(), "buttonImages_", buttons, "recoverty_", Label("Recovery", window));
             Button("OKButton", window).onClick.AddListener(continueWindow.OnPushOK);
             Button("CloseButton", window).onClick.AddListener(continueWindow.Close);
-            return window;
-        }
-
-        /// <summary>The gold shop as the game opens it (Gold.BuyGoldWindow), with a row per product.</summary>
-        private static GameObject GoldWindowPrefab()
-        {
-            GameObject window = Host.Prefab("BuyGoldWindow");
-            GameObject row = Host.Prefab("GoldContent");
-            Add<Gold.GoldContents>(row, "button_", Button("Buy", row), "coinNumsText_", Label("Coins", row), "yenText_", Label("Yen", row),
-                "freeGoldText_", Label("Free", row));
-            GameObject limit = Node("PurchaseLimitWindow", window.transform), history = Node("PurchaseHistoryWindow", window.transform);
-            Gold.BuyGoldWindow gold = Add<Gold.BuyGoldWindow>(window, "transformTween_", Add<UITween.TweenScale>(window),
-                "scrollContentsRoot_", Node("Contents", window.transform).transform, "contentPrefab_", row,
-                "failedWindow_", Add<WindowBase>(Node("FailedWindow", window.transform)), "successWindow_", Add<WindowBase>(Node("SuccessWindow", window.transform)),
-                "purchaseLimitWindow_", Add<Gold.PurchaseLimitWindow>(limit, "birth_", Label("Birth", limit), "purchaseThisMonth_", Label("Month", limit)),
-                "purchaseHistoryWindow_", Add<Gold.PurchaseHistoryWindow>(history, "goldNum_", Label("Gold", history), "freeGoldNum_", Label("Free", history)));
-            Button("CloseButton", window).onClick.AddListener(gold.Close);
-            return window;
-        }
-
-        /// <summary>The birth registration window (Gold.BirthWindow) as the game opens it.</summary>
-        private static GameObject BirthWindowPrefab()
-        {
-            GameObject window = Host.Prefab("BirthWindow");
-            GameObject confirm = Node("Confirm", window.transform), input = Node("Input", window.transform);
-            Add<Gold.BirthWindow>(window, "transformTween_", Add<UITween.TweenScale>(window), "conformField_", confirm, "inputField_", input,
-                "inputOKButton_", Button("OK", input), "conformYearText_", Label("Year", confirm), "conformMonthText_", Label("Month", confirm),
-                "inputYearText_", Add<InputField>(Node("Year", input.transform)), "inputMonthText_", Add<InputField>(Node("Month", input.transform)));
             return window;
         }
 

@@ -20,12 +20,6 @@ namespace Game.Tests
     /// </summary>
     public class HomeTests : StandInTest
     {
-        public HomeTests()
-        {
-            Facebook.Unity.FB.NewUser();
-            NewProcess();
-        }
-
         [Fact]
         public void HomeStartShowsUnreadNewsAndLivesAndRefreshesMessagesOnResume()
         {
@@ -378,40 +372,12 @@ namespace Game.Tests
         /// <summary>Boots to the title, logs in (with Facebook when asked) and loads Home.</summary>
         private static void LoginToHome(bool facebook = false, Action<User> setUp = null)
         {
-            Load("BootScene");
-            RunUntil(() => Application.loadedLevelName == "Title");
-            Host.Frame();
+            BootToTitle();
             if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
             if (setUp != null) setUp(ServerUser());
-            bool done = false;
-            Title.LoginSequence.Start(() => done = true);
-            RunUntil(() => done);
+            RunLoginSequence();
             Load("Home");
             Host.Frame();
-        }
-
-        /// <summary>Ends the app and starts it again, with the data of the given folder.</summary>
-        private static void Restart(string dataRoot)
-        {
-            Host.Reset();
-            Host.DataRoot = dataRoot;
-            Register();
-            NewProcess();
-        }
-
-        /// <summary>The app's own static data, which a new process of the app starts without.</summary>
-        private static void NewProcess()
-        {
-            typeof(LocalData.LocalData).GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-            typeof(ConnectionData).GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
-
-        /// <summary>The server stand-in's state of this device's player.</summary>
-        private static User ServerUser()
-        {
-            object server = typeof(StandInTest).GetField("server_", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            object users = typeof(Server).GetField("users_", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
-            return ((Dictionary<string, User>)users)[Utility.PlayerPrefsWrapper.UUID];
         }
 
         private static void ClearStages(User user, int count)

@@ -10,18 +10,11 @@ namespace Game.Tests
     /// <summary>The title and the login sequence, as a guest and with Facebook.</summary>
     public class LoginTests : StandInTest
     {
-        public LoginTests()
-        {
-            Facebook.Unity.FB.NewUser();
-        }
-
         [Fact]
         public void GuestLoginFillsTheConnectionData()
         {
             BootToTitle();
-            bool done = false;
-            Title.LoginSequence.Start(() => done = true);
-            RunUntil(() => done);
+            RunLoginSequence();
 
             ConnectionData data = ConnectionData.Instance;
             Assert.Equal(1, data.DeepestStageID);
@@ -78,9 +71,7 @@ namespace Game.Tests
         public void AnswerWithAnErrorCodeGoesThroughTheDialogBackToTitle()
         {
             BootToTitle();
-            bool done = false;
-            Title.LoginSequence.Start(() => done = true);
-            RunUntil(() => done);
+            RunLoginSequence();
             // Another sign-in of the same player replaces this session on the server.
             NetManager net = NetManager.Instance;
             string session = (string)typeof(NetManager).GetField("sessionKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(net);
@@ -103,13 +94,6 @@ namespace Game.Tests
             Assert.Equal(GlobalValue.enumMapRetType.type_boot, GlobalValue.Instance.mapRetType);
         }
 
-        private static void BootToTitle()
-        {
-            Load("BootScene");
-            RunUntil(() => Application.loadedLevelName == "Title");
-            Host.Frame();
-        }
-
         /// <summary>Presses Play, confirms the terms, and waits for the tutorial to load.</summary>
         private static void Play()
         {
@@ -121,15 +105,6 @@ namespace Game.Tests
         private static void Press(string button)
         {
             GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-        }
-
-        /// <summary>Ends the app and starts it again, with the data of the given folder.</summary>
-        private static void Restart(string dataRoot = null)
-        {
-            string root = dataRoot ?? Host.DataRoot;
-            Host.Reset();
-            Host.DataRoot = root;
-            Example.Scenes.Register();
         }
     }
 }

@@ -17,11 +17,6 @@ namespace Game.Tests
     /// </summary>
     public class StagePlayTests : StandInTest
     {
-        public StagePlayTests()
-        {
-            Facebook.Unity.FB.NewUser();
-        }
-
         [Fact]
         public void TutorialEndReportsTheClearAndOpensStageTwo()
         {
@@ -230,7 +225,8 @@ namespace Game.Tests
         [Fact]
         public void NotEnoughGoldAnswers111AndNothingIsSpentOrGiven()
         {
-            LoggedIn();
+            BootToTitle();
+            RunLoginSequence();
             ItemBuy.Request buy = new ItemBuy.Request();
             buy.SetItemId_(3);
             Assert.Equal(0, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
@@ -253,7 +249,8 @@ namespace Game.Tests
         [Fact]
         public void ACompletedLineIsRewardedOnceAndMissionsCountOnlyOnTheSelectedSheet()
         {
-            LoggedIn();
+            BootToTitle();
+            RunLoginSequence();
             StageEnd(StageStart(1).GetSession_(), 100);
             Assert.Empty(ServerUser().BingoMissions);
             BingoSelect.Request select = new BingoSelect.Request();
@@ -268,17 +265,6 @@ namespace Game.Tests
         }
 
         // ---- helpers ----
-
-        /// <summary>A new player logged in as a guest, on the title.</summary>
-        private static void LoggedIn()
-        {
-            Load("BootScene");
-            RunUntil(() => Application.loadedLevelName == "Title");
-            Host.Frame();
-            bool done = false;
-            Title.LoginSequence.Start(() => done = true);
-            RunUntil(() => done);
-        }
 
         /// <summary>Runs a request through NetAPI and waits for its answer.</summary>
         private static T Run<T>(Action<Action<T>> request) where T : class
@@ -345,9 +331,7 @@ namespace Game.Tests
         /// <summary>Boots, logs in as a new player and waits for the tutorial's InGameScene.</summary>
         private static void BootAndPlay(bool facebook = false)
         {
-            Load("BootScene");
-            RunUntil(() => Application.loadedLevelName == "Title");
-            Host.Frame();
+            BootToTitle();
             if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
             GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
             GameObject.Find("TermsService").transform.Find("Confirm").GetComponent<Button>().onClick.Invoke();
@@ -402,15 +386,6 @@ namespace Game.Tests
         private static void Press(GameObject root, string button)
         {
             Find<Button>(root, button).onClick.Invoke();
-        }
-
-        /// <summary>The server stand-in's state of the player signed in.</summary>
-        private static GameServer.User ServerUser()
-        {
-            object server = typeof(StandInTest).GetField("server_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            var users = (Dictionary<string, GameServer.User>)typeof(GameServer.Server).GetField("users_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-            string session = (string)typeof(NetManager).GetField("sessionKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(NetManager.Instance);
-            return users.Values.First(u => u.CurrentSession == session);
         }
     }
 }

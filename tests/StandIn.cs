@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,8 +14,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Each test starts the app anew on the Unity stand-in, with its own data folder, against the
-    /// game server stand-in, which runs on 127.0.0.1 for the whole test run.
+    /// Each test starts the app anew on the Unity stand-in, with its own data folder and signed out
+    /// of Facebook, against the game server stand-in, which runs on 127.0.0.1 for the whole test
+    /// run.
     /// </summary>
     public abstract class StandInTest : IDisposable
     {
@@ -30,10 +32,9 @@ namespace Game.Tests
             }
             ServerUrl = "http://127.0.0.1:" + server_.Port;
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
-            Host.Reset();
             dataRoot_ = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-            Host.DataRoot = dataRoot_;
-            Example.Scenes.Register();
+            Restart(dataRoot_);
+            Facebook.Unity.FB.NewUser();
         }
 
         protected static string ServerUrl { get; private set; }
@@ -64,6 +65,43 @@ namespace Game.Tests
         {
             Application.LoadLevel(level);
             RunUntil(() => Application.loadedLevelName == level);
+        }
+
+        /// <summary>
+        /// Ends the app and starts it again, with the data of the given folder: a new process,
+        /// so the app's own static data is gone too.
+        /// </summary>
+        protected static void Restart(string dataRoot = null)
+        {
+            string root = dataRoot ?? Host.DataRoot;
+            Host.Reset();
+            Host.DataRoot = root;
+            Example.Scenes.Register();
+            typeof(LocalData.LocalData).GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            typeof(ConnectionData).GetField("instance_", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        /// <summary>Boots to the title and runs its first frame.</summary>
+        protected static void BootToTitle()
+        {
+            Load("BootScene");
+            RunUntil(() => Application.loadedLevelName == "Title");
+            Host.Frame();
+        }
+
+        /// <summary>Runs the login sequence, as the title's Play does, to its end.</summary>
+        protected static void RunLoginSequence()
+        {
+            bool done = false;
+            Title.LoginSequence.Start(() => done = true);
+            RunUntil(() => done);
+        }
+
+        /// <summary>The server stand-in's state of this device's player.</summary>
+        protected static GameServer.User ServerUser()
+        {
+            object users = typeof(GameServer.Server).GetField("users_", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server_);
+            return ((System.Collections.Generic.Dictionary<string, GameServer.User>)users)[Utility.PlayerPrefsWrapper.UUID];
         }
 
         protected static GameObject ErrorDialog { get { return GameObject.Find("NetAPI").transform.Find("ConnectionLayer/ErrorDialog").gameObject; } }

@@ -35,26 +35,19 @@ namespace UnityEngine
         public static string persistentDataPath { get { return Folder("persistent"); } }
         public static string temporaryCachePath { get { return Folder("cache"); } }
 
-        /// <summary>The last URL handed to the system browser.</summary>
-        public static string OpenedURL { get; private set; }
-
         /// <summary>Loads the level at the end of the frame, through the builder the host registered.</summary>
         public static void LoadLevel(string name)
         {
             Host.LoadLevel(name);
         }
 
-        /// <summary>Set once the app asked to quit; the host ends its run.</summary>
-        public static bool QuitRequested { get; private set; }
-
+        /// <summary>As in the editor, the app goes on: the host ends its run.</summary>
         public static void Quit()
         {
-            QuitRequested = true;
         }
 
         public static void OpenURL(string url)
         {
-            OpenedURL = url;
             Debug.Log("OpenURL " + url);
         }
 

@@ -18,21 +18,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName)
         {
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Host.StopCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Host.StopAllCoroutines(this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class YieldInstruction

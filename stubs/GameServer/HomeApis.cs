@@ -17,8 +17,7 @@ namespace GameServer
         public const int GateKeyPrice = 90;
         /// <summary>Friends it takes to open a gate, as many as the gate window shows.</summary>
         public const int GateHelpers = 3;
-        /// <summary>Gold short; the month's purchase limit reached; a purchase already credited.</summary>
-        public const int LackBalance = 111;
+        /// <summary>The month's purchase limit reached; a purchase already credited.</summary>
         public const int PurchaseLimit = 115;
         public const int AlreadyCommitted = 116;
         /// <summary>A request that the user's state does not allow (lives left, a message gone...).</summary>
@@ -32,7 +31,7 @@ namespace GameServer
         private JsonObject LifeBuy(User user, JsonObject request)
         {
             if (user.Lives(Now) > 0) return Answer(Refused);
-            if (!user.Spend(LifeFullPrice)) return Answer(LackBalance);
+            if (!user.Spend(LifeFullPrice)) return Answer(GoldShort);
             user.RecoveryTime = Now;
             return Answer(0, new JsonObject { ["life"] = Life(user) });
         }
@@ -66,7 +65,7 @@ namespace GameServer
         {
             int stage = user.Deepest + 1;
             if (stage != GateStage || GateOf(user, stage).Open) return Answer(Refused);
-            if (!user.Spend(GateKeyPrice)) return Answer(LackBalance);
+            if (!user.Spend(GateKeyPrice)) return Answer(GoldShort);
             OpenGate(user, stage);
             return Answer(0);
         }

@@ -94,10 +94,6 @@ namespace UnityEngine
         internal bool isAsset_;
         private readonly Transform transform_;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }
@@ -135,7 +131,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        public Component AddComponent(Type type)
+        private Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
@@ -297,7 +293,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return gameObject_; } }
         public Transform transform { get { return gameObject_.transform; } }
-        public string tag { get { return gameObject_.tag; } set { gameObject_.tag = value; } }
 
         public override string name
         {
@@ -313,11 +308,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return gameObject_.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObject_.GetComponentsInChildren<T>(includeInactive);
         }
     }
 

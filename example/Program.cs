@@ -32,6 +32,16 @@ namespace Example
                 terms.transform.Find("Confirm").GetComponent<Button>().onClick.Invoke();
             }
             if (!RunTo("Home", "InGameScene")) return 1;
+            if (Application.loadedLevelName == "InGameScene")
+            {
+                Console.WriteLine("Playing the stage by touch");
+                if (!Player.Play()) return 1;
+                Player.Press("ResultClear(Clone)", "NextButton");
+                if (!RunTo("Home")) return 1;
+                APICommon.Stage cleared = ConnectionData.Instance.Stages[GlobalValue.Instance.selectedStageID];
+                Console.WriteLine("Stage " + GlobalValue.Instance.selectedStageID + " cleared: score " + cleared.GetScore_() + ", grade " + cleared.GetGrade_()
+                    + ", deepest stage " + ConnectionData.Instance.DeepestStageID);
+            }
 
             ConnectionData data = ConnectionData.Instance;
             Console.WriteLine("Login stored: user " + (FacebookController.Instance.IsLogin() ? "Facebook " + FacebookController.Instance.UserID : "guest")

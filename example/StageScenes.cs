@@ -97,13 +97,23 @@ namespace Example
                 GameObject cell = Node("Cell" + i, sheet.transform);
                 SerializableDictionary.BingoCellStateGameObjectDictionary states = new SerializableDictionary.BingoCellStateGameObjectDictionary();
                 foreach (BingoCell.State state in System.Enum.GetValues(typeof(BingoCell.State))) states[state] = Node(state.ToString(), cell.transform);
-                cells[i] = Add<BingoCell>(cell, "no_", Label("No", cell), "animator_", Add<Animator>(cell), "bingoCellState_", states,
+                cells[i] = Add<BingoCell>(cell, "no_", Label("No", cell), "animator_", CellAnimator(cell), "bingoCellState_", states,
                     "normalFont_", new Font(), "hitFont_", new Font());
                 Add<Button>(cell).onClick.AddListener(cells[i].OnPushCell);
             }
             BingoSheetContent content = Add<BingoSheetContent>(sheet, "cells_", cells, "missionText_", Label("MissionText", sheet));
             Button("CloseButton", sheet).onClick.AddListener(content.OnPushClose);
             return sheet;
+        }
+
+        /// <summary>A bingo cell's animator: its Hit and Bingo clips end by clearing the cell's animation flag.</summary>
+        private static Animator CellAnimator(GameObject cell)
+        {
+            Animator animator = Add<Animator>(cell);
+            Host.AnimatorState(animator, "Idle");
+            Host.AnimatorState(animator, "Hit", (0.5f, "animation_", false));
+            Host.AnimatorState(animator, "Bingo", (1f, "animation_", false));
+            return animator;
         }
 
         /// <summary>The InGameScene: its script, which instantiates the InGameMain prefab.</summary>
@@ -116,15 +126,17 @@ namespace Example
 
         /// <summary>
         /// The InGameMain prefab: the containers its script finds by name, the stage data, the
-        /// camera and UI canvas, and the prefabs of the stage's objects and windows. The stages'
-        /// data (LocalMaster/InGameData.json) has no blocks or trees and frame/bg 0 (the first ones).
+        /// camera (the main camera, which turns touches into the field's points) and UI canvas, and
+        /// the prefabs of the stage's objects, effects and windows. The stages' data
+        /// (LocalMaster/InGameData.json) has no blocks or trees and frame/bg 0 (the first ones): a
+        /// field of 7 by 9 inside the frame's walls.
         /// </summary>
         private static GameObject InGameMainPrefab()
         {
             GameObject main = Host.Prefab("InGameMain");
             foreach (string top in new[] { "Circle", "Enemy", "Block", "Tree", "Effect", "BG", "Grass", "Frame" }) Node(top, main.transform);
             Add<Canvas>(Node("UICanvas", main.transform));
-            Add<Camera>(Node("InGameCamera", main.transform));
+            Add<Camera>(Node("InGameCamera", main.transform)).gameObject.tag = "MainCamera";
             Add<InGameStageData>(main);
             GameObject frame = Host.Prefab("Frame");
             foreach (string side in new[] { "FrameR:4", "FrameL:-4", "FrameU:0:5", "FrameD:0:-5" })
@@ -147,8 +159,78 @@ namespace Example
                 "prefabUIHead", HeaderPrefab(), "prefabResultFaild", FailedResultPrefab(), "prefabWindEffect", wind, "prefabWebView", web,
                 "prefabInGameItemUseWindow", ItemUseWindowPrefab(), "prefabProductBuyResultWindow", ItemBoughtWindowPrefab(),
                 "prefabContinueWindow", ContinueWindowPrefab(), "prefabBuyGoldWindow", BuyGoldWindow(null, Host.Prefab("BuyGoldWindow")), "prefabBirthWindow", BirthWindow(null, Host.Prefab("BirthWindow")),
-                "prefabInGameOptionWindow", OptionWindowPrefab(), "prefabInGameBeginTitle", BeginTitlePrefab(), "prefabTutorial", Host.Prefab("Tutorial"));
+                "prefabInGameOptionWindow", OptionWindowPrefab(), "prefabInGameBeginTitle", BeginTitlePrefab(), "prefabTutorial", TutorialPrefab(),
+                "prefabMyCircle", CirclePrefab("MyCircle"), "prefabCircle", CirclePrefab("Circle"), "prefabCalcCircle", Host.Prefab("CalcCircle"),
+                "prefabBlock", BlockPrefab(), "prefabTree", TreePrefab(), "prefabResultClear", ClearResultPrefab(),
+                "prefabMessageReady", Host.Prefab("MessageReady"), "prefabMessageStart", Host.Prefab("MessageStart"),
+                "prefabMessageTimeup", Host.Prefab("MessageTimeup"), "prefabBarierEffect", Host.Prefab("BarierEffect"),
+                "prefabHurryEffect", Host.Prefab("HurryEffect"), "prefabClearTreeScore", TreeScorePrefab());
             return main;
+        }
+
+        /// <summary>A circle (beans.GameCircle), held (MyCircle) or placed (Circle), with its bubble's animator and its effects.</summary>
+        private static GameObject CirclePrefab(string name)
+        {
+            GameObject circle = Host.Prefab(name);
+            circle.layer = LayerMask.NameToLayer(name);
+            Add<Animator>(At(circle, "Circle/bubble"));
+            circle.AddComponent<Rigidbody2D>();
+            Add<GameCircle>(circle, "prefabCircleDamage", Host.Prefab("CircleDamage"), "prefabCircleBroken", Host.Prefab("CircleBroken"));
+            return circle;
+        }
+
+        /// <summary>A block (beans.GameBlock) with its one kind of rock.</summary>
+        private static GameObject BlockPrefab()
+        {
+            GameObject block = Host.Prefab("Block");
+            block.layer = LayerMask.NameToLayer("Block");
+            Add<GameBlock>(block, "prefabBlocks", new[] { Host.Prefab("Rock") });
+            return block;
+        }
+
+        /// <summary>A tree seed (beans.GameTree) with its one kind of tree, whose grown part has the animator.</summary>
+        private static GameObject TreePrefab()
+        {
+            GameObject kind = Host.Prefab("Kunugi");
+            Add<Animator>(Node("TreeGrown", kind.transform));
+            GameObject tree = Host.Prefab("Tree");
+            Add<GameTree>(tree, "prefabTrees", new[] { kind });
+            return tree;
+        }
+
+        /// <summary>The score a cleared tree shows.</summary>
+        private static GameObject TreeScorePrefab()
+        {
+            GameObject score = Host.Prefab("ClearTreeScore");
+            Label("ClearTreeScore", score);
+            return score;
+        }
+
+        /// <summary>The tutorial's pages, Phase1 to Phase12, each hidden until its step shows it.</summary>
+        private static GameObject TutorialPrefab()
+        {
+            GameObject tutorial = Host.Prefab("Tutorial");
+            for (int i = 1; i <= 12; i++) Label("Phase" + i, tutorial).gameObject.SetActive(false);
+            return tutorial;
+        }
+
+        /// <summary>
+        /// The clear result (beans.GameResult_Clear_Window): its stage, score and stars, with its
+        /// ranking; Next (1), and Close, which closes the ranking and reports 2.
+        /// </summary>
+        private static GameObject ClearResultPrefab()
+        {
+            GameObject result = Host.Prefab("ResultClear");
+            Add<Text>(At(result, "Tweener/content/Header/(text)Stage"));
+            Add<Image>(At(result, "Tweener/content/StageType"));
+            GameResult_Clear_Window clear = Add<GameResult_Clear_Window>(result, "objTextScore", TextNode(result, "Score"),
+                "objStar1", Node("Star1", result.transform), "objStar2", Node("Star2", result.transform), "objStar3", Node("Star3", result.transform),
+                "prefabRanking", RankingPrefab());
+            Add<Button>(At(result, "NextButton")).onClick.AddListener(() => clear.OnButton(1));
+            Button close = Add<Button>(At(result, "CloseButton"));
+            close.onClick.AddListener(clear.OnClose);
+            close.onClick.AddListener(() => clear.OnButton(2));
+            return result;
         }
 
         /// <summary>An enemy (beans.GameEnemy) and its model, one for each of the 12 types.</summary>
@@ -248,26 +330,34 @@ namespace Example
             return window;
         }
 
-        /// <summary>The in-game option window (beans.InGameOptionWindow).</summary>
+        /// <summary>The in-game option window (beans.InGameOptionWindow): help (3), give up (4), resume (5) and close (6).</summary>
         private static GameObject OptionWindowPrefab()
         {
             GameObject window = Host.Prefab("InGameOptionWindow");
             Add<Image>(At(window, "Tweener/Parent/InGameBeginTitle/Tween/Plate/StageTypeIcon"));
             Add<Text>(At(window, "Tweener/Parent/InGameBeginTitle/Tween/Plate/(Text)Goal"));
             Add<Text>(At(window, "Tweener/Parent/InGameBeginTitle/Tween/Plate/(text)StageLevel"));
-            Add<InGameOptionWindow>(window, "transformTween_", Add<UITween.TweenScale>(window),
+            InGameOptionWindow option = Add<InGameOptionWindow>(window, "transformTween_", Add<UITween.TweenScale>(window),
                 "bgmSlider_", Add<Slider>(Node("Bgm", window.transform)), "seSlider_", Add<Slider>(Node("Se", window.transform)));
+            string[] buttons = { "HelpButton", "GiveUpButton", "ResumeButton", "CloseButton" };
+            for (int i = 0; i < buttons.Length; i++)
+            {
+                int num = i + 3;
+                Button(buttons[i], window).onClick.AddListener(() => option.OnButton(num));
+            }
             return window;
         }
 
         /// <summary>
-        /// The stage's begin title (beans.InGameBeginTitle) with its countdown, whose animation
-        /// events call InGameCountDown.CountDownCall(3..0).
+        /// The stage's begin title (beans.InGameBeginTitle) with its countdown, whose clip's
+        /// events call InGameCountDown.CountDownCall with 3, 2, 1 and 0, a second apart.
         /// </summary>
         private static GameObject BeginTitlePrefab()
         {
             GameObject title = Host.Prefab("InGameBeginTitle");
-            Add<InGameCountDown>(At(title, "Tween/CountDown"));
+            GameObject countDown = At(title, "Tween/CountDown");
+            Add<InGameCountDown>(countDown);
+            Host.AnimatorState(Add<Animator>(countDown), "CountDown", (0f, "CountDownCall", 3), (1f, "CountDownCall", 2), (2f, "CountDownCall", 1), (3f, "CountDownCall", 0));
             Add<Text>(At(title, "Tween/Plate/(Text)Goal"));
             Add<Text>(At(title, "Tween/Plate/(text)StageLevel"));
             Add<Image>(At(title, "Tween/Plate/StageTypeIcon"));
@@ -275,14 +365,16 @@ namespace Example
             return title;
         }
 
-        /// <summary>The failed result (beans.GameResult_Faild_Window): retry (1) and close (2) buttons, with its ranking.</summary>
+        /// <summary>The failed result (beans.GameResult_Faild_Window): retry (1), and close, which closes the ranking and reports 2.</summary>
         private static GameObject FailedResultPrefab()
         {
             GameObject result = Host.Prefab("ResultFaild");
             Add<Text>(At(result, "Tweener/content/Header/(text)Level_num"));
             GameResult_Faild_Window failed = Add<GameResult_Faild_Window>(result, "prefabRanking", RankingPrefab());
             Add<Button>(At(result, "RetryButton")).onClick.AddListener(() => failed.OnButton(1));
-            Add<Button>(At(result, "CloseButton")).onClick.AddListener(() => failed.OnButton(2));
+            Button close = Add<Button>(At(result, "CloseButton"));
+            close.onClick.AddListener(failed.OnClose);
+            close.onClick.AddListener(() => failed.OnButton(2));
             return result;
         }
 

@@ -11,22 +11,23 @@ namespace Game.Tests
 {
     /// <summary>
     /// The stage play: stage select, the InGameScene's start and end, continue, items and bingo,
-    /// each run from where the player starts it. The puzzle needs touches, which the Unity
-    /// stand-in has not: a clear is reported the way InGameMain reports it (its end type, score
-    /// and grade), and its countdown's animation events are called in the animator's place.
+    /// each run from where the player starts it; the puzzle is played by touch (Example.Player).
     /// </summary>
     public class StagePlayTests : StandInTest
     {
         [Fact]
-        public void TutorialEndReportsTheClearAndOpensStageTwo()
+        public void TutorialPlayedByTouchClearsByAreaAndOpensStageTwo()
         {
             BootAndPlay();
-            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
+            Assert.True(Example.Player.Play());
+            int score = int.Parse(Find<Text>(GameObject.Find("ResultClear(Clone)"), "Score").text);
+            Assert.True(score > 0);
+            Example.Player.Press("ResultClear(Clone)", "NextButton");
             RunUntil(() => Application.loadedLevelName == "Home");
             Assert.Equal(GlobalValue.enumMapRetType.type_tutorial, GlobalValue.Instance.mapRetType);
             Assert.Equal(2, ConnectionData.Instance.DeepestStageID);
-            Assert.Equal(1500, ConnectionData.Instance.Stages[1].GetScore_());
-            Assert.Equal(new[] { 1500, 2 }, ServerUser().Stages[1]);
+            Assert.Equal(score, ConnectionData.Instance.Stages[1].GetScore_());
+            Assert.Equal(score, ServerUser().Stages[1][0]);
             Host.Frame();
             Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
             tutorial.OnTouchScreen();
@@ -54,8 +55,7 @@ namespace Game.Tests
         public void StageWindowOfAFacebookPlayerRanksTheFriendsScores()
         {
             BootAndPlay(facebook: true);
-            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
-            RunUntil(() => Application.loadedLevelName == "Home");
+            int friendScore = ClearTheStage(100f);
             long friendId = FacebookController.Instance.UserID;
 
             Host.Reset();
@@ -64,12 +64,12 @@ namespace Game.Tests
             Facebook.Unity.FB.NewUser();
             Facebook.Unity.FB.AddFriend(friendId.ToString(), "Friend");
             BootAndPlay(facebook: true);
-            ReportEnd(InGameMain.enumInGameEndType.clear, 900, 1);
-            RunUntil(() => Application.loadedLevelName == "Home");
+            // This player makes only small circles: a lower score than the friend's.
+            int score = ClearTheStage(3f);
             Host.Frame();
             MapStage(1).OnPushOpenStage();
             RunUntil(() => StageWindow().GetComponentsInChildren<Home.RankingContent>().Length == 2);
-            Assert.Equal(new[] { "1:Friend:1500", "2:" + FacebookController.Instance.UserName + ":900" }, StageWindow()
+            Assert.Equal(new[] { "1:Friend:" + friendScore, "2:" + FacebookController.Instance.UserName + ":" + score }, StageWindow()
                 .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
                 + Find<Text>(r.gameObject, "Name").text + ":" + Find<Text>(r.gameObject, "Score").text));
         }
@@ -90,6 +90,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackKeyPausesTheStageAndGivingUpFailsItWithoutAContinue()
+        {
+            PlayStage2();
+            Host.PressKey(KeyCode.Escape);
+            GameObject option = null;
+            RunUntil(() => (option = GameObject.Find("InGameOptionWindow(Clone)")) != null);
+            Press(option, "GiveUpButton");
+            RunUntil(() => GameObject.Find("ResultFaild(Clone)") != null && GameMain().checkGameMainStateStep() == 2);
+            Assert.Null(GameObject.Find("ContinueWindow(Clone)"));
+            Press(GameObject.Find("ResultFaild(Clone)"), "CloseButton");
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Assert.Equal(GlobalValue.enumMapRetType.type_failed, GlobalValue.Instance.mapRetType);
+        }
+
+        [Fact]
         public void ContinueSpendsGoldAddsTimeAndWhenShortOpensTheBirthThenGoldWindow()
         {
             PlayStage2();
@@ -99,8 +114,8 @@ namespace Game.Tests
             Assert.Equal(10, ServerUser().Gold);
             Assert.Equal(10, ConnectionData.Instance.GoldCount);
             Press(GameObject.Find("ContinueCompleteWindow(Clone)"), "OKButton");
+            // The countdown runs again before the play goes on.
             RunUntil(() => !continueWindow.activeSelf && GameObject.Find("InGameBeginTitle(Clone)") != null);
-            CountDown();
             RunUntil(() => GameMain().GetContinueCount() == 1 && GameObject.Find("InGameBeginTitle(Clone)") == null);
             Assert.InRange(GameMain().GetLeftTime(), 14f, 15f);
 
@@ -115,24 +130,29 @@ namespace Game.Tests
         public void StageClearSendsTheScoreKeepsTheBestAndOpensTheNextStage()
         {
             PlayStage2();
-            ReportEnd(InGameMain.enumInGameEndType.clear, 2500, 2);
-            RunUntil(() => Application.loadedLevelName == "Home");
+            // Circles of up to 6 in a chain score more than one large circle.
+            int best = ClearTheStage(6f);
+            int grade = ConnectionData.Instance.Stages[2].GetGrade_();
             Assert.Equal(GlobalValue.enumMapRetType.type_clear, GlobalValue.Instance.mapRetType);
-            Assert.Equal(new[] { 2500, 2 }, ServerUser().Stages[2]);
+            Assert.Equal(new[] { best, grade }, ServerUser().Stages[2]);
             Assert.Equal(3, ConnectionData.Instance.DeepestStageID);
             // The player walks to stage 3, whose window then opens.
             RunUntil(() => StageWindow().activeSelf && Find<Text>(StageWindow(), "Level").text == "ステージStage 3");
 
-            // A worse replay keeps the best score and grade, on the server and on the map.
+            // A replay with one large circle scores less, and the best score and grade stay, on the
+            // server and on the map.
             Press(StageWindow(), "CloseButton");
             MapStage(2).OnPushOpenStage();
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");
-            ReportEnd(InGameMain.enumInGameEndType.clear_close, 1000, 1);
+            Assert.True(Example.Player.Play(100f));
+            Assert.True(int.Parse(Find<Text>(GameObject.Find("ResultClear(Clone)"), "Score").text) < best);
+            Example.Player.Press("ResultClear(Clone)", "CloseButton");
             RunUntil(() => Application.loadedLevelName == "Home");
-            Assert.Equal(new[] { 2500, 2 }, ServerUser().Stages[2]);
-            Assert.Equal(2500, ConnectionData.Instance.Stages[2].GetScore_());
-            Assert.Equal(2, ConnectionData.Instance.Stages[2].GetGrade_());
+            Assert.Equal(GlobalValue.enumMapRetType.type_close, GlobalValue.Instance.mapRetType);
+            Assert.Equal(new[] { best, grade }, ServerUser().Stages[2]);
+            Assert.Equal(best, ConnectionData.Instance.Stages[2].GetScore_());
+            Assert.Equal(grade, ConnectionData.Instance.Stages[2].GetGrade_());
             Assert.Equal(3, ConnectionData.Instance.DeepestStageID);
         }
 
@@ -179,7 +199,6 @@ namespace Game.Tests
             Press(bingo, "SelectButton");
             // The sheet's "start bingo" cell clears: its animation plays, then the progress is saved.
             RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Any(c => c.IsAnimation));
-            EndCellAnimations(bingo);
             RunUntil(() => Utility.Reader.ReadText(LoadFilePath.BingoMissionFilePath) != null);
             Bingo.BingoLocalMissionData saved = new Bingo.BingoLocalMissionData();
             saved.Load();
@@ -190,18 +209,15 @@ namespace Game.Tests
             MapStage(1).OnPushOpenStage();
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");
-            ReportEnd(InGameMain.enumInGameEndType.clear, 3000, 3);
-            RunUntil(() => Application.loadedLevelName == "Home");
+            ClearTheStage(100f);
             GameObject badge = GameObject.Find("BingoIcon").transform.Find("Badge").gameObject;
             RunUntil(() => badge.activeSelf);
 
             Press(GameObject.Find("BingoIcon"), "BingoIcon");
             bingo = GameObject.Find("BingoWindow");
             RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 2);
-            EndCellAnimations(bingo);
             // The row's line plays, then the reward window shows the row's reward.
             RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 3);
-            EndCellAnimations(bingo);
             RunUntil(() => GameObject.Find("BingoCompleteWindow") != null && Find<Text>(bingo, "Text").text == "10ジェム");
             Assert.Equal(110, ServerUser().Gold);
             Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, ServerUser().BingoMissions[1]);
@@ -294,8 +310,7 @@ namespace Game.Tests
         private static void PlayerAtHome()
         {
             BootAndPlay();
-            ReportEnd(InGameMain.enumInGameEndType.clear, 1500, 2);
-            RunUntil(() => Application.loadedLevelName == "Home");
+            ClearTheStage(100f);
             Host.Frame();
             Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
             tutorial.OnTouchScreen();
@@ -309,15 +324,17 @@ namespace Game.Tests
             PlayerAtHome();
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");
-            StageBuilt();
-            CountDown();
             RunUntil(() => GameObject.Find("Enemy(Clone)") != null);
         }
 
-        /// <summary>The countdown's last animation event.</summary>
-        private static void CountDown()
+        /// <summary>Plays the stage by touch, no circle past the largest size, to its clear; Next, then back on Home. Returns the score.</summary>
+        private static int ClearTheStage(float largest)
         {
-            UnityEngine.Object.FindObjectOfType<InGameCountDown>().CountDownCall(0);
+            Assert.True(Example.Player.Play(largest));
+            int score = int.Parse(Find<Text>(GameObject.Find("ResultClear(Clone)"), "Score").text);
+            Example.Player.Press("ResultClear(Clone)", "NextButton");
+            RunUntil(() => Application.loadedLevelName == "Home");
+            return score;
         }
 
         /// <summary>Runs the puzzle untouched until its time is up and the continue window shows.</summary>
@@ -343,24 +360,6 @@ namespace Game.Tests
             return UnityEngine.Object.FindObjectOfType<InGameMain>();
         }
 
-        /// <summary>Waits until InGameMain has built the stage and waits for its countdown.</summary>
-        private static InGameMain StageBuilt()
-        {
-            RunUntil(() => GameMain() != null && GameMain().checkGameMainStateStep() == 1);
-            return GameMain();
-        }
-
-        /// <summary>Reports the end of the puzzle as InGameMain does once its result is closed.</summary>
-        private static void ReportEnd(InGameMain.enumInGameEndType type, int score, int grade)
-        {
-            InGameMain main = StageBuilt();
-            Host.SetField(main, "stageScore", score);
-            Host.SetField(main, "stageRank", grade);
-            Host.SetField(main, "endType", type);
-            Type state = typeof(InGameMain).GetNestedType("enumState", BindingFlags.NonPublic);
-            Host.SetField(main, "state", Enum.Parse(state, "end"));
-        }
-
         private static GameObject StageWindow()
         {
             return GameObject.Find("HomeRoot").transform.Find("Windows/StageWindow").gameObject;
@@ -375,12 +374,6 @@ namespace Game.Tests
         {
             FieldInfo stageId = typeof(Home.Stage).GetField("id_", BindingFlags.Instance | BindingFlags.NonPublic);
             return GameObject.Find("HomeRoot").GetComponentsInChildren<Home.Stage>().First(s => (int)stageId.GetValue(s) == id);
-        }
-
-        /// <summary>Ends the cells' animations, as their animator's clips do.</summary>
-        private static void EndCellAnimations(GameObject bingo)
-        {
-            foreach (Bingo.BingoCell cell in bingo.GetComponentsInChildren<Bingo.BingoCell>()) Host.SetField(cell, "animation_", false);
         }
 
         private static void Press(GameObject root, string button)

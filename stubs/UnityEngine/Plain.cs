@@ -1,8 +1,10 @@
 // Plain stand-ins for the parts of Unity that draw, animate, simulate or read the device:
-// renderers, Camera, Canvas, Animator (a played state ends at once), ParticleSystem, Physics2D
-// (no hits), Input (no touches, no keys), GUI (no clicks but those a host makes) and the Android
-// bridge (default answers).
+// renderers, Camera, Canvas, Animator (states and their clips' events as the host gives them),
+// ParticleSystem, Physics2D (no hits), Input (the touches and keys the host gives), GUI (no
+// clicks but those a host makes) and the Android bridge (default answers).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -57,15 +59,27 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string name_;
+        internal float normalizedTime_;
 
         public bool IsName(string name) { return name_ == name; }
-        public float normalizedTime { get { return 1f; } }
+        public float normalizedTime { get { return normalizedTime_; } }
         public int fullPathHash { get { return Animator.StringToHash(name_ ?? string.Empty); } }
     }
 
+    /// <summary>
+    /// Plays the states that the host gave it (Host.AnimatorState: in Unity, the controller and
+    /// its clips are assets): the first is the default state, played from its start each time the
+    /// animator is enabled; Play starts another. Each frame the state's time runs on by deltaTime
+    /// times speed, and the clip's events whose time has come are sent, in order, as Unity sends a
+    /// clip's events. Parameters (SetBool, SetTrigger) drive no transitions.
+    /// </summary>
     public class Animator : Behaviour
     {
+        internal List<KeyValuePair<string, (float time, string name, object value)[]>> states_ = new List<KeyValuePair<string, (float, string, object)[]>>();
         private string state_;
+        private (float time, string name, object value)[] events_ = new (float, string, object)[0];
+        private float time_;
+        private int sent_;
 
         public float speed { get; set; } = 1f;
 
@@ -79,15 +93,51 @@ namespace UnityEngine
             }
         }
 
-        public void Play(string stateName) { state_ = stateName; }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { state_ = stateNameHash.ToString(); }
+        public void Play(string stateName) { Enter(stateName, 0f); }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            string name = states_.Select(s => s.Key).FirstOrDefault(n => StringToHash(n) == stateNameHash) ?? state_;
+            Enter(name, normalizedTime * Length());
+        }
+
         public void SetBool(string name, bool value) { }
         public void SetTrigger(string name) { }
         public bool IsInTransition(int layerIndex) { return false; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { name_ = state_ };
+            float length = Length();
+            return new AnimatorStateInfo { name_ = state_, normalizedTime_ = length > 0 ? time_ / length : 1f };
+        }
+
+        private void OnEnable()
+        {
+            if (states_.Count > 0) Enter(states_[0].Key, 0f);
+        }
+
+        private void Update()
+        {
+            time_ += Time.deltaTime * speed;
+            while (sent_ < events_.Length && events_[sent_].time <= time_)
+            {
+                (float time, string name, object value) e = events_[sent_++];
+                foreach (Component c in gameObject.components_.ToList()) Host.Animate(c, e.name, e.value);
+            }
+        }
+
+        private void Enter(string state, float time)
+        {
+            state_ = state;
+            events_ = states_.FirstOrDefault(s => s.Key == state).Value ?? new (float, string, object)[0];
+            time_ = time;
+            sent_ = events_.Count(e => e.time < time);
+        }
+
+        /// <summary>The clip's length: the time of its last event.</summary>
+        private float Length()
+        {
+            return events_.Length > 0 ? events_[events_.Length - 1].time : 0f;
         }
     }
 
@@ -134,17 +184,58 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get { return 0; } }
-        public Vector2 position { get { return Vector2.zero; } }
-        public TouchPhase phase { get { return TouchPhase.Began; } }
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode { Escape }
 
+    /// <summary>
+    /// The touches and keys that the host gives (Host.SetTouch, Host.PressKey), as the device
+    /// reports them frame by frame: a finger put down is Began on its first frame, then Moved or
+    /// Stationary, and Ended on the frame after it is lifted; a key is down for one frame.
+    /// </summary>
     public static class Input
     {
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        private static readonly Dictionary<int, Vector2?> fingers_ = new Dictionary<int, Vector2?>();
+        private static readonly List<KeyCode> pressed_ = new List<KeyCode>();
+        private static KeyCode[] down_ = new KeyCode[0];
+        private static Touch[] touches_ = new Touch[0];
+
+        public static Touch[] touches { get { return touches_; } }
+        public static bool GetKeyDown(KeyCode key) { return Array.IndexOf(down_, key) >= 0; }
+
+        internal static void SetTouch(int fingerId, Vector2? position) { fingers_[fingerId] = position; }
+        internal static void PressKey(KeyCode key) { pressed_.Add(key); }
+
+        /// <summary>The device's state for the frame that begins.</summary>
+        internal static void NextFrame()
+        {
+            List<Touch> now = new List<Touch>();
+            foreach (Touch t in touches_.Where(t => t.phase != TouchPhase.Ended))
+            {
+                Vector2? at = fingers_[t.fingerId];
+                TouchPhase phase = at == null ? TouchPhase.Ended : (at.Value == t.position ? TouchPhase.Stationary : TouchPhase.Moved);
+                now.Add(new Touch { fingerId = t.fingerId, position = at ?? t.position, phase = phase });
+            }
+            foreach (KeyValuePair<int, Vector2?> f in fingers_.Where(f => f.Value != null && now.All(t => t.fingerId != f.Key)))
+            {
+                now.Add(new Touch { fingerId = f.Key, position = f.Value.Value, phase = TouchPhase.Began });
+            }
+            foreach (int lifted in fingers_.Where(f => f.Value == null).Select(f => f.Key).ToList()) fingers_.Remove(lifted);
+            touches_ = now.ToArray();
+            down_ = pressed_.ToArray();
+            pressed_.Clear();
+        }
+
+        internal static void Reset()
+        {
+            fingers_.Clear();
+            pressed_.Clear();
+            down_ = new KeyCode[0];
+            touches_ = new Touch[0];
+        }
     }
 
     public class GUIStyle

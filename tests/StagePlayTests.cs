@@ -196,6 +196,8 @@ namespace Game.Tests
             Press(GameObject.Find("BingoIcon"), "BingoIcon");
             GameObject bingo = GameObject.Find("BingoWindow");
             RunUntil(() => bingo.activeSelf && NetAPI.Instance.IsConnectionTask() == false);
+            // The player waits for the window to finish opening.
+            for (int i = 0; i < 30; i++) Host.Frame();
             Press(bingo, "SelectButton");
             // The sheet's "start bingo" cell clears: its animation plays, then the progress is saved.
             RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Any(c => c.IsAnimation));

@@ -294,7 +294,7 @@ namespace Example
             return window;
         }
 
-        /// <summary>The item bought window (Item.ItemBuyCompleteWindow), OK wired to OnPushOK.</summary>
+        /// <summary>The item bought window (Item.ItemBuyCompleteWindow), OK wired to OnPushOK; its clip's event calls GoldUpdate.</summary>
         private static GameObject ItemBoughtWindowPrefab()
         {
             GameObject window = Host.Prefab("ItemBuyCompleteWindow");
@@ -302,6 +302,7 @@ namespace Example
                 "headerText_", Label("Header", window), "itemIcon_", Add<Image>(Node("Icon", window.transform)),
                 "itemName_", Label("Name", window), "itemCount_", Label("Count", window));
             Button("OKButton", window).onClick.AddListener(bought.OnPushOK);
+            Host.AnimatorState(Add<Animator>(window), "Show", (0.3f, "GoldUpdate", null));
             return window;
         }
 

@@ -1,7 +1,9 @@
 // Stand-in for Unity's UI (UnityEngine.UI) and events (UnityEngine.Events): components that hold
-// their values, and events that call their listeners. Nothing is drawn.
+// their values (a new slider or field value calls its listeners; a field takes what the host
+// types), and events that call their listeners. Nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -20,21 +22,30 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
+        private readonly List<UnityAction> persistent_ = new List<UnityAction>();
         private readonly List<UnityAction> listeners_ = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners_.Add(call); }
+
+        /// <summary>
+        /// Stand-in only (Unity has no such call at run time): a listener as a scene file holds
+        /// it, called before the others and kept by RemoveAllListeners.
+        /// </summary>
+        public void AddPersistentListener(UnityAction call) { persistent_.Add(call); }
+
         public override void RemoveAllListeners() { listeners_.Clear(); }
 
         internal override UnityEventBase CloneWith(Func<Delegate, Delegate> remap)
         {
             UnityEvent copy = (UnityEvent)Activator.CreateInstance(GetType(), true);
+            foreach (UnityAction call in persistent_) copy.persistent_.Add((UnityAction)remap(call));
             foreach (UnityAction call in listeners_) copy.listeners_.Add((UnityAction)remap(call));
             return copy;
         }
 
         public void Invoke()
         {
-            foreach (UnityAction call in listeners_.ToArray()) call();
+            foreach (UnityAction call in persistent_.Concat(listeners_).ToArray()) call();
         }
     }
 
@@ -124,12 +135,68 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float value { get; set; }
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        private float value_;
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+        /// <summary>A new value calls onValueChanged, as a drag of the handle does.</summary>
+        public float value
+        {
+            get { return value_; }
+            set
+            {
+                if (value_ == value) return;
+                value_ = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 
     public class InputField : Selectable
     {
-        public string text { get; set; } = string.Empty;
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        private string text_ = string.Empty;
+
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+
+        /// <summary>The Text that shows what the field holds.</summary>
+        public Text textComponent { get; set; }
+
+        /// <summary>A new text calls onValueChanged, then shows in the text component.</summary>
+        public string text
+        {
+            get { return text_; }
+            set
+            {
+                string text = value ?? string.Empty;
+                if (text_ == text) return;
+                text_ = text;
+                onValueChanged.Invoke(text);
+                if (textComponent != null) textComponent.text = text;
+            }
+        }
+
+        /// <summary>
+        /// Stand-in only (Unity has no such call): the user types text into the field in place of
+        /// what it held, then leaves it (onEndEdit).
+        /// </summary>
+        public void Type(string typed)
+        {
+            text = typed;
+            onEndEdit.Invoke(text);
+        }
     }
 
     public class ScrollRect : MonoBehaviour

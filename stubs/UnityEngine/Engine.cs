@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine services: Time (advanced by Host.Frame), Application (levels,
 // data folders), Debug, PlayerPrefs (kept in a file), Resources (text files shipped under the
-// output's Resources/ folder; art is a blank placeholder), the asset types, and the attributes.
+// output's Resources/ folder, prefabs the host made; art is a blank placeholder), the asset types,
+// and the attributes.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -119,7 +120,8 @@ namespace UnityEngine
     {
         /// <summary>
         /// A TextAsset is read from the output's Resources folder (null when there is no such
-        /// file); any other asset is a blank placeholder.
+        /// file); a GameObject is the prefab the host made under that path (null when none); any
+        /// other asset is a blank placeholder.
         /// </summary>
         public static T Load<T>(string path) where T : Object
         {
@@ -131,7 +133,7 @@ namespace UnityEngine
                     : null;
                 return file == null ? null : (T)(Object)new TextAsset(File.ReadAllBytes(file)) { name = path };
             }
-            if (typeof(T) == typeof(GameObject)) return (T)(Object)Host.Prefab(path);
+            if (typeof(T) == typeof(GameObject)) return (T)(Object)Host.FindPrefab(path);
             T asset = (T)Activator.CreateInstance(typeof(T), true);
             asset.name = path;
             return asset;

@@ -77,8 +77,10 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
+            if (original is null) throw new ArgumentException("The Object to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) throw new ArgumentException("The Object to instantiate is null.");
+            // An asset (a material): a copy of its values.
+            if (source == null) return (T)original.MemberwiseClone();
             GameObject clone = GameObject.Clone(source);
             if (original is GameObject) return (T)(Object)clone;
             int index = source.components_.IndexOf((Component)(Object)original);

@@ -1,8 +1,10 @@
 // Plain stand-ins for the parts of Unity that draw, animate, simulate or read the device:
 // renderers, Camera, Canvas, Animator (a played state ends at once), ParticleSystem, Physics2D
-// (no hits), Input (no touches, no keys), GUI (no clicks but those a host makes) and the Android
-// bridge (default answers).
+// (no hits), Input (no touches, no keys), GUI (the clicks and typing that a host makes, the labels
+// it draws kept for the host to read) and the Android bridge (the package's version, the push
+// plug-in's registration answered with a token, default answers otherwise).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -165,6 +167,10 @@ namespace UnityEngine
     public static class GUI
     {
         private static string clicked_;
+        private static string typedLabel_;
+        private static string typed_;
+        private static string lastLabel_;
+        private static readonly List<string> shown_ = new List<string>();
 
         /// <summary>Stand-in only: the next GUI.Button with this text reports a click, once.</summary>
         public static void Click(string text)
@@ -172,11 +178,40 @@ namespace UnityEngine
             clicked_ = text;
         }
 
+        /// <summary>
+        /// Stand-in only (Unity has no such call): the user types text into the field beside the
+        /// label with that text; the next TextField or TextArea drawn after it returns it, once.
+        /// </summary>
+        public static void Type(string label, string text)
+        {
+            typedLabel_ = label;
+            typed_ = text;
+        }
+
+        /// <summary>
+        /// Stand-in only (Unity has no such call): the labels drawn by the last frame's OnGUI, for
+        /// the host to read what the screen shows.
+        /// </summary>
+        public static IList<string> Shown { get { return shown_.AsReadOnly(); } }
+
+        /// <summary>Called by the host before each frame's OnGUI.</summary>
+        internal static void BeginFrame()
+        {
+            shown_.Clear();
+            lastLabel_ = null;
+        }
+
         public static GUISkin skin { get; set; } = new GUISkin();
         public static void BeginGroup(Rect position) { }
         public static void EndGroup() { }
         public static void Box(Rect position, string text) { }
-        public static void Label(Rect position, string text) { }
+
+        public static void Label(Rect position, string text)
+        {
+            lastLabel_ = text;
+            shown_.Add(text);
+        }
+
         public static bool Button(Rect position, string text)
         {
             if (clicked_ != text) return false;
@@ -185,25 +220,59 @@ namespace UnityEngine
         }
 
         public static bool Toggle(Rect position, bool value, string text) { return value; }
-        public static string TextField(Rect position, string text) { return text; }
-        public static string TextArea(Rect position, string text) { return text; }
+        public static string TextField(Rect position, string text) { return Typed(text); }
+        public static string TextArea(Rect position, string text) { return Typed(text); }
+
+        private static string Typed(string text)
+        {
+            if (typed_ == null || lastLabel_ != typedLabel_) return text;
+            string typed = typed_;
+            typed_ = null;
+            return typed;
+        }
     }
 
     public class AndroidJavaObject : IDisposable
     {
+        // The installed package, as Android's package manager reports it.
+        private const string PackageName = "com.example.game";
+        private const string VersionName = "1.0.0";
+        private const int VersionCode = 1;
+
         public AndroidJavaObject()
         {
         }
 
-        /// <summary>A Java object answers a plain object; any other type its default value.</summary>
-        public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
-        public T GetStatic<T>(string fieldName) { return Answer<T>(); }
-        public T Get<T>(string fieldName) { return Answer<T>(); }
-        public void CallStatic(string methodName, params object[] args) { }
+        /// <summary>
+        /// A Java object answers a plain object; the activity its package name, the package info
+        /// its version name and code; any other member its default value.
+        /// </summary>
+        public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
+        public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
+        public T Get<T>(string fieldName) { return Answer<T>(fieldName); }
 
-        private static T Answer<T>()
+        /// <summary>
+        /// The push plug-in's registration answers with a new device token as Java plug-ins
+        /// answer: a message (UnitySendMessage) to the method of the object named.
+        /// </summary>
+        public void CallStatic(string methodName, params object[] args)
         {
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default(T);
+            if (methodName != "registerPushNotification") return;
+            GameObject receiver = GameObject.Find((string)args[0]);
+            string token = Guid.NewGuid().ToString("N");
+            foreach (Component c in receiver.components_.ToArray()) Host.Send(c, (string)args[1], token);
+        }
+
+        private static T Answer<T>(string member)
+        {
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject();
+            switch (member)
+            {
+                case "getPackageName": return (T)(object)PackageName;
+                case "versionName": return (T)(object)VersionName;
+                case "versionCode": return (T)(object)VersionCode;
+            }
+            return default(T);
         }
         public IntPtr GetRawObject() { return IntPtr.Zero; }
         public void Dispose() { }

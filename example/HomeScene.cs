@@ -1,6 +1,7 @@
-// The host's part of loading the Home scene: the map (backgrounds, stages and their routes, the
-// player's character), the header icons (the bingo icon opens the bingo window) and the window
-// controller, with the windows built in HomeWindows.cs and StageScenes.cs.
+// The host's part of loading the Home scene: the camera, the map (backgrounds and their
+// decorations, clouds, stages and their routes, the player's character), the tutorial pages, the
+// header icons (each opens its window) and the window controller, with the windows built in
+// HomeWindows.cs and StageScenes.cs.
 using System.Collections.Generic;
 using Home;
 using UnityEngine;
@@ -17,6 +18,10 @@ namespace Example
         public static void Home()
         {
             GameObject root = Node("HomeRoot", null, false);
+            GameObject camera = Node("MainCamera", root.transform);
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0, 568, -10);
+            Add<Camera>(camera).orthographicSize = 568;
 
             GameObject scroll = Node("MapScroll", root.transform);
             GameObject content = Node("Content", scroll.transform);
@@ -66,13 +71,20 @@ namespace Example
                 "mapRoot_", Node("Backgrounds", mapRoot.transform), "completeMapRoot_", completeMap,
                 "decorationRoot_", Node("Decorations", mapRoot.transform), "completeMapImage_", Node("CompleteImage", completeMap.transform).GetComponent<RectTransform>(),
                 "borderLine_", Add<BorderLine>(border, "visibleLine_", Node("Line", border.transform)));
+            MapObjectPrefab();
+            GameObject cloud = Node("Cloud", mapRoot.transform);
+            Add<MeshRenderer>(cloud);
+            Add<Cloud>(cloud, "material_", new Material());
 
             GameObject tutorial = Node("TutorialMap", root.transform);
             TutorialMap tutorialMap = Add<TutorialMap>(tutorial, "pages_", new[] { Node("Page1", tutorial.transform), Node("Page2", tutorial.transform) });
+            Add<Button>(tutorial).onClick.AddListener(tutorialMap.OnTouchScreen);
 
-            Add<LifeIcon>(Node("LifeIcon", header.transform), "lifeNums_", Label("Lives", header), "recoveryTime_", Label("Recovery", header),
+            GameObject lifeIcon = Node("LifeIcon", header.transform);
+            Add<LifeIcon>(lifeIcon, "lifeNums_", Label("Lives", header), "recoveryTime_", Label("Recovery", header),
                 "lifeMaxDeactiveObjects_", new List<GameObject>());
-            Add<GoldIcon>(Node("GoldIcon", header.transform), "goldNum_", Label("Gold", header));
+            GameObject goldIcon = Node("GoldIcon", header.transform);
+            Add<GoldIcon>(goldIcon, "goldNum_", Label("Gold", header));
             GameObject messageIcon = Node("MessageIcon", header.transform);
             Add<MessageUI>(messageIcon, "badge_", Node("Badge", messageIcon.transform), "messageCount_", Label("MessageCount", messageIcon));
 
@@ -81,10 +93,37 @@ namespace Example
                 "touchGuard_", Node("TouchGuard", root.transform), "tutorialMap_", tutorialMap);
             Add<Button>(bingoIcon).onClick.AddListener(home.OnPushBingoIcon);
             bingoIcon.GetComponent<Button>().onClick.AddListener(windowController.ShowBingoWindow);
+            Button lifeButton = Add<Button>(lifeIcon);
+            lifeButton.onClick.AddListener(home.OnPushLifeIcon);
+            lifeButton.onClick.AddListener(windowController.ShowLifeWindow);
+            Button goldButton = Add<Button>(goldIcon);
+            goldButton.onClick.AddListener(home.OnPushGoldIcon);
+            goldButton.onClick.AddListener(windowController.ShowGoldWindowBirthCheck);
+            Button messageButton = Add<Button>(messageIcon);
+            messageButton.onClick.AddListener(home.OnPushMessageIdon);
+            messageButton.onClick.AddListener(windowController.ShowMessageListWindow);
+            Button option = Button("OptionButton", header);
+            option.onClick.AddListener(home.OnPushOption);
+            option.onClick.AddListener(windowController.ShowOptionWindow);
+            Button("FriendRequestButton", header).onClick.AddListener(windowController.ShowFriendRequestWindow);
+            windows.transform.Find("StageWindow/Tween/PlayButton").GetComponent<Button>().onClick.AddListener(home.OnButtonGamePlay);
             root.SetActive(true);
         }
 
-        /// <summary>A stage on the map: its name, its icon in each state, and its route line.</summary>
+        /// <summary>
+        /// The map's decoration (Home.MapObject) that MapDecoration.json places by its type, a
+        /// prefab under Resources ("MapObject/Tree"): it pops when the cleared area reaches it,
+        /// and its picture shows only while in the camera's view (Home.AutoVisible).
+        /// </summary>
+        private static void MapObjectPrefab()
+        {
+            GameObject tree = Host.Prefab("MapObject/Tree");
+            Add<UITween.TweenScale>(tree);
+            Add<MapObject>(tree, "soundType_", 102);
+            Add<AutoVisible>(tree, "cameraTag_", "MainCamera", "objects", new List<GameObject> { Add<Image>(Node("Picture", tree.transform)).gameObject });
+        }
+
+        /// <summary>A stage on the map: its name, its icon in each state (tapped to open the stage), and its route line.</summary>
         private static GameObject StagePrefab()
         {
             GameObject stage = Host.Prefab("Stage");
@@ -99,8 +138,9 @@ namespace Example
             });
             GameObject line = Host.Prefab("MapLine");
             Add<MapLine>(line, "closeLine_", Node("Close", line.transform), "openLine_", Node("Open", line.transform));
-            Add<Stage>(stage, "stageText_", Label("Name", stage), "icon_", stageIcon, "lineRoot_", Node("Lines", stage.transform),
+            Stage script = Add<Stage>(stage, "stageText_", Label("Name", stage), "icon_", stageIcon, "lineRoot_", Node("Lines", stage.transform),
                 "mapLinePrefab_", line, "stageIconData_", StageIcons());
+            Add<Button>(icon).onClick.AddListener(script.OnPushOpenStage);
             return stage;
         }
     }

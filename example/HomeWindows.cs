@@ -1,7 +1,7 @@
 // The host's part of Home's windows: lives, messages, news, gates, gold and birth, options. Each
-// builder makes a window's objects with their serialized fields, and wires its buttons and
-// toggles to the handlers the scene file would; rows and sub-windows that the scripts instantiate
-// are prefabs.
+// builder makes a window's objects with their serialized fields, and wires its buttons, toggles,
+// sliders and fields to the handlers the scene file would; rows and sub-windows that the scripts
+// instantiate are prefabs.
 using System.Collections.Generic;
 using Gold;
 using Home;
@@ -13,8 +13,8 @@ namespace Example
     public static partial class Scenes
     {
         /// <summary>
-        /// Gold.BirthWindow: the year and month fields, then their confirmation. Built on root
-        /// when given (the game's prefab of it).
+        /// Gold.BirthWindow: the year and month fields (their ended edits wired), then their
+        /// confirmation. Built on root when given (the game's prefab of it).
         /// </summary>
         public static GameObject BirthWindow(Transform parent, GameObject root = null)
         {
@@ -22,9 +22,12 @@ namespace Example
             GameObject input = Node("Input", root.transform);
             GameObject confirm = Node("Confirm", root.transform);
             Button ok = Button("OK", input);
+            InputField year = Add<InputField>(Node("Year", input.transform));
+            InputField month = Add<InputField>(Node("Month", input.transform));
             global::Gold.BirthWindow window = Add<global::Gold.BirthWindow>(root, "inputField_", input, "conformField_", confirm, "inputOKButton_", ok,
-                "inputYearText_", Add<InputField>(Node("Year", input.transform)), "inputMonthText_", Add<InputField>(Node("Month", input.transform)),
-                "conformYearText_", Label("Year", confirm), "conformMonthText_", Label("Month", confirm));
+                "inputYearText_", year, "inputMonthText_", month, "conformYearText_", Label("Year", confirm), "conformMonthText_", Label("Month", confirm));
+            year.onEndEdit.AddListener(window.OnYearEditEnd);
+            month.onEndEdit.AddListener(window.OnMonthEditEnd);
             ok.onClick.AddListener(window.OnPushInputOK);
             Button("OK", confirm).onClick.AddListener(window.OnPushConformOK);
             Button("Cancel", confirm).onClick.AddListener(window.OnPushConformCancel);
@@ -56,23 +59,39 @@ namespace Example
             return root;
         }
 
-        /// <summary>Home.LifeRequestWindow: its own friend selector, under its frame.</summary>
+        /// <summary>
+        /// Home.LifeRequestWindow: its own friend selector, under its frame, over a fading mask.
+        /// The window closes when the mask has faded: the selector's close, which closes the window
+        /// again, then waits on the hidden mask.
+        /// </summary>
         public static GameObject FriendRequestWindow(Transform parent)
         {
             GameObject root = Node("FriendRequestWindow", parent, false);
-            Add<LifeRequestWindow>(root, "transformTween_", Add<UITween.TweenScale>(Node("Frame", root.transform)), "lifeSelectorObject_", LifeSelector(null));
+            GameObject mask = Node("Mask", root.transform);
+            Add<Image>(mask);
+            Add<LifeRequestWindow>(root, "transformTween_", Add<UITween.TweenScale>(Node("Frame", root.transform)), "maskTween_", Add<UITween.TweenColor>(mask),
+                "lifeSelectorObject_", LifeSelector(null));
             return root;
         }
 
-        /// <summary>Home.OptionWindow: the volume sliders, the push setting, the pages and the contact id.</summary>
+        /// <summary>
+        /// Home.OptionWindow: the volume sliders, the push setting, the pages, the event history
+        /// and the contact id. Title and Home each have one.
+        /// </summary>
         public static GameObject OptionWindow(Transform parent)
         {
             GameObject root = Node("OptionWindow", parent, false);
             Button push = Button("PushSetting", root);
-            global::Home.OptionWindow window = Add<global::Home.OptionWindow>(root, "bgmSlider_", Add<Slider>(Node("Bgm", root.transform)), "seSlider_", Add<Slider>(Node("Se", root.transform)),
+            Slider bgm = Add<Slider>(Node("Bgm", root.transform));
+            Slider se = Add<Slider>(Node("Se", root.transform));
+            global::Home.OptionWindow window = Add<global::Home.OptionWindow>(root, "bgmSlider_", bgm, "seSlider_", se,
                 "pushSetting_", push, "pushSettingActionObject_", Node("On", push.transform), "pushSettingDeactiveObject_", Node("Off", push.transform),
                 "contacktID_", Label("ContactID", root));
+            bgm.onValueChanged.AddListener(value => window.OnChangedBGM());
+            se.onValueChanged.AddListener(value => window.OnChangedSE());
             push.onClick.AddListener(window.OnChangedPushToggle);
+            Button("Event", root).onClick.AddListener(window.OnPushEvent);
+            Button("BuyInfo", root).onClick.AddListener(window.OnBuyInfo);
             Button("Term", root).onClick.AddListener(window.OnPushTerm);
             Button("Help", root).onClick.AddListener(window.OnPushHelp);
             Button("Contact", root).onClick.AddListener(window.OnPushContact);
@@ -188,6 +207,7 @@ namespace Example
             MessageContent content = Add<MessageContent>(row, "friendIcon_", Add<RawImage>(Node("Friend", row.transform)), "checkbox_", check,
                 "text_", Label("Text", row), "giftIcon_", Add<Image>(Node("Gift", row.transform)), "expire_", Label("Expire", row));
             check.onValueChanged.AddListener(content.OnPushValueChange);
+            check.onValueChanged.AddListener(on => content.OnPushToggleSE());
             Utility.SerializableDictionary.StringSpriteDictionary icons = new Utility.SerializableDictionary.StringSpriteDictionary();
             foreach (string gift in new[] { "Request", "Present", "GateRequest", "Gate" }) icons[gift] = new Sprite();
             Toggle all = Add<Toggle>(Node("AllSelect", messages.transform));
@@ -226,8 +246,9 @@ namespace Example
             GameObject root = parent == null ? Host.Prefab("LifeSelector") : Node("LifeSelector", parent);
             GameObject row = Host.Prefab("RequestContents");
             Toggle tick = Add<Toggle>(Node("Toggle", row.transform));
-            tick.onValueChanged.AddListener(Add<RequestContents>(row, "userName_", Label("Name", row), "image_", Add<RawImage>(Node("Picture", row.transform)),
-                "toggle_", tick).OnChangedValue);
+            RequestContents friend = Add<RequestContents>(row, "userName_", Label("Name", row), "image_", Add<RawImage>(Node("Picture", row.transform)), "toggle_", tick);
+            tick.onValueChanged.AddListener(friend.OnChangedValue);
+            tick.onValueChanged.AddListener(on => friend.OnPushToggleSE());
             Button send = Button("Send", root);
             Toggle all = Add<Toggle>(Node("AllSelect", root.transform));
             global::Home.LifeSelector selector = Add<global::Home.LifeSelector>(root, "friendListContentsRoot_", Node("Friends", root.transform), "requestContentsPrefab_", row,

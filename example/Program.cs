@@ -1,9 +1,12 @@
 // The start. Unity is the host of the game and no registry serves it, so this program does the
 // host's part on the Unity stand-in: it loads the first scene and runs frames, presses Play on
 // the title as a user would (confirming the terms on first boot), and stops when Home, or the
-// tutorial's InGameScene, loads. It prints each level loaded and what was stored. Run it with
-// GAME_SERVER_URL pointing at the game server stand-in (see README.md).
+// tutorial's InGameScene, loads. It prints each level loaded and what was stored. Given a test
+// scene's name (SoundTestScene, TestMain), it starts that scene instead and does its user's part,
+// printing what the scene shows. Run it with GAME_SERVER_URL pointing at the game server stand-in
+// (see README.md).
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +17,7 @@ namespace Example
         public static int Main(string[] args)
         {
             Scenes.Register();
+            if (args.Length > 0) return TestScene(args[0]);
             Application.LoadLevel("BootScene");
             if (!RunTo("Title")) return 1;
             MasterDataManager masters = MasterDataManager.Instance;
@@ -23,6 +27,7 @@ namespace Example
                 + masters.InGameStageData.Count + " in-game stages");
 
             Host.Frame();
+            Console.WriteLine("Title shows: " + GameObject.Find("AppVersion").GetComponent<Text>().text);
             Console.WriteLine("Pressing Play");
             GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
             GameObject terms = GameObject.Find("TermsService");
@@ -38,6 +43,72 @@ namespace Example
                 + ", gold " + data.GoldCount + ", lives " + data.GetLifeStatus().currentLife_
                 + ", deepest stage " + data.DeepestStageID + ", messages " + data.MessageList.Count + ", news " + data.InfoList.Count);
             return 0;
+        }
+
+        /// <summary>Starts a test scene by itself, as the editor plays it, and does its user's part.</summary>
+        private static int TestScene(string name)
+        {
+            Application.LoadLevel(name);
+            Host.Frame();
+            Host.Frame();
+            switch (name)
+            {
+                case "SoundTestScene":
+                    SoundTest();
+                    return 0;
+                case "TestMain":
+                    return HttpTest() ? 0 : 1;
+            }
+            Console.WriteLine("No such test scene: " + name);
+            return 1;
+        }
+
+        /// <summary>Types two sound numbers, and plays and stops each.</summary>
+        private static void SoundTest()
+        {
+            GameObject scene = GameObject.Find("SoundTestScene");
+            Console.WriteLine("Sound numbers: " + Shown(scene, "Length"));
+            foreach (string number in new[] { "4", "10" })
+            {
+                scene.transform.Find("Number").GetComponent<InputField>().Type(number);
+                Console.WriteLine("Typed " + number + ": " + Shown(scene, "Name") + "; pressing Play, then Stop");
+                scene.transform.Find("Play").GetComponent<Button>().onClick.Invoke();
+                Host.Frame();
+                scene.transform.Find("Stop").GetComponent<Button>().onClick.Invoke();
+                Host.Frame();
+            }
+        }
+
+        /// <summary>Presses SESSION, then POST with JSON typed into its field, then GET.</summary>
+        private static bool HttpTest()
+        {
+            Console.WriteLine("Shown: " + string.Join(" | ", GUI.Shown.Skip(2)));
+            if (!PressGui("SESSION")) return false;
+            GUI.Type("JSON:", "{\"typed\":\"by the user\"}");
+            if (!PressGui("POST") || !PressGui("GET")) return false;
+            return true;
+        }
+
+        /// <summary>Presses a button of the GUI and waits for its request, printing the log the scene shows.</summary>
+        private static bool PressGui(string button)
+        {
+            Console.WriteLine("Pressing " + button);
+            GUI.Click(button);
+            Func<bool> idle = () => GUI.Shown.Contains("Phase:MainLoop");
+            if (!Host.RunUntil(() => !idle(), 5f) || !Host.RunUntil(idle, 30f))
+            {
+                Console.WriteLine("Stopped at " + GUI.Shown.FirstOrDefault(s => s.StartsWith("Phase:")));
+                return false;
+            }
+            // The log as shown, a line each, the bytes of a picture as dots.
+            string log = new string(GUI.Shown.Last().Select(c => c == '\n' || (c >= ' ' && c < 127) ? c : '.').ToArray());
+            Console.WriteLine("Log: " + (log.Length == 0 ? "(empty)" : log.Replace("\n", " / ")));
+            return true;
+        }
+
+        private static string Shown(GameObject scene, string text)
+        {
+            return scene.transform.Find(text).GetComponent<Text>().text;
         }
 
         /// <summary>Runs frames until one of the levels loads, printing each level loaded.</summary>

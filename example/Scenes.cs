@@ -19,6 +19,8 @@ namespace Example
             Host.RegisterScene("Title", Title);
             Host.RegisterScene("Home", Home);
             Host.RegisterScene("InGameScene", InGame);
+            Host.RegisterScene("SoundTestScene", SoundTest);
+            Host.RegisterScene("TestMain", HttpTest);
         }
 
         /// <summary>The boot scene, with what lives from there on (Persistent).</summary>
@@ -32,7 +34,8 @@ namespace Example
 
         /// <summary>
         /// What the boot scene holds that lives on through every scene: NetAPI with its connection
-        /// layer (mask, error dialog), and the SoundManager made from its prefab.
+        /// layer (mask, error dialog) and the crash reports (SmartBeat), Facebook's warnings, the
+        /// purchase observer, and the SoundManager made from its prefab.
         /// </summary>
         public static void Persistent()
         {
@@ -45,17 +48,20 @@ namespace Example
             ConnectionLayerController connection = Add<ConnectionLayerController>(layer,
                 "errorDialog_", dialog, "mask_", Node("Mask", layer.transform), "connectiongImage_", Node("ConnectingImage", layer.transform));
             Add<NetAPI>(net, "connectionLayerController_", connection);
+            Add<SmartBeat.SmartBeatBehaviour>(Node("SmartBeat", net.transform));
             net.SetActive(true);
 
             GameObject facebook = Node("FacebookController", null, false);
             GameObject connectWarning = Node("ConnectWarning", facebook.transform, false);
             GameObject disconnectWarning = Node("DisconnectWarning", facebook.transform, false);
             GameObject connectError = Node("ConnectError", facebook.transform, false);
-            Add<FacebookController>(facebook, "connectionLayerController_", connection,
+            Button connectCancel = Button("Cancel", connectWarning);
+            FacebookController facebookController = Add<FacebookController>(facebook, "connectionLayerController_", connection,
                 "connectWarning_", connectWarning, "disconnectWarning_", disconnectWarning, "connectError_", connectError,
-                "connectWarningConfirm_", Button("Confirm", connectWarning), "connectWarningCancel_", Button("Cancel", connectWarning),
+                "connectWarningConfirm_", Button("Confirm", connectWarning), "connectWarningCancel_", connectCancel,
                 "disconnectWarningConfirm_", Button("Confirm", disconnectWarning), "disconnectWarningCancel_", Button("Cancel", disconnectWarning),
                 "connectErrorConfirm_", Button("Confirm", connectError));
+            connectCancel.onClick.AddPersistentListener(facebookController.OnPushLoginWarningCancel);
             facebook.SetActive(true);
 
             GameObject purchase = Node("PurchaseObserver", null, false);
@@ -63,13 +69,19 @@ namespace Example
             Add<Gold.PurchaseObserver>(purchase);
             purchase.SetActive(true);
 
+            UnityEngine.Object.Instantiate(SoundManagerPrefab());
+        }
+
+        /// <summary>The SoundManager prefab, with its SoundData prefab of blank sound files.</summary>
+        private static GameObject SoundManagerPrefab()
+        {
             GameObject soundData = Host.Prefab("SoundData");
             TextAsset[] files = new TextAsset[Enum.GetValues(typeof(SoundFileId)).Length];
             for (int i = 0; i < files.Length; i++) files[i] = new TextAsset(new byte[0]);
             Add<SoundData>(soundData, "soundFileTbl", files);
             GameObject soundManager = Host.Prefab("SoundManager");
             Add<SoundManager>(soundManager, "prefabSoundData", soundData);
-            UnityEngine.Object.Instantiate(soundManager);
+            return soundManager;
         }
 
         /// <summary>The download scene: its progress slider and percent text, and the slider's tween.</summary>
@@ -83,26 +95,55 @@ namespace Example
         }
 
         /// <summary>
-        /// The title: the Play and Facebook buttons, the version text and the terms window shown
-        /// on first boot, their buttons wired to the scene's handlers as in the scene file.
+        /// The title: the Play, Facebook, option and promotion (E mark) buttons, the version text,
+        /// the terms window shown on first boot, the option window and the in-app web page, their
+        /// buttons wired to the scene's handlers as in the scene file.
         /// </summary>
         public static void Title()
         {
             GameObject root = Node("Title", null, false);
+            WebView(root.transform);
             GameObject terms = Node("TermsService", root.transform, false);
             Title.TermsService termsService = Add<Title.TermsService>(terms);
             Button("Confirm", terms).onClick.AddListener(termsService.OnPushComfirm);
             Button("Cancel", terms).onClick.AddListener(termsService.OnPushCancel);
+            Button("Terms", terms).onClick.AddListener(termsService.OnPushTermsService);
             Button play = Button("PlayButton", root);
             Button facebookLogin = Button("FacebookLogin", root);
             Button facebookLogout = Button("FacebookLogout", root);
             Title.TitleScene title = Add<Title.TitleScene>(root, "playButton_", play,
                 "facebookLogin_", facebookLogin.gameObject, "facebookLogout_", facebookLogout.gameObject,
+                "optionWindow_", OptionWindow(root.transform).GetComponent<Home.OptionWindow>(),
                 "appVersion_", Label("AppVersion", root), "termsServiceWindow_", termsService);
             play.onClick.AddListener(title.OnPushPlay);
             facebookLogin.onClick.AddListener(title.OnPushFacebookLogin);
             facebookLogout.onClick.AddListener(title.OnPushFacebookLogout);
+            Button("OptionButton", root).onClick.AddListener(title.OnPushOption);
+            Button("EMark", root).onClick.AddListener(title.OnPushEMark);
             root.SetActive(true);
+        }
+
+        /// <summary>
+        /// The sound test scene: the number field (its text shown by the Text the script reads),
+        /// ended edits wired to OnNumChange, the play (1) and stop (2) buttons to OnUIButton.
+        /// </summary>
+        public static void SoundTest()
+        {
+            GameObject root = Node("SoundTestScene", null, false);
+            InputField number = Add<InputField>(Node("Number", root.transform));
+            number.textComponent = Label("Text", number.gameObject);
+            SoundTestScene scene = Add<SoundTestScene>(root, "prefabSoundManager", SoundManagerPrefab(), "textSeName", Label("Name", root),
+                "inputSeNum", number.textComponent, "textNumLength", Label("Length", root));
+            number.onEndEdit.AddListener(scene.OnNumChange);
+            Button("Play", root).onClick.AddListener(() => scene.OnUIButton(1));
+            Button("Stop", root).onClick.AddListener(() => scene.OnUIButton(2));
+            root.SetActive(true);
+        }
+
+        /// <summary>The HTTP test scene: its script, which draws its fields and buttons itself (OnGUI).</summary>
+        public static void HttpTest()
+        {
+            Add<TestMain>(Node("TestMain", null));
         }
 
         /// <summary>A GameObject, under parent when given.</summary>

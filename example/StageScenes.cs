@@ -12,7 +12,10 @@ namespace Example
 {
     public static partial class Scenes
     {
-        /// <summary>The stage select window (Home.StageSelectWindow) with its ranking, Play wired to OnPushPlay.</summary>
+        /// <summary>
+        /// The stage select window (Home.StageSelectWindow) with its ranking and the panel of the
+        /// grades' conditions (Home.StageEvaluateWindow), Play wired to OnPushPlay.
+        /// </summary>
         public static GameObject StageSelectWindow(Transform parent)
         {
             GameObject window = Node("StageWindow", parent, false);
@@ -26,17 +29,33 @@ namespace Example
             {
                 grade1_ = Node("Grade1", tween.transform), grade2_ = Node("Grade2", tween.transform), grade3_ = Node("Grade3", tween.transform),
             });
+            GameObject evaluate = Node("EvaluateWindow", tween.transform);
+            Add<StageEvaluateWindow>(evaluate, "grade1_", Label("Grade1", evaluate), "grade2_", Label("Grade2", evaluate), "grade3_", Label("Grade3", evaluate));
             Button("PlayButton", tween).onClick.AddListener(stageWindow.OnPushPlay);
             Button("CloseButton", tween).onClick.AddListener(stageWindow.Close);
             return window;
         }
 
-        /// <summary>The friends ranking (Home.RankingWindow), with the rows for the player and for a friend.</summary>
+        /// <summary>
+        /// The friends ranking (Home.RankingWindow): its scrolled list (ScrollControl), the rows for
+        /// the player and for a friend (who is sent a life from it), and the top, mine and invite
+        /// buttons. The mine button's listener stays when the window's Close clears the others.
+        /// </summary>
         private static GameObject RankingPrefab()
         {
             GameObject ranking = Host.Prefab("Ranking");
-            Add<RankingWindow>(ranking, "listContentRoot_", Node("Content", ranking.transform), "mineButton_", Button("MineButton", ranking),
-                "rankingContentMinePrefab_", RankingRow("RankingMine"), "rankingContentPrefab_", RankingRow("RankingFriend"));
+            GameObject scroll = Node("Scroll", ranking.transform);
+            GameObject content = Node("Content", scroll.transform);
+            Add<ScrollRect>(scroll).content = content.GetComponent<RectTransform>();
+            ScrollControl scrollControl = Add<ScrollControl>(scroll, "gridLayoutGroup_", Add<GridLayoutGroup>(content));
+            GameObject friend = RankingRow("RankingFriend");
+            Button("LifeSend", friend).onClick.AddListener(friend.GetComponent<RankingContent>().OnPushLifeSend);
+            Button mine = Button("MineButton", ranking);
+            RankingWindow window = Add<RankingWindow>(ranking, "listContentRoot_", content, "mineButton_", mine, "scrollControl_", scrollControl,
+                "rankingContentMinePrefab_", RankingRow("RankingMine"), "rankingContentPrefab_", friend);
+            mine.onClick.AddPersistentListener(window.OnPushMine);
+            Button("TopButton", ranking).onClick.AddListener(window.OnPushTop);
+            Button("FriendInviteButton", ranking).onClick.AddListener(window.OnPushFriendInvite);
             return ranking;
         }
 

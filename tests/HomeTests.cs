@@ -9,14 +9,14 @@ using Home;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Example.Scenes;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Home's windows, each job from its start, against the server stand-in. Where a job needs the
-    /// player somewhere (lives spent, stages cleared, messages read on another device), the test
-    /// puts the player's server state there before the login.
+    /// Home's windows, each job from its start, against the server stand-in, opened by pressing the
+    /// header's icons and the map's stages. Where a job needs the player somewhere (lives spent,
+    /// stages cleared, messages read on another device), the test puts the player's server state
+    /// there before the login.
     /// </summary>
     public class HomeTests : StandInTest
     {
@@ -53,24 +53,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LifeBuyFillsLivesForGoldAtZeroLivesOnly()
+        public void LifeBuyFillsLivesForGoldAtZeroLives()
         {
             LoginToHome(false, user => user.RecoveryTime = Server.Now + 5 * 1800);
             Press(GameObject.Find("MessageListWindow"), "Close");
-            FindObjectOfType<WindowController>().ShowLifeWindow();
-            GameObject notice = GameObject.Find("LifeNoticeWindow");
+            GameObject notice = OpenLifeWindow();
 
             Press(notice, "BuyVisible");
             Press(notice, "LifeBuyWindow/Buy");
             RunUntil(() => notice.transform.Find("LifeBuyCompleteWindow").gameObject.activeSelf);
-            Assert.Equal(5, ConnectionData.Instance.GetLifeStatus().currentLife_);
-            Assert.Equal(10, ConnectionData.Instance.GoldCount);
+            Host.Frame();
+            Assert.Equal("5", Shown("Lives"));
+            Assert.Equal("10", Shown("Gold"));
             Assert.False(notice.transform.Find("BuyVisible").gameObject.activeSelf);
+        }
 
-            Press(notice, "LifeBuyCompleteWindow/OK");
-            notice.transform.Find("LifeBuyWindow").GetComponent<LifeBuyWindow>().OnPushBuy();
+        [Fact]
+        public void LifeRecoveredWhileTheBuyWindowIsOpenIsNotBought()
+        {
+            LoginToHome(false, user => user.RecoveryTime = Server.Now + 4 * 1800 + 6);
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            GameObject notice = OpenLifeWindow();
+            Press(notice, "BuyVisible");
+
+            RunUntil(() => Shown("Lives") == "1");
+            Press(notice, "LifeBuyWindow/Buy");
             Assert.Equal("ライフが残っています", DialogText("Header"));
-            Assert.Equal(10, ServerUser().Gold);
+            PressDialogButton();
+            Assert.False(notice.transform.Find("LifeBuyWindow").gameObject.activeSelf);
+            Assert.Equal(100, ServerUser().Gold);
         }
 
         [Fact]
@@ -92,30 +103,27 @@ namespace Game.Tests
             SendToFriend(information.transform.Find("LifeSelector"));
             RunUntil(() => !information.activeSelf);
 
-            FindObjectOfType<WindowController>().ShowLifeWindow();
-            GameObject notice = GameObject.Find("LifeNoticeWindow");
+            GameObject notice = OpenLifeWindow();
             Press(notice, "LifeRequest");
             SendToFriend(notice.transform.Find("LifeSelector(Clone)"));
             Press(notice, "Close");
+            Press(GameObject.Find("Header"), "FriendRequestButton");
+            SendToFriend(GameObject.Find("FriendRequestWindow").transform.Find("Frame/LifeSelector(Clone)"));
 
-            FindObjectOfType<StageManager>().OpenStageWindow(4);
-            GameObject gate = null;
-            RunUntil(() => (gate = GameObject.Find("LockStageWindow")) != null);
+            GameObject gate = OpenStage(4, "LockStageWindow");
             Press(gate, "FriendRequest");
             SendToFriend(gate.transform.Find("LifeSelector(Clone)"));
             Press(gate, "Close");
 
-            // A row of the stage window's friend ranking, as its prefab is.
-            GameObject ranking = Node("RankingContent", null, false);
-            RankingContent content = Add<RankingContent>(ranking, "score_", Label("Score", ranking), "name_", Label("Name", ranking),
-                "rank_", Label("Rank", ranking), "picture_", Add<RawImage>(Node("Picture", ranking.transform)));
-            Button("LifeSend", ranking).onClick.AddListener(content.OnPushLifeSend);
-            ranking.SetActive(true);
-            FacebookController.Instance.FindFriendData(friendId, data => content.Setup(new RankingWindow.ScoreData { friendData_ = data, score_ = 1000 }, 1));
-            Press(ranking, "LifeSend");
+            // The friend's row in stage 1's ranking.
+            GameObject stage = OpenStage(1, "StageWindow");
+            Transform row = null;
+            RunUntil(() => (row = stage.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == "RankingFriend(Clone)")) != null);
+            Assert.Equal("Friend", row.Find("Name").GetComponent<Text>().text);
+            Press(row.gameObject, "LifeSend");
 
-            RunUntil(() => friend.Messages.Count == 5);
-            Assert.Equal(new[] { "2 0", "3 0", "4 4", "2 0" }, friend.Messages.Skip(1).Select(m => m.Type + " " + m.Stage).ToArray());
+            RunUntil(() => friend.Messages.Count == 6);
+            Assert.Equal(new[] { "2 0", "3 0", "3 0", "4 4", "2 0" }, friend.Messages.Skip(1).Select(m => m.Type + " " + m.Stage).ToArray());
             Assert.All(friend.Messages.Skip(1), m => Assert.Equal(playerId, m.From));
         }
 
@@ -179,9 +187,8 @@ namespace Game.Tests
         {
             LoginToHome(false, user => ClearStages(user, 3));
             Press(GameObject.Find("MessageListWindow"), "Close");
-            FindObjectOfType<StageManager>().OpenStageWindow(4);
-            GameObject gate = null;
-            RunUntil(() => (gate = GameObject.Find("LockStageWindow")) != null);
+            Assert.Empty(GameObject.Find("Decorations").GetComponentsInChildren<MapObject>());
+            GameObject gate = OpenStage(4, "LockStageWindow");
             Host.Frame();
             Assert.Matches("^(2日23時間59分|3日0時間0分)$", gate.transform.Find("UnlockTime").GetComponent<Text>().text);
 
@@ -194,9 +201,11 @@ namespace Game.Tests
             Press(bought, "OK");
             Assert.False(gate.activeSelf);
 
-            // With no window left, Home opens the next area, then fetches messages and news again.
+            // With no window left, Home opens the next area, its tree growing as the cleared part
+            // reaches it, then fetches messages and news again.
             RunUntil(() => ConnectionData.Instance.DeepestStageID == 5 && ConnectionData.Instance.MessageList.Count == 2);
             Assert.True(ServerUser().Stages.ContainsKey(4));
+            Assert.Equal("MapDecoration1", GameObject.Find("Decorations").GetComponentsInChildren<MapObject>().Single().transform.parent.name);
         }
 
         [Fact]
@@ -204,14 +213,11 @@ namespace Game.Tests
         {
             LoginToHome();
             Press(GameObject.Find("MessageListWindow"), "Close");
-            FindObjectOfType<WindowController>().ShowGoldWindowBirthCheck();
+            Press(GameObject.Find("Header"), "GoldIcon");
             GameObject birth = GameObject.Find("BirthWindow");
-            Gold.BirthWindow birthWindow = birth.GetComponent<Gold.BirthWindow>();
-            birth.transform.Find("Input/Year").GetComponent<InputField>().text = "2000";
-            birthWindow.OnYearEditEnd("2000");
+            birth.transform.Find("Input/Year").GetComponent<InputField>().Type("2000");
             Assert.False(birth.transform.Find("Input/OK").GetComponent<Button>().interactable);
-            birth.transform.Find("Input/Month").GetComponent<InputField>().text = "7";
-            birthWindow.OnMonthEditEnd("7");
+            birth.transform.Find("Input/Month").GetComponent<InputField>().Type("7");
             Press(birth, "Input/OK");
             Assert.Equal("7", birth.transform.Find("Confirm/Month").GetComponent<Text>().text);
             Press(birth, "Confirm/OK");
@@ -243,7 +249,7 @@ namespace Game.Tests
         {
             LoginToHome(false, user => user.Birth = "1990-01");
             Press(GameObject.Find("MessageListWindow"), "Close");
-            FindObjectOfType<WindowController>().ShowGoldWindowBirthCheck();
+            Press(GameObject.Find("Header"), "GoldIcon");
             GameObject shop = null;
             RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
             Prime31.GoogleIAB.ApproveNextPurchase();
@@ -264,32 +270,47 @@ namespace Game.Tests
         [Fact]
         public void OptionsKeepAndApplyVolumesAndSwitchPush()
         {
-            NativePluginManager.Instance.OnRegistered("device-token");
             LoginToHome();
             Press(GameObject.Find("MessageListWindow"), "Close");
-            FindObjectOfType<WindowController>().ShowOptionWindow();
+            Press(GameObject.Find("Header"), "OptionButton");
             GameObject options = GameObject.Find("OptionWindow");
             Host.Frame();
-            Home.OptionWindow window = options.GetComponent<Home.OptionWindow>();
             Assert.Equal(1f, options.transform.Find("Bgm").GetComponent<Slider>().value);
 
-            // What the sliders' change events call.
             options.transform.Find("Bgm").GetComponent<Slider>().value = 0.3f;
-            window.OnChangedBGM();
             options.transform.Find("Se").GetComponent<Slider>().value = 0.6f;
-            window.OnChangedSE();
             Assert.Equal(0.3f, Utility.PlayerPrefsWrapper.BgmVolume);
             Assert.Equal(0.6f, Utility.PlayerPrefsWrapper.SeVolume);
             Assert.Equal(0.3f, SdLibAPI.SdSoundSystem_SoundCtrl_GetVolume(Playing(Sound.SoundFileId.BGM_Map)));
 
-            Assert.Equal("device-token", ServerUser().RegistrationId);
+            // The token the push plug-in gave at the title was sent at login.
+            string token = ServerUser().RegistrationId;
+            Assert.Equal(NativePluginManager.Instance.DeviceToken, token);
+            Assert.NotEmpty(token);
             Press(options, "PushSetting");
             RunUntil(() => !Utility.PlayerPrefsWrapper.Notification);
             Assert.Equal(string.Empty, ServerUser().RegistrationId);
             Assert.True(options.transform.Find("PushSetting/Off").gameObject.activeSelf);
             Press(options, "PushSetting");
             RunUntil(() => Utility.PlayerPrefsWrapper.Notification);
-            Assert.Equal("device-token", ServerUser().RegistrationId);
+            Assert.Equal(token, ServerUser().RegistrationId);
+        }
+
+        [Fact]
+        public void GuestInvitingFromTheRankingIsAskedToSignInAndMayCancel()
+        {
+            LoginToHome();
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            GameObject stage = OpenStage(1, "StageWindow");
+            GameObject warning = GameObject.Find("FacebookController").transform.Find("ConnectWarning").gameObject;
+            for (int i = 0; i < 2; i++)
+            {
+                Press(stage, "Tween/Ranking(Clone)/FriendInviteButton");
+                Assert.True(warning.activeSelf);
+                Press(warning, "Cancel");
+                Assert.False(warning.activeSelf);
+            }
+            Assert.False(FacebookController.Instance.IsLogin());
         }
 
         [Fact]
@@ -312,9 +333,7 @@ namespace Game.Tests
         {
             LoginToHome(false, user => { ClearStages(user, 3); user.RecoveryTime = Server.Now + 5 * 1800; user.FreeGold = 50; });
             Press(GameObject.Find("MessageListWindow"), "Close");
-            WindowController windows = FindObjectOfType<WindowController>();
-            windows.ShowLifeWindow();
-            GameObject notice = GameObject.Find("LifeNoticeWindow");
+            GameObject notice = OpenLifeWindow();
             Press(notice, "BuyVisible");
             Press(notice, "LifeBuyWindow/Buy");
             RunUntil(() => GameObject.Find("BirthWindow") != null);
@@ -322,9 +341,7 @@ namespace Game.Tests
             Assert.Equal(0, ConnectionData.Instance.GetLifeStatus().currentLife_);
             Press(GameObject.Find("BirthWindow"), "Close");
 
-            FindObjectOfType<StageManager>().OpenStageWindow(4);
-            GameObject gate = null;
-            RunUntil(() => (gate = GameObject.Find("LockStageWindow")) != null);
+            GameObject gate = OpenStage(4, "LockStageWindow");
             Press(gate, "Buy");
             Press(gate, "StageLockBuyWindow(Clone)/Buy");
             RunUntil(() => GameObject.Find("BirthWindow") != null);
@@ -358,7 +375,7 @@ namespace Game.Tests
         {
             LoginToHome(false, user => user.Birth = "1990-01");
             Press(GameObject.Find("MessageListWindow"), "Close");
-            FindObjectOfType<WindowController>().ShowGoldWindowBirthCheck();
+            Press(GameObject.Find("Header"), "GoldIcon");
             GameObject shop = null;
             RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
             Press(Row(shop, "Products").gameObject, "Buy");
@@ -369,15 +386,21 @@ namespace Game.Tests
             Assert.Equal(0, ServerUser().ChargeMoneyThisMonth);
         }
 
-        /// <summary>Boots to the title, logs in (with Facebook when asked) and loads Home.</summary>
-        private static void LoginToHome(bool facebook = false, Action<User> setUp = null)
+        /// <summary>Presses the header's life icon: the life window opens.</summary>
+        private static GameObject OpenLifeWindow()
         {
-            BootToTitle();
-            if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
-            if (setUp != null) setUp(ServerUser());
-            RunLoginSequence();
-            Load("Home");
-            Host.Frame();
+            Press(GameObject.Find("Header"), "LifeIcon");
+            return GameObject.Find("LifeNoticeWindow");
+        }
+
+        /// <summary>Taps the stage named so on the map and waits for the window it opens.</summary>
+        private static GameObject OpenStage(int id, string window)
+        {
+            Text name = GameObject.Find("Stages").GetComponentsInChildren<Text>().First(t => t.name == "Name" && t.text == "Stage " + id);
+            Press(name.transform.parent.gameObject, "Icon");
+            GameObject opened = null;
+            RunUntil(() => (opened = GameObject.Find(window)) != null);
+            return opened;
         }
 
         private static void ClearStages(User user, int count)
@@ -408,19 +431,18 @@ namespace Game.Tests
             return window.transform.Find(list).GetChild(0);
         }
 
+        /// <summary>Presses a button that shows.</summary>
         private static void Press(GameObject root, string path)
         {
-            root.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+            Button button = root.transform.Find(path).GetComponent<Button>();
+            Assert.True(button.gameObject.activeInHierarchy, path + " does not show");
+            button.onClick.Invoke();
         }
 
+        /// <summary>What the header shows in the text of that name.</summary>
         private static string Shown(string name)
         {
-            return GameObject.Find(name).GetComponent<Text>().text;
-        }
-
-        private static T FindObjectOfType<T>() where T : UnityEngine.Object
-        {
-            return UnityEngine.Object.FindObjectOfType<T>();
+            return GameObject.Find("Header").GetComponentsInChildren<Text>().First(t => t.name == name).text;
         }
 
         /// <summary>The id of the sound playing from that file.</summary>

@@ -14,7 +14,7 @@ namespace Game.Tests
         public void GuestLoginFillsTheConnectionData()
         {
             BootToTitle();
-            RunLoginSequence();
+            Play();
 
             ConnectionData data = ConnectionData.Instance;
             Assert.Equal(1, data.DeepestStageID);
@@ -45,6 +45,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TitleShowsTheVersionAndOpensThePromotionTheTermsAndTheOptions()
+        {
+            BootToTitle();
+            Assert.Matches(@"^Ver \d", GameObject.Find("AppVersion").GetComponent<Text>().text);
+            GameObject page = GameObject.Find("WebView").transform.Find("Page").gameObject;
+            Press("EMark");
+            Assert.Equal("イチオシゲーム", page.transform.Find("Title").GetComponent<Text>().text);
+            page.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+
+            Press("PlayButton");
+            GameObject.Find("TermsService").transform.Find("Terms").GetComponent<Button>().onClick.Invoke();
+            Assert.True(page.activeSelf);
+            Assert.Equal("利用規約", page.transform.Find("Title").GetComponent<Text>().text);
+            page.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+            GameObject.Find("TermsService").transform.Find("Cancel").GetComponent<Button>().onClick.Invoke();
+
+            Press("OptionButton");
+            GameObject options = GameObject.Find("OptionWindow");
+            options.transform.Find("Se").GetComponent<Slider>().value = 0.5f;
+            Assert.Equal(0.5f, Utility.PlayerPrefsWrapper.SeVolume);
+            options.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+            Assert.False(options.activeSelf);
+        }
+
+        [Fact]
         public void FacebookLoginLoadsUserFriendsAndTheirProgress()
         {
             BootToTitle();
@@ -70,8 +95,7 @@ namespace Game.Tests
         [Fact]
         public void AnswerWithAnErrorCodeGoesThroughTheDialogBackToTitle()
         {
-            BootToTitle();
-            RunLoginSequence();
+            LoginToHome();
             // Another sign-in of the same player replaces this session on the server.
             NetManager net = NetManager.Instance;
             string session = (string)typeof(NetManager).GetField("sessionKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(net);
@@ -81,14 +105,12 @@ namespace Game.Tests
             RunUntil(() => replaced);
             net.SetSessionKey(session);
             net.SetSharedSecurityKey(key);
-            Application.LoadLevel("Home");
-            Host.Frame();
 
-            Login.Response answer = null;
-            NetAPI.Instance.RunLoginAPI(new Login.Request(), response => answer = response, true, false, null);
+            Press("OptionButton");
+            Press("PushSetting");
             RunUntil(() => ErrorDialog.activeSelf);
             Assert.Equal("別の端末でログインしました。\nタイトル画面に戻ります。", DialogText("Message"));
-            Assert.Null(answer);
+            Assert.True(Utility.PlayerPrefsWrapper.Notification);
             PressDialogButton();
             RunUntil(() => Application.loadedLevelName == "Title");
             Assert.Equal(GlobalValue.enumMapRetType.type_boot, GlobalValue.Instance.mapRetType);
@@ -102,6 +124,7 @@ namespace Game.Tests
             RunUntil(() => Application.loadedLevelName == "InGameScene");
         }
 
+        /// <summary>Presses the button of that name that shows.</summary>
         private static void Press(string button)
         {
             GameObject.Find(button).GetComponent<Button>().onClick.Invoke();

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Reflection;
+using System.Linq;
 using System.Text;
 using beans;
 using UnityEngine;
@@ -69,24 +69,16 @@ namespace Game.Tests
         [Fact]
         public void HttpTestScenePostsGetsAndCreatesASession()
         {
-            TestMain scene = Example.Scenes.Add<TestMain>(Example.Scenes.Node("TestMain", null));
-            Func<string> log = () => (string)typeof(TestMain).GetField("strLog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
-            Func<bool> idle = () => typeof(TestMain).GetField("phase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene).ToString() == "phase_mainloop";
-            RunUntil(idle);
+            Load("TestMain");
+            Press("SESSION");
+            Assert.Equal(NetManager.enumSessionState.success, NetManager.Instance.GetSessionCreateState());
 
-            GUI.Click("SESSION");
-            Host.Frame();
-            RunUntil(() => idle() && NetManager.Instance.GetSessionCreateState() == NetManager.enumSessionState.success);
+            GUI.Type("JSON:", "{\"id\":7}");
+            Press("POST");
+            Assert.EndsWith("{\"id\":7}\n{\"id\":7}", GUI.Shown.Last());
 
-            GUI.Click("POST");
-            Host.Frame();
-            RunUntil(idle);
-            Assert.EndsWith("{\"id\":999}", log());
-
-            GUI.Click("GET");
-            Host.Frame();
-            RunUntil(idle);
-            Assert.Contains("PNG", log());
+            Press("GET");
+            Assert.Contains("PNG", GUI.Shown.Last());
         }
 
         [Fact]
@@ -141,6 +133,16 @@ namespace Game.Tests
                 PressDialogButton();
                 Assert.Equal(NetAPI.Status.StatusError, status);
             }
+        }
+
+        /// <summary>Presses a button of the HTTP test scene and waits until it is back in its main loop.</summary>
+        private static void Press(string button)
+        {
+            Func<bool> idle = () => GUI.Shown.Contains("Phase:MainLoop");
+            RunUntil(idle);
+            GUI.Click(button);
+            RunUntil(() => !idle());
+            RunUntil(idle);
         }
 
         private static void CreateSession()

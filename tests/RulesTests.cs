@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Bingo;
 using Boomlagoon.JSON;
 using UnityEngine;
@@ -61,20 +62,14 @@ namespace Game.Tests
         [Fact]
         public void BingoLinesAreFoundOnTheSheet()
         {
-            BingoCell[] cells = new BingoCell[9];
-            GameObject sheetObject = Node("Sheet", null, false);
-            for (int i = 0; i < cells.Length; i++)
-            {
-                GameObject cell = Node("Cell" + i, sheetObject.transform);
-                Utility.SerializableDictionary.BingoCellStateGameObjectDictionary states = new Utility.SerializableDictionary.BingoCellStateGameObjectDictionary();
-                foreach (BingoCell.State state in new[] { BingoCell.State.Non, BingoCell.State.Hit, BingoCell.State.Bingo })
-                {
-                    states[state] = Node(state.ToString(), cell.transform);
-                }
-                cells[i] = Add<BingoCell>(cell, "no_", Label("No", cell), "animator_", Add<Animator>(cell), "bingoCellState_", states);
-            }
-            BingoSheetContent sheet = Add<BingoSheetContent>(sheetObject, "cells_", cells, "missionText_", Label("Mission", sheetObject));
-            sheetObject.SetActive(true);
+            // The 3x3 sheet of Home's bingo window, set up again with missions of its own.
+            LoginToHome();
+            GameObject.Find("MessageListWindow").transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+            GameObject.Find("BingoIcon").GetComponent<Button>().onClick.Invoke();
+            GameObject bingo = GameObject.Find("BingoWindow");
+            RunUntil(() => bingo.activeSelf && !beans.NetAPI.Instance.IsConnectionTask());
+            BingoSheetContent sheet = bingo.GetComponentsInChildren<BingoSheetContent>().First();
+            BingoCell[] cells = sheet.GetComponentsInChildren<BingoCell>();
             JSONArray missions = new JSONArray();
             for (int i = 0; i < 9; i++) missions.Add(new JSONObject { { "no", i + 1 }, { "type", 2 }, { "id", 0 }, { "val", 10 } });
             sheet.Setup(BingoMaster.Response.Bingo.Parse(new JSONObject { { "id", 7 }, { "type", 1 }, { "mission", missions } }), () => { }, position => { });

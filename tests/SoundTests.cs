@@ -4,7 +4,6 @@ using Sound;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Example.Scenes;
 
 namespace Game.Tests
 {
@@ -16,7 +15,7 @@ namespace Game.Tests
         {
             Utility.PlayerPrefsWrapper.BgmVolume = 0.5f;
             Utility.PlayerPrefsWrapper.SeVolume = 0.25f;
-            Persistent();
+            Example.Scenes.Persistent();
             Host.Frame();
             SoundManager sound = SoundManager.Instance;
 
@@ -37,26 +36,33 @@ namespace Game.Tests
         [Fact]
         public void TestScenePlaysAndStopsTheSoundOfTheNumberTyped()
         {
-            Persistent();
-            GameObject root = Node("SoundTestScene", null, false);
-            SoundTestScene scene = Add<SoundTestScene>(root, "textSeName", Label("Name", root), "inputSeNum", Label("Number", root), "textNumLength", Label("Length", root));
-            root.SetActive(true);
+            Load("SoundTestScene");
             Host.Frame();
-            Assert.Equal("0 - 108", scene.textNumLength.text);
+            GameObject scene = GameObject.Find("SoundTestScene");
+            Assert.Equal("0 - 108", Shown(scene, "Length"));
 
-            scene.inputSeNum.text = "4";
-            scene.OnNumChange(scene.inputSeNum.text);
-            Assert.Equal("MAP_BGM", scene.textSeName.text);
-            scene.OnUIButton(1);
+            InputField number = scene.transform.Find("Number").GetComponent<InputField>();
+            number.Type("4");
+            Assert.Equal("MAP_BGM", Shown(scene, "Name"));
+            Press(scene, "Play");
             SoundManager sound = GameObject.Find("SoundManager(Clone)").GetComponent<SoundManager>();
             int map = Playing(sound, SoundFileId.BGM_Map);
-            scene.OnUIButton(2);
+            Press(scene, "Stop");
             Assert.Equal(0, SdLibAPI.SdSoundSystem_SoundCtrl_IsExist(map));
 
             // An empty field is not a number: the sound chosen stays.
-            scene.inputSeNum.text = string.Empty;
-            Assert.Throws<FormatException>(() => scene.OnNumChange(scene.inputSeNum.text));
-            Assert.Equal("MAP_BGM", scene.textSeName.text);
+            Assert.Throws<FormatException>(() => number.Type(string.Empty));
+            Assert.Equal("MAP_BGM", Shown(scene, "Name"));
+        }
+
+        private static string Shown(GameObject scene, string text)
+        {
+            return scene.transform.Find(text).GetComponent<Text>().text;
+        }
+
+        private static void Press(GameObject scene, string button)
+        {
+            scene.transform.Find(button).GetComponent<Button>().onClick.Invoke();
         }
 
         /// <summary>The id of the sound playing from that file, checked with the native library.</summary>

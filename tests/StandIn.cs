@@ -97,6 +97,25 @@ namespace Game.Tests
             RunUntil(() => done);
         }
 
+        /// <summary>
+        /// Boots to the title (signing in with Facebook when asked), puts the player's server state
+        /// where the test needs it, past the tutorial, then presses Play (confirming the terms on
+        /// first boot) and waits for Home.
+        /// </summary>
+        protected static void LoginToHome(bool facebook = false, Action<GameServer.User> setUp = null)
+        {
+            BootToTitle();
+            if (facebook) GameObject.Find("FacebookLogin").GetComponent<Button>().onClick.Invoke();
+            GameServer.User user = ServerUser();
+            if (setUp != null) setUp(user);
+            if (!user.Stages.ContainsKey(1)) user.Stages[1] = new[] { 1000, 1 };
+            GameObject.Find("PlayButton").GetComponent<Button>().onClick.Invoke();
+            GameObject terms = GameObject.Find("TermsService");
+            if (terms != null) terms.transform.Find("Confirm").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => Application.loadedLevelName == "Home");
+            Host.Frame();
+        }
+
         /// <summary>The server stand-in's state of this device's player.</summary>
         protected static GameServer.User ServerUser()
         {

@@ -82,11 +82,11 @@ namespace Example
         /// <summary>Presses SESSION, then POST with JSON typed into its field, then GET.</summary>
         private static bool HttpTest()
         {
-            Console.WriteLine("Shown: " + string.Join(" | ", GUI.Shown.Skip(2)));
+            // What it shows past its clock's two labels: its phase and its fields' labels.
+            Console.WriteLine("Shown: " + string.Join(" | ", GUI.Shown.Skip(2).Where(text => text.Length > 0)));
             if (!PressGui("SESSION")) return false;
             GUI.Type("JSON:", "{\"typed\":\"by the user\"}");
-            if (!PressGui("POST") || !PressGui("GET")) return false;
-            return true;
+            return PressGui("POST") && PressGui("GET");
         }
 
         /// <summary>Presses a button of the GUI and waits for its request, printing the log the scene shows.</summary>

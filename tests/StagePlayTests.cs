@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using beans;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,9 +28,7 @@ namespace Game.Tests
             Assert.Equal(score, ConnectionData.Instance.Stages[1].GetScore_());
             Assert.Equal(score, ServerUser().Stages[1][0]);
             Host.Frame();
-            Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
-            tutorial.OnTouchScreen();
-            tutorial.OnTouchScreen();
+            TouchTheTutorialMapTwice();
             RunUntil(() => StageWindow().activeSelf);
             Assert.Equal("ステージStage 2", Find<Text>(StageWindow(), "Level").text);
         }
@@ -67,7 +64,7 @@ namespace Game.Tests
             // This player makes only small circles: a lower score than the friend's.
             int score = ClearTheStage(3f);
             Host.Frame();
-            MapStage(1).OnPushOpenStage();
+            TapMapStage(1);
             RunUntil(() => StageWindow().GetComponentsInChildren<Home.RankingContent>().Length == 2);
             Assert.Equal(new[] { "1:Friend:" + friendScore, "2:" + FacebookController.Instance.UserName + ":" + score }, StageWindow()
                 .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
@@ -142,7 +139,7 @@ namespace Game.Tests
             // A replay with one large circle scores less, and the best score and grade stay, on the
             // server and on the map.
             Press(StageWindow(), "CloseButton");
-            MapStage(2).OnPushOpenStage();
+            TapMapStage(2);
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");
             Assert.True(Example.Player.Play(100f));
@@ -208,7 +205,7 @@ namespace Game.Tests
 
             // Stage 1 played and cleared completes the first row (start, challenge 1, clear 1).
             Press(bingo, "CloseButton");
-            MapStage(1).OnPushOpenStage();
+            TapMapStage(1);
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");
             ClearTheStage(100f);
@@ -314,9 +311,7 @@ namespace Game.Tests
             BootAndPlay();
             ClearTheStage(100f);
             Host.Frame();
-            Home.TutorialMap tutorial = UnityEngine.Object.FindObjectOfType<Home.TutorialMap>();
-            tutorial.OnTouchScreen();
-            tutorial.OnTouchScreen();
+            TouchTheTutorialMapTwice();
             RunUntil(() => StageWindow().activeSelf);
         }
 
@@ -372,10 +367,19 @@ namespace Game.Tests
             return root.GetComponentsInChildren<T>(true).First(c => c.name == name);
         }
 
-        private static Home.Stage MapStage(int id)
+        /// <summary>Taps the stage named so on the map.</summary>
+        private static void TapMapStage(int id)
         {
-            FieldInfo stageId = typeof(Home.Stage).GetField("id_", BindingFlags.Instance | BindingFlags.NonPublic);
-            return GameObject.Find("HomeRoot").GetComponentsInChildren<Home.Stage>().First(s => (int)stageId.GetValue(s) == id);
+            Text name = GameObject.Find("Stages").GetComponentsInChildren<Text>().First(t => t.name == "Name" && t.text == "Stage " + id);
+            Press(name.transform.parent.gameObject, "Icon");
+        }
+
+        /// <summary>The tutorial's two pages on the map, each touched away.</summary>
+        private static void TouchTheTutorialMapTwice()
+        {
+            Button tutorial = GameObject.Find("TutorialMap").GetComponent<Button>();
+            tutorial.onClick.Invoke();
+            tutorial.onClick.Invoke();
         }
 
         private static void Press(GameObject root, string button)

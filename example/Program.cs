@@ -1,7 +1,8 @@
 // The start. Unity is the host of the game and no registry serves it, so this program does the
 // host's part on the Unity stand-in: it loads the first scene and runs frames, presses Play on
-// the title as a user would (confirming the terms on first boot), and stops when Home, or the
-// tutorial's InGameScene, loads. It prints each level loaded and what was stored. Given a test
+// the title as a user would (confirming the terms on first boot), plays the tutorial's
+// InGameScene by touch for a new player (Player.cs), and stops when Home loads. It prints each
+// level loaded, the stage's result and what was stored. Given a test
 // scene's name (SoundTestScene, TestMain), it starts that scene instead and does its user's part,
 // printing what the scene shows. Run it with GAME_SERVER_URL pointing at the game server stand-in
 // (see README.md).

@@ -67,7 +67,7 @@ public class BootScene : MonoBehaviour
                 finallyEvent: status => {
                     // On any failure except going back to title, both flags are reset so the next
                     // Update resends the check.
-                    if (status != NetAPI.Status.TITLE_BACK) {
+                    if (status != NetAPI.Status.TITLE_BACK && status != NetAPI.Status.Success) {
                         versionCheckTask_ = false;
                         nextStep_ = true;
                     }

@@ -13,10 +13,21 @@ namespace Game.Tests
     public class NetworkTests : StandInTest
     {
         [Fact]
-        public void BootChecksTheVersionThenLoadsTheDownloadScene()
+        public void BootChecksTheVersionOnceThenLoadsTheDownloadScene()
         {
             Load("BootScene");
-            RunUntil(() => Application.loadedLevelName == "DownloadScene");
+            // The connecting mask shows while the check is sent; after a good answer it stays off.
+            bool sent = false, answered = false, again = false;
+            RunUntil(() =>
+            {
+                bool mask = NetAPI.Instance.IsShowMask();
+                again |= answered && mask;
+                answered |= sent && !mask;
+                sent |= mask;
+                return Application.loadedLevelName == "DownloadScene";
+            });
+            Assert.True(answered);
+            Assert.False(again);
             Assert.Equal(GlobalValue.enumMapRetType.type_boot, GlobalValue.Instance.mapRetType);
         }
 

@@ -32,6 +32,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OldAppIsSentToTheStoreAndStaysAtBoot()
+        {
+            GameServer.Server server = new GameServer.Server(FreePort(), int.MaxValue);
+            server.Start();
+            try
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port);
+                Load("BootScene");
+                RunUntil(() => ErrorDialog.activeSelf);
+                Assert.Equal("バージョンアップ", DialogText("Header"));
+                Assert.Equal("ストア", DialogText("ButtonText"));
+
+                // Only a failure sends the check again: the app asks for the update again.
+                PressDialogButton();
+                Assert.False(ErrorDialog.activeSelf);
+                RunUntil(() => ErrorDialog.activeSelf);
+                Assert.Equal("BootScene", Application.loadedLevelName);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void SessionKeyOpensTheNextCall()
         {
             Example.Scenes.Persistent();
@@ -107,7 +132,9 @@ namespace Game.Tests
             string server = ServerUrl;
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
             VersionCheck.Response answer = null;
-            NetAPI.Instance.RunVersionCheck(new VersionCheck.Request(), response => answer = response, null, true, true);
+            VersionCheck.Request request = new VersionCheck.Request();
+            request.SetVersion_("1");
+            NetAPI.Instance.RunVersionCheck(request, response => answer = response, null, true, true);
             RunUntil(() => ErrorDialog.activeSelf);
             Assert.Equal("リトライ", DialogText("ButtonText"));
             Assert.Null(answer);

@@ -4,6 +4,7 @@
 // "<api>/<session>/", in the JSON shapes the client's Response classes parse. Game API requests
 // and answers are sealed with the session's shared key through the encryption stand-in. Each
 // player's state is kept in memory for as long as the program runs; a GET answers a blank image.
+// The version check tells an app whose version code is below the minimum it is given to update.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +35,8 @@ namespace GameServer
     {
         /// <summary>The answer to a session that another sign-in of the same player replaced.</summary>
         public const int UserNotFound = 101;
+        /// <summary>The answer to an app older than the minimum version: the store has a new one.</summary>
+        public const int UpdateVersion = 901;
 
         private static readonly byte[] BlankPng = Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
@@ -47,9 +50,10 @@ namespace GameServer
         private readonly Dictionary<string, MethodInfo> apis_;
         private Thread thread_;
 
-        public Server(int port)
+        public Server(int port, int minimumVersion = 0)
         {
             Port = port;
+            MinimumVersion = minimumVersion;
             listener_.Prefixes.Add("http://127.0.0.1:" + port + "/");
             apis_ = GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
                 .Where(m => m.GetCustomAttribute<ApiAttribute>() != null)
@@ -58,12 +62,15 @@ namespace GameServer
 
         public int Port { get; private set; }
 
+        /// <summary>The lowest app version code that the version check lets in.</summary>
+        public int MinimumVersion { get; private set; }
+
         /// <summary>Seconds since the Unix epoch.</summary>
         public static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
         public static void Main(string[] args)
         {
-            Server server = new Server(args.Length > 0 ? int.Parse(args[0]) : 5080);
+            Server server = new Server(args.Length > 0 ? int.Parse(args[0]) : 5080, args.Length > 1 ? int.Parse(args[1]) : 0);
             server.Start();
             Console.WriteLine("Game server stand-in on http://127.0.0.1:" + server.Port);
             Thread.Sleep(Timeout.Infinite);
@@ -123,7 +130,9 @@ namespace GameServer
             switch (path)
             {
                 case "version":
-                    Reply(context, 200, Json(Answer(0)));
+                    int version;
+                    bool current = int.TryParse((string)ParseBody(body)["version"], out version) && version >= MinimumVersion;
+                    Reply(context, 200, Json(Answer(current ? 0 : UpdateVersion)));
                     return;
                 case "session/token":
                     string token = Guid.NewGuid().ToString("N");

@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.Equal("2", Shown("MessageCount"));
 
             Press(window, "Close");
-            Send(ServerUser(), new Message { Text = "Back soon", Gift = GiftKind.Gold, Count = 10 });
+            Send(ServerUser(), new Message { Text = "Back soon" });
             Host.Pause(true);
             Host.Pause(false);
             RunUntil(() => ConnectionData.Instance.MessageList.Count == 2 && !NetAPI.Instance.IsShowMask());
@@ -126,7 +126,7 @@ namespace Game.Tests
             {
                 user.RecoveryTime = Server.Now + 2 * 1800;
                 Send(user, new Message { Type = 2, Text = "A life", Gift = GiftKind.Life, Count = 1 });
-                Send(user, new Message { Text = "Some gold", Gift = GiftKind.Gold, Count = 10 });
+                Send(user, new Message { Type = 1, Text = "Two of item 2", Gift = GiftKind.Item, Item = 2, Count = 2 });
             });
             GameObject window = GameObject.Find("MessageListWindow");
             window.transform.Find("MessageTab").GetComponent<Toggle>().isOn = true;
@@ -144,7 +144,10 @@ namespace Game.Tests
             RunUntil(() => ConnectionData.Instance.MessageList.Count == 0 && !NetAPI.Instance.IsShowMask());
             Host.Frame();
             Assert.Equal(4, ConnectionData.Instance.GetLifeStatus().currentLife_);
-            Assert.Equal(110, ServerUser().Gold);
+            // The client holds what the server gave: the gifts that the answers carry.
+            Assert.Equal(2, ConnectionData.Instance.ItemCount(2));
+            Assert.Equal(2, ServerUser().Items[2]);
+            Assert.Equal(ServerUser().Gold, ConnectionData.Instance.GoldCount);
             Assert.True(window.transform.Find("Messages/NoMessage").gameObject.activeSelf);
             Assert.Equal("1", Shown("MessageCount"));
         }

@@ -71,8 +71,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Reads a message once: its gift is added (life, gold or item); a friend's request is
-        /// answered (a life sent back, a hand at their gate); a gate opened shows the next stage.
+        /// Reads a message once: its gift is added (a life or an item: the gifts that the answer
+        /// carries); a friend's request is answered (a life sent back, a hand at their gate); a gate
+        /// opened shows the next stage.
         /// </summary>
         [Api("message/read")]
         private JsonObject MessageRead(User user, JsonObject request)
@@ -83,7 +84,6 @@ namespace GameServer
             message.Read = true;
             JsonObject answer = new JsonObject();
             if (message.Gift == GiftKind.Life) user.AddLives(Now, message.Count);
-            else if (message.Gift == GiftKind.Gold) user.FreeGold += message.Count;
             else if (message.Gift == GiftKind.Item)
             {
                 int count;

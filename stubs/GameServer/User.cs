@@ -89,7 +89,7 @@ namespace GameServer
         }
     }
 
-    public enum GiftKind { None, Life, Gold, Item }
+    public enum GiftKind { None, Life, Item }
 
     public sealed class Message
     {

@@ -22,8 +22,8 @@ public struct LifeData {
 			//回復までの秒数
 			int sec;
 			int div = Math.DivRem(lifeRecoveryInterval_, 60, out sec);
-			// Seconds are not zero-padded: 125 s gives "2:5".
-			lifeRecocertyIntervalText_ = string.Format("{0}:{1}", div, sec);
+			// Seconds are shown with two digits: 125 s gives "2:05".
+			lifeRecocertyIntervalText_ = string.Format("{0}:{1:00}", div, sec);
 
 			//回復までの時間の秒数
 			sec = 0;

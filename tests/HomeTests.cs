@@ -23,13 +23,13 @@ namespace Game.Tests
         [Fact]
         public void HomeStartShowsUnreadNewsAndLivesAndRefreshesMessagesOnResume()
         {
-            LoginToHome(false, user => user.RecoveryTime = Server.Now + 4000);
+            LoginToHome(false, user => user.RecoveryTime = Server.Now + 2 * 1800 + 665);
 
             GameObject window = GameObject.Find("MessageListWindow");
             Assert.True(window.transform.Find("News").gameObject.activeSelf);
             Assert.Equal("Welcome", Row(window, "News/Contents").Find("Title").GetComponent<Text>().text);
             Assert.Equal("2", Shown("Lives"));
-            Assert.Matches(@"^6:\d+$", Shown("Recovery"));
+            Assert.Matches(@"^11:0[0-5]$", Shown("Recovery"));
             Assert.Equal("2", Shown("MessageCount"));
 
             Press(window, "Close");

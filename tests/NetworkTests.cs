@@ -57,6 +57,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DownloadBarOnlyMovesForwardToTheTitle()
+        {
+            Example.Scenes.Persistent();
+            Load("DownloadScene");
+            UnityEngine.UI.Slider bar = GameObject.Find("Slider").GetComponent<UnityEngine.UI.Slider>();
+            float last = 0f;
+            bool back = false;
+            RunUntil(() =>
+            {
+                back |= bar.value < last;
+                last = bar.value;
+                return Application.loadedLevelName == "Title";
+            });
+            Assert.False(back);
+            Assert.Equal(1f, last);
+        }
+
+        [Fact]
         public void SessionKeyOpensTheNextCall()
         {
             Example.Scenes.Persistent();

@@ -20,10 +20,10 @@ namespace UITween
 			Resume();
 		}
 
-		/// <summary>Plays again from the start.</summary>
+		/// <summary>Plays again after a Stop, from where it stopped: the value only moves forward.</summary>
 		public void Restart()
 		{
-			Play(false);
+			Resume();
 		}
 
 		protected override void Apply(float t)

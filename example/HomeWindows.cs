@@ -244,7 +244,7 @@ namespace Example
             GameObject root = Node("WebView", parent);
             root.tag = "WebView";
             GameObject page = Node("Page", root.transform, false);
-            Button("Close", page).onClick.AddListener(Add<Utility.WebView>(root, "title_", Label("Title", page), "page_", page).OnPushClose);
+            Button("Close", page).onClick.AddListener(Add<Utility.WebView>(root, "title_", Label("Title", page), "body_", Label("Body", page), "page_", page).OnPushClose);
         }
 
         /// <summary>A text whose content the script fills in as a format.</summary>

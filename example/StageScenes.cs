@@ -139,7 +139,7 @@ namespace Example
             GameObject wind = Host.Prefab("WindEffect");
             wind.AddComponent<ParticleSystem>();
             GameObject web = Host.Prefab("WebView");
-            Add<Utility.WebView>(web, "title_", Label("Title", web));
+            Add<Utility.WebView>(web, "title_", Label("Title", web), "body_", Label("Body", web));
             Add<InGameMain>(main, "prefabBGSprite1", Host.Prefab("BG"), "prefabFrameObj1", frame, "prefabFrameObj2", frame,
                 "prefabEnemy", EnemyPrefab(), "prefabBaseTilt", Host.Prefab("BaseTilt"), "prefabClearEffect", Host.Prefab("ClearEffect"),
                 "prefabGrass01", grass, "prefabGrass02", grass, "prefabGrass03", grass, "prefabGrass04", grass,

@@ -161,6 +161,7 @@ namespace Game.Tests
             GameObject web = GameObject.FindWithTag("WebView");
             RunUntil(() => web.transform.Find("Page").gameObject.activeSelf);
             Assert.Equal("Welcome", web.transform.Find("Page/Title").GetComponent<Text>().text);
+            Assert.Equal("<p>Thank you for playing.</p>", web.transform.Find("Page/Body").GetComponent<Text>().text);
             InformationListController news = window.transform.Find("News").GetComponent<InformationListController>();
             Assert.True(news.IsShowView);
             Press(web, "Page/Close");

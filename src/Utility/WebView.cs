@@ -6,13 +6,16 @@ namespace Utility
 {
     /// <summary>
     /// An in-app page over the game: a URL or a piece of HTML under a title bar, closed by its
-    /// close button or by the owner. Its object stays active, so that it is found by its tag; the
-    /// page under it is what shows and hides.
+    /// close button or by the owner; its body shows, as text, what it is given. Its object stays
+    /// active, so that it is found by its tag; the page under it is what shows and hides.
     /// </summary>
     public class WebView : MonoBehaviour
     {
         [SerializeField]
         private Text title_;
+
+        [SerializeField]
+        private Text body_;
 
         [SerializeField]
         private GameObject page_;
@@ -27,12 +30,12 @@ namespace Utility
 
         public void Open(string url, string baseUri, string title, Action closeCallback)
         {
-            Show(title, closeCallback);
+            Show(title, url, closeCallback);
         }
 
         public void LoadHtml(string html, string title, string baseUri, Action closeCallback)
         {
-            Show(title, closeCallback);
+            Show(title, html, closeCallback);
         }
 
         /// <summary>
@@ -62,9 +65,10 @@ namespace Utility
             canvas_ = canvas;
         }
 
-        private void Show(string title, Action closeCallback)
+        private void Show(string title, string body, Action closeCallback)
         {
             title_.text = title;
+            body_.text = body;
             closeCallback_ = closeCallback;
             page_.SetActive(true);
         }

@@ -30,7 +30,7 @@ namespace Game.Tests
             Assert.Equal("Welcome", Row(window, "News/Contents").Find("Title").GetComponent<Text>().text);
             Assert.Equal("2", Shown("Lives"));
             Assert.Matches(@"^11:0[0-5]$", Shown("Recovery"));
-            Assert.Equal("2", Shown("MessageCount"));
+            Assert.Equal("3", Shown("MessageCount"));
 
             Press(window, "Close");
             Send(ServerUser(), new Message { Text = "Back soon" });
@@ -38,7 +38,7 @@ namespace Game.Tests
             Host.Pause(false);
             RunUntil(() => ConnectionData.Instance.MessageList.Count == 2 && !NetAPI.Instance.IsShowMask());
             Host.Frame();
-            Assert.Equal("3", Shown("MessageCount"));
+            Assert.Equal("4", Shown("MessageCount"));
         }
 
         [Fact]
@@ -83,8 +83,7 @@ namespace Game.Tests
             Facebook.Unity.FB.NewUser();
             Facebook.Unity.FB.AddFriend(friendId.ToString(), "Friend");
             for (int i = 1; i < 10; i++) Facebook.Unity.FB.AddFriend((900 + i).ToString(), "Other " + i);
-            LocalData.LocalData.Instance.InformationReadData.Add(1);
-            LoginToHome(true, user => { ClearStages(user, 3); user.Messages.ForEach(m => m.Read = true); });
+            LoginToHome(true, user => { ClearStages(user, 3); user.Messages.ForEach(m => m.Read = true); user.News.Clear(); });
             long playerId = FacebookController.Instance.UserID;
 
             // Ten friends or more: after login the information window sends lives.
@@ -149,7 +148,7 @@ namespace Game.Tests
             Assert.Equal(2, ServerUser().Items[2]);
             Assert.Equal(ServerUser().Gold, ConnectionData.Instance.GoldCount);
             Assert.True(window.transform.Find("Messages/NoMessage").gameObject.activeSelf);
-            Assert.Equal("1", Shown("MessageCount"));
+            Assert.Equal("2", Shown("MessageCount"));
         }
 
         [Fact]
@@ -167,13 +166,14 @@ namespace Game.Tests
             Press(web, "Page/Close");
             Assert.False(news.IsShowView);
             Assert.Contains(1, ServerUser().ReadNews);
-            Assert.Equal(0, ConnectionData.Instance.GetNotificationCount - ConnectionData.Instance.GetMessageCount);
+            Assert.Equal(1, ConnectionData.Instance.GetNotificationCount - ConnectionData.Instance.GetMessageCount);
             Press(Row(window, "News/Contents").gameObject, "Detail");
             Assert.True(web.transform.Find("Page").gameObject.activeSelf);
 
-            // Started again, the app has the news as read from its file: the messages show instead.
+            // Started again, with the other news item gone, the app has the first as read from its
+            // file: the messages show instead.
             Restart(Host.DataRoot);
-            LoginToHome();
+            LoginToHome(false, user => user.News.RemoveAt(1));
             Assert.True(LocalData.LocalData.Instance.InformationReadData.IsRead(1));
             Assert.True(GameObject.Find("MessageListWindow").transform.Find("Messages").gameObject.activeSelf);
         }
@@ -301,8 +301,7 @@ namespace Game.Tests
         {
             Facebook.Unity.FB.AddFriend("801", "One");
             Facebook.Unity.FB.AddFriend("802", "Two");
-            LocalData.LocalData.Instance.InformationReadData.Add(1);
-            LoginToHome(true, user => user.Messages.ForEach(m => m.Read = true));
+            LoginToHome(true, user => { user.Messages.ForEach(m => m.Read = true); user.News.Clear(); });
             RunUntil(() => ServerUser().Invites == 2 && !NetAPI.Instance.IsShowMask());
 
             // Back from the invite dialog, the window closes.

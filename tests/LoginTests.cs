@@ -22,7 +22,7 @@ namespace Game.Tests
             Assert.Equal(100, data.GoldCount);
             Assert.Equal(5, data.GetLifeStatus().currentLife_);
             Assert.Single(data.MessageList);
-            Assert.Single(data.InfoList);
+            Assert.Equal(2, data.InfoList.Count);
             Assert.False(NetAPI.Instance.IsShowMask());
         }
 

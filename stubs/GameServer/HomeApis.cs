@@ -111,14 +111,14 @@ namespace GameServer
         [Api("information/read")]
         private JsonObject InformationRead(User user, JsonObject request)
         {
-            string[] news = News.FirstOrDefault(n => n[0] == ((int?)request["id"] ?? 0).ToString());
+            News news = user.News.FirstOrDefault(n => n.Id == ((int?)request["id"] ?? 0));
             if (news == null) return Answer(Refused);
-            user.ReadNews.Add(int.Parse(news[0]));
+            user.ReadNews.Add(news.Id);
             return Answer(0, new JsonObject
             {
                 ["information"] = new JsonObject
                 {
-                    ["id"] = int.Parse(news[0]), ["categoryId"] = "1", ["categoryName"] = "News", ["title"] = news[1], ["body"] = news[2], ["start"] = 0, ["end"] = 0,
+                    ["id"] = news.Id, ["categoryId"] = "1", ["categoryName"] = "News", ["title"] = news.Title, ["body"] = news.Body, ["start"] = 0, ["end"] = 0,
                 },
             });
         }

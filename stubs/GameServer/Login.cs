@@ -10,12 +10,6 @@ namespace GameServer
         /// <summary>Seconds a gate takes to open by itself.</summary>
         public const long GateWait = 3 * 86400;
 
-        /// <summary>The news, the same for every player: id, title and body.</summary>
-        public static readonly string[][] News =
-        {
-            new[] { "1", "Welcome", "<p>Thank you for playing.</p>" },
-        };
-
         [Api("user/login")]
         private JsonObject Login(User user, JsonObject request)
         {
@@ -104,9 +98,9 @@ namespace GameServer
         private JsonObject InformationList(User user, JsonObject request)
         {
             JsonArray news = new JsonArray();
-            foreach (string[] n in News)
+            foreach (News n in user.News)
             {
-                news.Add(new JsonObject { ["id"] = int.Parse(n[0]), ["categoryId"] = 1, ["categoryName"] = "News", ["title"] = n[1], ["start"] = 0, ["end"] = 0 });
+                news.Add(new JsonObject { ["id"] = n.Id, ["categoryId"] = 1, ["categoryName"] = "News", ["title"] = n.Title, ["start"] = 0, ["end"] = 0 });
             }
             return Answer(0, new JsonObject { ["information"] = news });
         }

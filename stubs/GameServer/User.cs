@@ -19,6 +19,8 @@ namespace GameServer
             {
                 Id = 1, Text = "Welcome! A gift for you.", Type = 1, Item = 1, Count = 1, Gift = GiftKind.Item, Time = now, Expire = now + 7 * 86400,
             });
+            News.Add(new News { Id = 1, Title = "Welcome", Body = "<p>Thank you for playing.</p>" });
+            News.Add(new News { Id = 2, Title = "How to play", Body = "<p>Line up three of a kind.</p>" });
         }
 
         public int Id { get; private set; }
@@ -41,6 +43,7 @@ namespace GameServer
         public string StageSession = string.Empty;
         public int SessionStage;
         public readonly List<Message> Messages = new List<Message>();
+        public readonly List<News> News = new List<News>();
         public readonly HashSet<int> ReadNews = new HashSet<int>();
         /// <summary>Gate stage id to its state.</summary>
         public readonly Dictionary<int, Gate> Gates = new Dictionary<int, Gate>();
@@ -108,6 +111,14 @@ namespace GameServer
         public long Time;
         public long Expire;
         public bool Read;
+    }
+
+    public sealed class News
+    {
+        public int Id;
+        public string Title;
+        /// <summary>The page, in HTML.</summary>
+        public string Body;
     }
 
     public sealed class Gate

@@ -259,13 +259,17 @@ namespace Example
             return root;
         }
 
-        /// <summary>Utility.WebView, the in-app page: found by its tag, its page shown over the game.</summary>
-        private static void WebView(Transform parent)
+        /// <summary>
+        /// Utility.WebView, the in-app page: found by its tag, its page shown over the game. Built
+        /// on root when given (the game's prefab of it).
+        /// </summary>
+        private static GameObject WebView(Transform parent, GameObject root = null)
         {
-            GameObject root = Node("WebView", parent);
+            root = root ?? Node("WebView", parent);
             root.tag = "WebView";
             GameObject page = Node("Page", root.transform, false);
-            Button("Close", page).onClick.AddListener(Add<Utility.WebView>(root, "title_", Label("Title", page), "page_", page).OnPushClose);
+            Button("Close", page).onClick.AddListener(Add<Utility.WebView>(root, "title_", Label("Title", page), "body_", Label("Body", page), "page_", page).OnPushClose);
+            return root;
         }
 
         /// <summary>A text whose content the script fills in as a format.</summary>

@@ -169,13 +169,11 @@ namespace Example
             Add<Animator>(Node("Grass01", grass.transform));
             GameObject wind = Host.Prefab("WindEffect");
             wind.AddComponent<ParticleSystem>();
-            GameObject web = Host.Prefab("WebView");
-            Add<Utility.WebView>(web, "title_", Label("Title", web));
             Add<InGameMain>(main, "prefabBGSprite1", Host.Prefab("BG"), "prefabFrameObj1", frame, "prefabFrameObj2", frame,
                 "prefabEnemy", EnemyPrefab(), "prefabBaseTilt", Host.Prefab("BaseTilt"), "prefabClearEffect", Host.Prefab("ClearEffect"),
                 "prefabGrass01", grass, "prefabGrass02", grass, "prefabGrass03", grass, "prefabGrass04", grass,
                 "prefabGrass05", grass, "prefabGrass06", grass, "prefabGrass07", grass, "prefabGrass08", grass,
-                "prefabUIHead", HeaderPrefab(), "prefabResultFaild", FailedResultPrefab(), "prefabWindEffect", wind, "prefabWebView", web,
+                "prefabUIHead", HeaderPrefab(), "prefabResultFaild", FailedResultPrefab(), "prefabWindEffect", wind, "prefabWebView", WebView(null, Host.Prefab("WebView")),
                 "prefabInGameItemUseWindow", ItemUseWindowPrefab(), "prefabProductBuyResultWindow", ItemBoughtWindowPrefab(),
                 "prefabContinueWindow", ContinueWindowPrefab(), "prefabBuyGoldWindow", BuyGoldWindow(null, Host.Prefab("BuyGoldWindow")), "prefabBirthWindow", BirthWindow(null, Host.Prefab("BirthWindow")),
                 "prefabInGameOptionWindow", OptionWindowPrefab(), "prefabInGameBeginTitle", BeginTitlePrefab(), "prefabTutorial", TutorialPrefab(),

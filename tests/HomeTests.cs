@@ -23,22 +23,22 @@ namespace Game.Tests
         [Fact]
         public void HomeStartShowsUnreadNewsAndLivesAndRefreshesMessagesOnResume()
         {
-            LoginToHome(false, user => user.RecoveryTime = Server.Now + 4000);
+            LoginToHome(false, user => user.RecoveryTime = Server.Now + 2 * 1800 + 665);
 
             GameObject window = GameObject.Find("MessageListWindow");
             Assert.True(window.transform.Find("News").gameObject.activeSelf);
             Assert.Equal("Welcome", Row(window, "News/Contents").Find("Title").GetComponent<Text>().text);
             Assert.Equal("2", Shown("Lives"));
-            Assert.Matches(@"^6:\d+$", Shown("Recovery"));
-            Assert.Equal("2", Shown("MessageCount"));
+            Assert.Matches(@"^11:0[0-5]$", Shown("Recovery"));
+            Assert.Equal("3", Shown("MessageCount"));
 
             Press(window, "Close");
-            Send(ServerUser(), new Message { Text = "Back soon", Gift = GiftKind.Gold, Count = 10 });
+            Send(ServerUser(), new Message { Text = "Back soon" });
             Host.Pause(true);
             Host.Pause(false);
             RunUntil(() => ConnectionData.Instance.MessageList.Count == 2 && !NetAPI.Instance.IsShowMask());
             Host.Frame();
-            Assert.Equal("3", Shown("MessageCount"));
+            Assert.Equal("4", Shown("MessageCount"));
         }
 
         [Fact]
@@ -94,8 +94,7 @@ namespace Game.Tests
             Facebook.Unity.FB.NewUser();
             Facebook.Unity.FB.AddFriend(friendId.ToString(), "Friend");
             for (int i = 1; i < 10; i++) Facebook.Unity.FB.AddFriend((900 + i).ToString(), "Other " + i);
-            LocalData.LocalData.Instance.InformationReadData.Add(1);
-            LoginToHome(true, user => { ClearStages(user, 3); user.Messages.ForEach(m => m.Read = true); });
+            LoginToHome(true, user => { ClearStages(user, 3); user.Messages.ForEach(m => m.Read = true); user.News.Clear(); });
             long playerId = FacebookController.Instance.UserID;
 
             // Ten friends or more: after login the information window sends lives.
@@ -134,7 +133,7 @@ namespace Game.Tests
             {
                 user.RecoveryTime = Server.Now + 2 * 1800;
                 Send(user, new Message { Type = 2, Text = "A life", Gift = GiftKind.Life, Count = 1 });
-                Send(user, new Message { Text = "Some gold", Gift = GiftKind.Gold, Count = 10 });
+                Send(user, new Message { Type = 1, Text = "Two of item 2", Gift = GiftKind.Item, Item = 2, Count = 2 });
             });
             GameObject window = GameObject.Find("MessageListWindow");
             window.transform.Find("MessageTab").GetComponent<Toggle>().isOn = true;
@@ -152,9 +151,12 @@ namespace Game.Tests
             RunUntil(() => ConnectionData.Instance.MessageList.Count == 0 && !NetAPI.Instance.IsShowMask());
             Host.Frame();
             Assert.Equal(4, ConnectionData.Instance.GetLifeStatus().currentLife_);
-            Assert.Equal(110, ServerUser().Gold);
+            // The client holds what the server gave: the gifts that the answers carry.
+            Assert.Equal(2, ConnectionData.Instance.ItemCount(2));
+            Assert.Equal(2, ServerUser().Items[2]);
+            Assert.Equal(ServerUser().Gold, ConnectionData.Instance.GoldCount);
             Assert.True(window.transform.Find("Messages/NoMessage").gameObject.activeSelf);
-            Assert.Equal("1", Shown("MessageCount"));
+            Assert.Equal("2", Shown("MessageCount"));
         }
 
         [Fact]
@@ -166,18 +168,20 @@ namespace Game.Tests
             GameObject web = GameObject.FindWithTag("WebView");
             RunUntil(() => web.transform.Find("Page").gameObject.activeSelf);
             Assert.Equal("Welcome", web.transform.Find("Page/Title").GetComponent<Text>().text);
+            Assert.Equal("<p>Thank you for playing.</p>", web.transform.Find("Page/Body").GetComponent<Text>().text);
             InformationListController news = window.transform.Find("News").GetComponent<InformationListController>();
             Assert.True(news.IsShowView);
             Press(web, "Page/Close");
             Assert.False(news.IsShowView);
             Assert.Contains(1, ServerUser().ReadNews);
-            Assert.Equal(0, ConnectionData.Instance.GetNotificationCount - ConnectionData.Instance.GetMessageCount);
+            Assert.Equal(1, ConnectionData.Instance.GetNotificationCount - ConnectionData.Instance.GetMessageCount);
             Press(Row(window, "News/Contents").gameObject, "Detail");
             Assert.True(web.transform.Find("Page").gameObject.activeSelf);
 
-            // Started again, the app has the news as read from its file: the messages show instead.
+            // Started again, with the other news item gone, the app has the first as read from its
+            // file: the messages show instead.
             Restart(Host.DataRoot);
-            LoginToHome();
+            LoginToHome(false, user => user.News.RemoveAt(1));
             Assert.True(LocalData.LocalData.Instance.InformationReadData.IsRead(1));
             Assert.True(GameObject.Find("MessageListWindow").transform.Find("Messages").gameObject.activeSelf);
         }
@@ -318,8 +322,7 @@ namespace Game.Tests
         {
             Facebook.Unity.FB.AddFriend("801", "One");
             Facebook.Unity.FB.AddFriend("802", "Two");
-            LocalData.LocalData.Instance.InformationReadData.Add(1);
-            LoginToHome(true, user => user.Messages.ForEach(m => m.Read = true));
+            LoginToHome(true, user => { user.Messages.ForEach(m => m.Read = true); user.News.Clear(); });
             RunUntil(() => ServerUser().Invites == 2 && !NetAPI.Instance.IsShowMask());
 
             // Back from the invite dialog, the window closes.

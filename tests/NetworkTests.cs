@@ -13,11 +13,65 @@ namespace Game.Tests
     public class NetworkTests : StandInTest
     {
         [Fact]
-        public void BootChecksTheVersionThenLoadsTheDownloadScene()
+        public void BootChecksTheVersionOnceThenLoadsTheDownloadScene()
         {
             Load("BootScene");
-            RunUntil(() => Application.loadedLevelName == "DownloadScene");
+            // The connecting mask shows while the check is sent; after a good answer it stays off.
+            bool sent = false, answered = false, again = false;
+            RunUntil(() =>
+            {
+                bool mask = NetAPI.Instance.IsShowMask();
+                again |= answered && mask;
+                answered |= sent && !mask;
+                sent |= mask;
+                return Application.loadedLevelName == "DownloadScene";
+            });
+            Assert.True(answered);
+            Assert.False(again);
             Assert.Equal(GlobalValue.enumMapRetType.type_boot, GlobalValue.Instance.mapRetType);
+        }
+
+        [Fact]
+        public void OldAppIsSentToTheStoreAndStaysAtBoot()
+        {
+            GameServer.Server server = new GameServer.Server(FreePort(), int.MaxValue);
+            server.Start();
+            try
+            {
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port);
+                Load("BootScene");
+                RunUntil(() => ErrorDialog.activeSelf);
+                Assert.Equal("バージョンアップ", DialogText("Header"));
+                Assert.Equal("ストア", DialogText("ButtonText"));
+
+                // Only a failure sends the check again: the app asks for the update again.
+                PressDialogButton();
+                Assert.False(ErrorDialog.activeSelf);
+                RunUntil(() => ErrorDialog.activeSelf);
+                Assert.Equal("BootScene", Application.loadedLevelName);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void DownloadBarOnlyMovesForwardToTheTitle()
+        {
+            Example.Scenes.Persistent();
+            Load("DownloadScene");
+            UnityEngine.UI.Slider bar = GameObject.Find("Slider").GetComponent<UnityEngine.UI.Slider>();
+            float last = 0f;
+            bool back = false;
+            RunUntil(() =>
+            {
+                back |= bar.value < last;
+                last = bar.value;
+                return Application.loadedLevelName == "Title";
+            });
+            Assert.False(back);
+            Assert.Equal(1f, last);
         }
 
         [Fact]
@@ -88,7 +142,9 @@ namespace Game.Tests
             string server = ServerUrl;
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
             VersionCheck.Response answer = null;
-            NetAPI.Instance.RunVersionCheck(new VersionCheck.Request(), response => answer = response, null, true, true);
+            VersionCheck.Request request = new VersionCheck.Request();
+            request.SetVersion_("1");
+            NetAPI.Instance.RunVersionCheck(request, response => answer = response, null, true, true);
             RunUntil(() => ErrorDialog.activeSelf);
             Assert.Equal("リトライ", DialogText("ButtonText"));
             Assert.Null(answer);

@@ -71,8 +71,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Reads a message once: its gift is added (life, gold or item); a friend's request is
-        /// answered (a life sent back, a hand at their gate); a gate opened shows the next stage.
+        /// Reads a message once: its gift is added (a life or an item: the gifts that the answer
+        /// carries); a friend's request is answered (a life sent back, a hand at their gate); a gate
+        /// opened shows the next stage.
         /// </summary>
         [Api("message/read")]
         private JsonObject MessageRead(User user, JsonObject request)
@@ -83,7 +84,6 @@ namespace GameServer
             message.Read = true;
             JsonObject answer = new JsonObject();
             if (message.Gift == GiftKind.Life) user.AddLives(Now, message.Count);
-            else if (message.Gift == GiftKind.Gold) user.FreeGold += message.Count;
             else if (message.Gift == GiftKind.Item)
             {
                 int count;
@@ -111,14 +111,14 @@ namespace GameServer
         [Api("information/read")]
         private JsonObject InformationRead(User user, JsonObject request)
         {
-            string[] news = News.FirstOrDefault(n => n[0] == ((int?)request["id"] ?? 0).ToString());
+            News news = user.News.FirstOrDefault(n => n.Id == ((int?)request["id"] ?? 0));
             if (news == null) return Answer(Refused);
-            user.ReadNews.Add(int.Parse(news[0]));
+            user.ReadNews.Add(news.Id);
             return Answer(0, new JsonObject
             {
                 ["information"] = new JsonObject
                 {
-                    ["id"] = int.Parse(news[0]), ["categoryId"] = "1", ["categoryName"] = "News", ["title"] = news[1], ["body"] = news[2], ["start"] = 0, ["end"] = 0,
+                    ["id"] = news.Id, ["categoryId"] = "1", ["categoryName"] = "News", ["title"] = news.Title, ["body"] = news.Body, ["start"] = 0, ["end"] = 0,
                 },
             });
         }

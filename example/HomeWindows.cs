@@ -75,8 +75,9 @@ namespace Example
         }
 
         /// <summary>
-        /// Home.OptionWindow: the volume sliders, the push setting, the pages, the event history
-        /// and the contact id. Title and Home each have one.
+        /// Home.OptionWindow: the volume sliders, the push setting, the pages, the event history,
+        /// the contact id, and the credit and copyright windows, which it hides. Title and Home
+        /// each have one.
         /// </summary>
         public static GameObject OptionWindow(Transform parent)
         {
@@ -84,9 +85,11 @@ namespace Example
             Button push = Button("PushSetting", root);
             Slider bgm = Add<Slider>(Node("Bgm", root.transform));
             Slider se = Add<Slider>(Node("Se", root.transform));
+            GameObject copyrightWindow = Node("CopyrightWindow", root.transform);
+            Copyright copyright = Add<Copyright>(copyrightWindow, "smartBeat_", Label("SmartBeat", copyrightWindow));
             global::Home.OptionWindow window = Add<global::Home.OptionWindow>(root, "bgmSlider_", bgm, "seSlider_", se,
                 "pushSetting_", push, "pushSettingActionObject_", Node("On", push.transform), "pushSettingDeactiveObject_", Node("Off", push.transform),
-                "contacktID_", Label("ContactID", root));
+                "contacktID_", Label("ContactID", root), "credit_", Add<WindowBase>(Node("CreditWindow", root.transform)), "copyright_", copyright);
             bgm.onValueChanged.AddListener(value => window.OnChangedBGM());
             se.onValueChanged.AddListener(value => window.OnChangedSE());
             push.onClick.AddListener(window.OnChangedPushToggle);

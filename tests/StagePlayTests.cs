@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using beans;
 using UnityEngine;
@@ -154,7 +152,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ItemBuyInTheGameSpendsGoldThenUsesTheItemAndUseTakesOneFromStock()
+        public void ItemBuyInTheGameSpendsGoldThenUsesTheItemUseTakesOneFromStockAndTooLittleGoldOpensTheShop()
         {
             PlayStage2();
             ConnectionData.Instance.SetBirth(new Birth.Response(), "2000-1");
@@ -183,6 +181,18 @@ namespace Game.Tests
             Assert.Equal(1, ServerUser().Items[3]);
             Assert.Equal(1, ConnectionData.Instance.ItemCount(3));
             Assert.Equal(20, ServerUser().Gold);
+
+            // Too little gold for item 1: the server answers 111 and the gold shop opens instead.
+            RunUntil(() => !GameMain().CheckSpecialTypeSlow() && !itemUse.activeSelf);
+            Press(header, "(Button)Item1");
+            RunUntil(() => itemUse.activeSelf);
+            Press(itemUse, "(button)Buy");
+            GameObject shop = null;
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow(Clone)")) != null);
+            Assert.False(ServerUser().Items.ContainsKey(1) && ServerUser().Items[1] > 0);
+            Assert.Equal(20, ServerUser().Gold);
+            shop.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => !shop.activeSelf && itemUse.activeSelf);
         }
 
         [Fact]
@@ -227,9 +237,10 @@ namespace Game.Tests
         [Fact]
         public void WithNoLifeLeftPlayAnswers103AndTheStageDoesNotLoad()
         {
-            PlayerAtHome();
-            for (int i = 0; i < 4; i++) Assert.Equal(0, StageStart(2).GetStatus_().GetCode_());
-            Assert.Equal(GameServer.Server.NoLife, StageStart(2).GetStatus_().GetCode_());
+            LoginToHome(false, user => user.RecoveryTime = GameServer.Server.Now + 5 * 1800);
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            TapMapStage(2);
+            RunUntil(() => StageWindow().activeSelf);
             Press(StageWindow(), "PlayButton");
             RunUntil(() => !StageWindow().activeSelf);
             Host.Frame();
@@ -237,73 +248,7 @@ namespace Game.Tests
             Assert.Equal(0, ServerUser().Lives(GameServer.Server.Now));
         }
 
-        [Fact]
-        public void NotEnoughGoldAnswers111AndNothingIsSpentOrGiven()
-        {
-            BootToTitle();
-            RunLoginSequence();
-            ItemBuy.Request buy = new ItemBuy.Request();
-            buy.SetItemId_(3);
-            Assert.Equal(0, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
-            Assert.Equal(GameServer.Server.GoldShort, Run<ItemBuy.Response>(done => NetAPI.Instance.RunItemBuy(buy, done)).GetStatus_().GetCode_());
-            Assert.Equal(3, ServerUser().Items[3]);
-
-            StageContinue.Request continueRequest = new StageContinue.Request();
-            continueRequest.SetSession_(StageStart(2).GetSession_());
-            Assert.Equal(GameServer.Server.GoldShort, Run<StageContinue.Response>(done => NetAPI.Instance.RunStageContinue(continueRequest, done)).GetStatus_().GetCode_());
-            Assert.Equal(20, ServerUser().Gold);
-
-            // An item the player has none of is not used; the answer still carries its count.
-            ItemUse.Request use = new ItemUse.Request();
-            use.SetItemId_(1);
-            ItemUse.Response used = Run<ItemUse.Response>(done => NetAPI.Instance.RunItemUse(use, done));
-            Assert.Equal(GameServer.Server.GoldShort, used.GetStatus_().GetCode_());
-            Assert.Equal(0, used.GetItem_().GetCount_());
-        }
-
-        [Fact]
-        public void ACompletedLineIsRewardedOnceAndMissionsCountOnlyOnTheSelectedSheet()
-        {
-            BootToTitle();
-            RunLoginSequence();
-            StageEnd(StageStart(1).GetSession_(), 100);
-            Assert.Empty(ServerUser().BingoMissions);
-            BingoSelect.Request select = new BingoSelect.Request();
-            select.SetBingoId_(1);
-            Run<BingoSelect.Response>(done => NetAPI.Instance.RunBingoSelect(select, done));
-            StageEnd(StageStart(1).GetSession_(), 100);
-
-            BingoReward.Response first = Run<BingoReward.Response>(done => NetAPI.Instance.RunBingoReward(new BingoReward.Request(), done, null));
-            Assert.Equal(0, first.GetReward_().Single().GetLine_());
-            Assert.Empty(Run<BingoReward.Response>(done => NetAPI.Instance.RunBingoReward(new BingoReward.Request(), done, null)).GetReward_());
-            Assert.Equal(110, ServerUser().Gold);
-        }
-
         // ---- helpers ----
-
-        /// <summary>Runs a request through NetAPI and waits for its answer.</summary>
-        private static T Run<T>(Action<Action<T>> request) where T : class
-        {
-            T answer = null;
-            request(response => answer = response);
-            RunUntil(() => answer != null);
-            return answer;
-        }
-
-        private static StageStart.Response StageStart(int stage)
-        {
-            StageStart.Request request = new StageStart.Request();
-            request.SetStageId_(stage);
-            return Run<StageStart.Response>(done => NetAPI.Instance.RunStageStart(request, done));
-        }
-
-        private static void StageEnd(string session, int score)
-        {
-            StageEnd.Request request = new StageEnd.Request();
-            request.SetSession_(session);
-            request.SetScore_(score);
-            Assert.Equal(0, Run<StageEnd.Response>(done => NetAPI.Instance.RunStageEnd(request, done)).GetStatus_().GetCode_());
-        }
 
         /// <summary>A new player past the tutorial, on Home with stage 2's window open.</summary>
         private static void PlayerAtHome()

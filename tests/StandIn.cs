@@ -89,14 +89,6 @@ namespace Game.Tests
             Host.Frame();
         }
 
-        /// <summary>Runs the login sequence, as the title's Play does, to its end.</summary>
-        protected static void RunLoginSequence()
-        {
-            bool done = false;
-            Title.LoginSequence.Start(() => done = true);
-            RunUntil(() => done);
-        }
-
         /// <summary>
         /// Boots to the title (signing in with Facebook when asked), puts the player's server state
         /// where the test needs it, past the tutorial, then presses Play (confirming the terms on

@@ -99,8 +99,7 @@ namespace UnityEngine
 
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
-            string name = states_.Select(s => s.Key).FirstOrDefault(n => StringToHash(n) == stateNameHash) ?? state_;
-            Enter(name, normalizedTime * Length());
+            Enter(states_.Select(s => s.Key).FirstOrDefault(n => StringToHash(n) == stateNameHash) ?? state_, normalizedTime);
         }
 
         public void SetBool(string name, bool value) { }
@@ -128,12 +127,12 @@ namespace UnityEngine
             }
         }
 
-        private void Enter(string state, float time)
+        private void Enter(string state, float normalizedTime)
         {
             state_ = state;
             events_ = states_.FirstOrDefault(s => s.Key == state).Value ?? new (float, string, object)[0];
-            time_ = time;
-            sent_ = events_.Count(e => e.time < time);
+            time_ = normalizedTime * Length();
+            sent_ = events_.Count(e => e.time < time_);
         }
 
         /// <summary>The clip's length: the time of its last event.</summary>

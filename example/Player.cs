@@ -21,7 +21,9 @@ namespace Example
             for (int turn = 0; turn < 200; turn++)
             {
                 if (Find("ResultClear(Clone)") != null) return true;
-                if (Find("ContinueWindow(Clone)") != null && Find("ContinueWindow(Clone)").activeSelf) return false;
+                if (Find("ContinueWindow(Clone)") != null) return false;
+                // The tutorial's first page is read while the stage waits; pages 5 and 12 ask for
+                // circles, page 9 to burst one, and the others to touch the screen.
                 string page = TutorialPage();
                 if (page == "Phase1") Frames(30);
                 else if (page == "Phase9") Tap(Field("Circle").First().position);

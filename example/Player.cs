@@ -1,6 +1,7 @@
 // The player's part of a stage, by touch on the Unity stand-in's screen: the player does what each
 // page of the tutorial asks, and covers the field with circles, each one held where the screen
-// shows the widest free space and lifted once it has stopped growing, until the stage clears.
+// shows the widest free space and lifted once it has stopped growing or an enemy comes near it,
+// until the stage clears.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,8 +55,11 @@ namespace Example
             for (int still = 0; still < 10 && size < largest;)
             {
                 Host.Frame();
+                // A circle that an enemy broke is tried again, and one that an enemy is about to
+                // meet is lifted before it does.
                 GameObject held = Find("MyCircle(Clone)");
-                float now = held != null ? held.transform.localScale.x : 0f;
+                if (held == null || Field("Enemy").Any(e => Vector2.Distance(e.position, held.transform.position) - (e.localScale.x + held.transform.localScale.x) / 2 < 0.5f)) break;
+                float now = held.transform.localScale.x;
                 still = now == size ? still + 1 : 0;
                 size = now;
             }

@@ -148,7 +148,9 @@ namespace Example
         /// camera (the main camera, which turns touches into the field's points) and UI canvas, and
         /// the prefabs of the stage's objects, effects and windows. The stages' data
         /// (LocalMaster/InGameData.json) has no blocks or trees and frame/bg 0 (the first ones): a
-        /// field of 7 by 9 inside the frame's walls.
+        /// field of 7 by 9 inside the frame's walls. The walls, circles and blocks have colliders on
+        /// their layers, which the enemies' casts meet; an enemy has none, so its cast does not
+        /// meet itself.
         /// </summary>
         private static GameObject InGameMainPrefab()
         {
@@ -163,6 +165,8 @@ namespace Example
                 string[] p = side.Split(':');
                 Transform wall = Node(p[0], frame.transform).transform;
                 wall.position = new Vector3(float.Parse(p[1]), p.Length > 2 ? float.Parse(p[2]) : 0, 0);
+                wall.gameObject.layer = LayerMask.NameToLayer("Frame");
+                wall.gameObject.AddComponent<BoxCollider2D>().size = p.Length > 2 ? new Vector2(9, 1) : new Vector2(1, 11);
             }
             GameObject grass = Host.Prefab("Grass");
             Add<GrassObj01>(grass);
@@ -190,6 +194,7 @@ namespace Example
         {
             GameObject circle = Host.Prefab(name);
             circle.layer = LayerMask.NameToLayer(name);
+            circle.AddComponent<CircleCollider2D>();
             Add<Animator>(At(circle, "Circle/bubble"));
             circle.AddComponent<Rigidbody2D>();
             Add<GameCircle>(circle, "prefabCircleDamage", Host.Prefab("CircleDamage"), "prefabCircleBroken", Host.Prefab("CircleBroken"));
@@ -201,6 +206,7 @@ namespace Example
         {
             GameObject block = Host.Prefab("Block");
             block.layer = LayerMask.NameToLayer("Block");
+            block.AddComponent<BoxCollider2D>();
             Add<GameBlock>(block, "prefabBlocks", new[] { Host.Prefab("Rock") });
             return block;
         }

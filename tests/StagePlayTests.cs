@@ -70,9 +70,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TimeUpWithoutContinueFailsTheStageBackToHome()
+        public void EnemyBouncesInsideTheFrameAndTimeUpWithoutContinueFailsTheStageBackToHome()
         {
             PlayStage2();
+            // Stage 2's enemy starts at (0, 2) heading up; the walls' inner faces are at x ±3.5 and
+            // y ±4.5, and the enemy is 1 across.
+            float lowest = 2f, highest = 2f;
+            RunUntil(() =>
+            {
+                Vector3 enemy = Enemy().position;
+                Assert.InRange(enemy.x, -3f, 3f);
+                Assert.InRange(enemy.y, -4f, 4f);
+                lowest = System.Math.Min(lowest, enemy.y);
+                highest = System.Math.Max(highest, enemy.y);
+                return GameObject.Find("ContinueWindow(Clone)") != null;
+            }, 120f);
+            Assert.True(highest > 3.5f && lowest < -3.5f);
             GameObject continueWindow = TimeUp();
             Press(continueWindow, "CloseButton");
             // The result takes its buttons once it has shown for a second.
@@ -82,6 +95,47 @@ namespace Game.Tests
             Assert.Equal(GlobalValue.enumMapRetType.type_failed, GlobalValue.Instance.mapRetType);
             Assert.False(ServerUser().Stages.ContainsKey(2));
             Assert.Equal(100, ServerUser().Gold);
+        }
+
+        [Fact]
+        public void EnemyThatMeetsTheHeldCircleBreaksItAndResetsTheChain()
+        {
+            PlayStage2();
+            // Two circles in the lower corners make a chain, which the header shows.
+            Hold(new Vector3(-2.5f, -3.5f), 10);
+            Hold(new Vector3(2.5f, -3.5f), 10);
+            GameObject chain = GameObject.Find("UIHead(Clone)").transform.Find("Chain").gameObject;
+            Assert.True(chain.activeSelf);
+            // A finger held in the enemy's way, below it: the enemy comes down onto the circle.
+            Host.SetTouch(0, ToScreen(new Vector3(0, -2f)));
+            Host.Frame();
+            Assert.NotNull(GameObject.Find("MyCircle(Clone)"));
+            RunUntil(() => GameObject.Find("MyCircle(Clone)") == null, 10f);
+            Assert.False(chain.activeSelf);
+            Host.SetTouch(0, null);
+            Host.Frame();
+            Host.Frame();
+            Assert.Equal(2, GameObject.Find("InGameMain(Clone)").transform.Find("Circle").childCount);
+        }
+
+        [Fact]
+        public void EnemyTurnsAwayFromAPlacedCircleInItsWay()
+        {
+            PlayStage2();
+            // While the enemy goes up, a circle is grown below it, in its way back down.
+            Hold(new Vector3(0, -3.5f), 20);
+            Transform circle = GameObject.Find("Circle(Clone)").transform;
+            float lowest = 10f, since = -10f;
+            for (int frame = 0; frame < 300; frame++)
+            {
+                Host.Frame();
+                Vector3 enemy = Enemy().position;
+                Assert.True(Vector2.Distance(enemy, circle.position) >= (circle.localScale.x + 1f) / 2f - 0.01f, "the enemy went into the circle");
+                since = enemy.y < lowest ? enemy.y : System.Math.Max(since, enemy.y);
+                lowest = System.Math.Min(lowest, enemy.y);
+            }
+            // It came down to the circle, then went back up.
+            Assert.True(lowest < circle.position.y + circle.localScale.x / 2f + 1f && since > lowest + 1f);
         }
 
         [Fact]
@@ -125,8 +179,8 @@ namespace Game.Tests
         public void StageClearSendsTheScoreKeepsTheBestAndOpensTheNextStage()
         {
             PlayStage2();
-            // Circles of up to 6 in a chain score more than one large circle.
-            int best = ClearTheStage(6f);
+            // Circles of up to 2 in a chain score more than one large circle.
+            int best = ClearTheStage(2f);
             int grade = ConnectionData.Instance.Stages[2].GetGrade_();
             Assert.Equal(GlobalValue.enumMapRetType.type_clear, GlobalValue.Instance.mapRetType);
             Assert.Equal(new[] { best, grade }, ServerUser().Stages[2]);
@@ -277,6 +331,27 @@ namespace Game.Tests
             Example.Player.Press("ResultClear(Clone)", "NextButton");
             RunUntil(() => Application.loadedLevelName == "Home");
             return score;
+        }
+
+        private static Transform Enemy()
+        {
+            return GameObject.Find("Enemy(Clone)").transform;
+        }
+
+        /// <summary>Holds a finger on the field's point for the frames given, then lifts it.</summary>
+        private static void Hold(Vector3 point, int frames)
+        {
+            Host.SetTouch(0, ToScreen(point));
+            for (int i = 0; i < frames; i++) Host.Frame();
+            Host.SetTouch(0, null);
+            Host.Frame();
+            Host.Frame();
+        }
+
+        private static Vector2 ToScreen(Vector3 point)
+        {
+            Vector3 v = Camera.main.WorldToViewportPoint(point);
+            return new Vector2(v.x * Screen.width, v.y * Screen.height);
         }
 
         /// <summary>Runs the puzzle untouched until its time is up and the continue window shows.</summary>

@@ -1,9 +1,9 @@
 // Plain stand-ins for the parts of Unity that draw, animate, simulate or read the device:
 // renderers, Camera, Canvas, Animator (states and their clips' events as the host gives them),
-// ParticleSystem, Physics2D (no hits), Input (the touches and keys the host gives), GUI (the
-// clicks and typing that a host makes, the labels it draws kept for the host to read) and the
-// Android bridge (the package's version, the push plug-in's registration answered with a token,
-// default answers otherwise).
+// ParticleSystem, Physics2D (its queries on the scene's 2D colliders; no body is moved), Input
+// (the touches and keys the host gives), GUI (the clicks and typing that a host makes, the labels
+// it draws kept for the host to read) and the Android bridge (the package's version, the push
+// plug-in's registration answered with a token, default answers otherwise).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -149,8 +149,39 @@ namespace UnityEngine
         public void Pause(bool withChildren) { }
     }
 
-    public class Collider2D : Behaviour
+    /// <summary>A 2D collider on its object's layer; the queries meet it while its object is active and it is enabled.</summary>
+    public abstract class Collider2D : Behaviour
     {
+        /// <summary>The point of the collider nearest to the point given: the point itself when it is inside.</summary>
+        internal abstract Vector2 ClosestPoint(Vector2 point);
+    }
+
+    /// <summary>A circle of the radius, scaled by the larger of its transform's x and y scale, around its object's position.</summary>
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+
+        internal override Vector2 ClosestPoint(Vector2 point)
+        {
+            Vector2 centre = transform.position;
+            Vector3 scale = transform.lossyScale;
+            float r = radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y));
+            return Vector2.Distance(point, centre) <= r ? point : centre + (point - centre).normalized * r;
+        }
+    }
+
+    /// <summary>A box of the size, scaled and turned by its transform, around its object's position.</summary>
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = new Vector2(1f, 1f);
+
+        internal override Vector2 ClosestPoint(Vector2 point)
+        {
+            Vector3 half = Vector3.Scale(transform.lossyScale, size) / 2f;
+            Vector3 local = transform.rotation.Inverse() * (Vector3)(point - (Vector2)transform.position);
+            local = new Vector3(Mathf.Clamp(local.x, -Mathf.Abs(half.x), Mathf.Abs(half.x)), Mathf.Clamp(local.y, -Mathf.Abs(half.y), Mathf.Abs(half.y)), 0f);
+            return (Vector2)transform.position + (Vector2)(transform.rotation * local);
+        }
     }
 
     public class Rigidbody2D : Component
@@ -164,20 +195,68 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider { get { return null; } }
-        public Transform transform { get { return null; } }
-        public Vector2 normal { get { return Vector2.zero; } }
+        internal readonly float distance_;
+
+        internal RaycastHit2D(Collider2D collider, float distance, Vector2 normal)
+        {
+            this.collider = collider;
+            distance_ = distance;
+            this.normal = normal;
+        }
+
+        public Collider2D collider { get; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Vector2 normal { get; }
     }
 
+    /// <summary>
+    /// The queries on the scene's 2D colliders. A cast sweeps its circle along the direction and
+    /// meets each collider within the distance, nearest first, with the normal at the contact; a
+    /// collider that the circle overlaps where it starts is met at once, with the normal against
+    /// the direction. Gravity is kept for the scripts that read it; no body is moved.
+    /// </summary>
     public static class Physics2D
     {
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return new Collider2D[0]; }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(); }
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
+        {
+            return Colliders(~0).Where(c => Vector2.Distance(point, c.ClosestPoint(point)) <= radius).ToArray();
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
+        {
+            return CircleCastAll(origin, 0f, direction, float.PositiveInfinity, ~0).FirstOrDefault();
+        }
 
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
-            return new RaycastHit2D[0];
+            Vector2 way = direction.normalized;
+            if (way == Vector2.zero) distance = 0f;
+            List<RaycastHit2D> hits = new List<RaycastHit2D>();
+            foreach (Collider2D c in Colliders(layerMask))
+            {
+                // Steps on by the circle's clearance from the collider, which never passes it.
+                float at = 0f;
+                for (int step = 0; step < 100 && at <= distance; step++)
+                {
+                    Vector2 gap = origin + way * at - c.ClosestPoint(origin + way * at);
+                    float clear = gap.magnitude - radius;
+                    if (clear <= 0.0001f)
+                    {
+                        hits.Add(new RaycastHit2D(c, at, at == 0f && clear < 0f ? -way : gap.normalized));
+                        break;
+                    }
+                    at += clear;
+                }
+            }
+            return hits.OrderBy(h => h.distance_).ToArray();
+        }
+
+        private static IEnumerable<Collider2D> Colliders(int layerMask)
+        {
+            return Host.SceneObjects().Where(go => go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
+                .SelectMany(go => go.components_.OfType<Collider2D>()).Where(c => c.enabled && !c.destroyed_);
         }
     }
 

@@ -123,7 +123,7 @@ namespace Example
             Add<AutoVisible>(tree, "cameraTag_", "MainCamera", "objects", new List<GameObject> { Add<Image>(Node("Picture", tree.transform)).gameObject });
         }
 
-        /// <summary>A stage on the map: its name, its icon in each state (tapped to open the stage), and its route line.</summary>
+        /// <summary>A stage on the map: its name, its icon in each state (tapped to open the stage) with its grade hidden, and its route line.</summary>
         private static GameObject StagePrefab()
         {
             GameObject stage = Host.Prefab("Stage");
@@ -134,7 +134,7 @@ namespace Example
                 "stop_", Node("Stop", icon.transform), "cleard_", Node("Cleared", icon.transform));
             Host.SetField(stageIcon, "gradeIcon_", new StageIcon.GradeIcon
             {
-                grade1_ = Node("Grade1", icon.transform), grade2_ = Node("Grade2", icon.transform), grade3_ = Node("Grade3", icon.transform),
+                grade1_ = Node("Grade1", icon.transform, false), grade2_ = Node("Grade2", icon.transform, false), grade3_ = Node("Grade3", icon.transform, false),
             });
             GameObject line = Host.Prefab("MapLine");
             Add<MapLine>(line, "closeLine_", Node("Close", line.transform), "openLine_", Node("Open", line.transform));

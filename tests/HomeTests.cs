@@ -187,6 +187,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MapStageIconsShowTheGradeOfClearedStagesOnly()
+        {
+            LoginToHome(false, user => user.Stages[1] = new[] { 1000, 2 });
+            // Stage 1 cleared with grade 2, stage 2 open, stage 3 closed.
+            string[][] shown = new[] { 1, 2, 3 }.Select(id => MapStage(id).transform.Find("Icon").GetComponentsInChildren<Transform>()
+                .Select(t => t.name).Where(n => n.StartsWith("Grade")).ToArray()).ToArray();
+            Assert.Equal(new[] { new[] { "Grade1", "Grade2" }, new string[0], new string[0] }, shown);
+        }
+
+        [Fact]
         public void GateOpensWithGoldAndTheMapGoesOn()
         {
             LoginToHome(false, user => ClearStages(user, 3));
@@ -399,11 +409,15 @@ namespace Game.Tests
         /// <summary>Taps the stage named so on the map and waits for the window it opens.</summary>
         private static GameObject OpenStage(int id, string window)
         {
-            Text name = GameObject.Find("Stages").GetComponentsInChildren<Text>().First(t => t.name == "Name" && t.text == "Stage " + id);
-            Press(name.transform.parent.gameObject, "Icon");
+            Press(MapStage(id), "Icon");
             GameObject opened = null;
             RunUntil(() => (opened = GameObject.Find(window)) != null);
             return opened;
+        }
+
+        private static GameObject MapStage(int id)
+        {
+            return GameObject.Find("Stages").GetComponentsInChildren<Text>().First(t => t.name == "Name" && t.text == "Stage " + id).transform.parent.gameObject;
         }
 
         private static void ClearStages(User user, int count)

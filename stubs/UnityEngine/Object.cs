@@ -2,6 +2,7 @@
 // object and component model that runs the project's MonoBehaviours. Not the engine: no
 // rendering, no physics, no input.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -242,28 +243,55 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly && f.DeclaringType.Namespace == "UnityEngine") continue;
-                    object value = f.GetValue(from);
-                    if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
-                    else if (value is Events.UnityEventBase e) value = e.CloneWith(d => Remap(d, map));
-                    else if (value is Object[] array)
-                    {
-                        Object[] copy = (Object[])array.Clone();
-                        for (int i = 0; i < copy.Length; i++)
-                        {
-                            if (!(copy[i] is null) && map.TryGetValue(copy[i], out Object m)) copy[i] = m;
-                        }
-                        value = copy;
-                    }
-                    f.SetValue(to, value);
+                    f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }
+        }
+
+        /// <summary>
+        /// A field's value in the clone: a reference inside the hierarchy points at its copy, and
+        /// arrays, lists, dictionaries and the project's [Serializable] classes and structs are
+        /// copied, their references pointing so too, as Unity copies serialized values.
+        /// </summary>
+        private static object CopyValue(object value, Dictionary<Object, Object> map)
+        {
+            if (value is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            if (value is Events.UnityEventBase e) return e.CloneWith(d => Remap(d, map));
+            if (value is Array array)
+            {
+                Array copy = (Array)array.Clone();
+                for (int i = 0; array.Rank == 1 && i < copy.Length; i++) copy.SetValue(CopyValue(copy.GetValue(i), map), i);
+                return copy;
+            }
+            if (value is IDictionary dictionary)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                foreach (DictionaryEntry entry in dictionary) copy.Add(entry.Key, CopyValue(entry.Value, map));
+                return copy;
+            }
+            if (value is IList list)
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list) copy.Add(CopyValue(item, map));
+                return copy;
+            }
+            if (value == null || value is Delegate || value.GetType().Assembly == typeof(object).Assembly
+                || !value.GetType().IsDefined(typeof(SerializableAttribute), false)) return value;
+            object clone = ShallowCopy(value);
+            CopyFields(value, clone, map);
+            return clone;
+        }
+
+        private static object ShallowCopy(object value)
+        {
+            return typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
         }
 
         /// <summary>
@@ -280,7 +308,7 @@ namespace UnityEngine
         {
             if (target is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : target;
             if (target == null || !target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) return target;
-            object closure = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, null);
+            object closure = ShallowCopy(target);
             foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 f.SetValue(closure, RemapTarget(f.GetValue(closure), map));

@@ -89,7 +89,8 @@ namespace Example
             Copyright copyright = Add<Copyright>(copyrightWindow, "smartBeat_", Label("SmartBeat", copyrightWindow));
             global::Home.OptionWindow window = Add<global::Home.OptionWindow>(root, "bgmSlider_", bgm, "seSlider_", se,
                 "pushSetting_", push, "pushSettingActionObject_", Node("On", push.transform), "pushSettingDeactiveObject_", Node("Off", push.transform),
-                "contacktID_", Label("ContactID", root), "credit_", Add<WindowBase>(Node("CreditWindow", root.transform)), "copyright_", copyright);
+                "contacktID_", Label("ContactID", root), "credit_", Add<WindowBase>(Node("CreditWindow", root.transform)), "copyright_", copyright,
+                "eventHistory_", Node("EventHistory", root.transform, false));
             bgm.onValueChanged.AddListener(value => window.OnChangedBGM());
             se.onValueChanged.AddListener(value => window.OnChangedSE());
             push.onClick.AddListener(window.OnChangedPushToggle);

@@ -32,6 +32,8 @@ namespace Home
         private WindowBase credit_ = null;
         [SerializeField]
         private Text contacktID_ = null;
+        [SerializeField]
+        private GameObject eventHistory_ = null;
 
         protected void Awake()
         {
@@ -132,7 +134,7 @@ namespace Home
         /// </summary>
         public void OnPushEvent()
         {
-
+            eventHistory_.SetActive(!eventHistory_.activeSelf);
         }
 
         /// <summary>
@@ -159,7 +161,16 @@ namespace Home
         /// </summary>
         public void OnBuyInfo()
         {
+            BackKey = false;
 
+            SoundManager.Instance.Play(SoundType.BUY_INFO);
+
+            //  Webviewのプレファブをリソースから取得
+            GameObject webViewObj = GameObject.FindWithTag("WebView");
+
+            //  webViewを開く
+            WebView webView = webViewObj.GetComponent<WebView>();
+            webView.Open("http://static.app.example/web/BuyInfo.html", "アプリ内課金研究会", () => { BackKey = true; });
         }
 
         /// <summary>

@@ -37,17 +37,23 @@ namespace Example
         }
 
         /// <summary>
-        /// The friends ranking (Home.RankingWindow): its scrolled list (ScrollControl), the rows for
-        /// the player and for a friend (who is sent a life from it), and the top, mine and invite
-        /// buttons. The mine button's listener stays when the window's Close clears the others.
+        /// The friends ranking (Home.RankingWindow): its scrolled list (ScrollControl: a grid of rows,
+        /// one below another, a row and a half in view), the rows for the player and for a friend
+        /// (who is sent a life from it), and the top, mine and invite buttons. The mine button's
+        /// listener stays when the window's Close clears the others.
         /// </summary>
         private static GameObject RankingPrefab()
         {
             GameObject ranking = Host.Prefab("Ranking");
             GameObject scroll = Node("Scroll", ranking.transform);
+            scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(560, 150);
             GameObject content = Node("Content", scroll.transform);
+            content.GetComponent<RectTransform>().sizeDelta = new Vector2(560, 0);
             Add<ScrollRect>(scroll).content = content.GetComponent<RectTransform>();
-            ScrollControl scrollControl = Add<ScrollControl>(scroll, "gridLayoutGroup_", Add<GridLayoutGroup>(content));
+            GridLayoutGroup grid = Add<GridLayoutGroup>(content);
+            grid.cellSize = new Vector2(560, 100);
+            grid.spacing = new Vector2(0, 10);
+            ScrollControl scrollControl = Add<ScrollControl>(scroll, "gridLayoutGroup_", grid);
             GameObject friend = RankingRow("RankingFriend");
             Button("LifeSend", friend).onClick.AddListener(friend.GetComponent<RankingContent>().OnPushLifeSend);
             Button mine = Button("MineButton", ranking);

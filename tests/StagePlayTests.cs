@@ -47,7 +47,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StageWindowOfAFacebookPlayerRanksTheFriendsScores()
+        public void StageWindowOfAFacebookPlayerRanksTheFriendsScoresAndMineScrollsToThePlayer()
         {
             BootAndPlay(facebook: true);
             int friendScore = ClearTheStage(100f);
@@ -67,6 +67,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "1:Friend:" + friendScore, "2:" + FacebookController.Instance.UserName + ":" + score }, StageWindow()
                 .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
                 + Find<Text>(r.gameObject, "Name").text + ":" + Find<Text>(r.gameObject, "Score").text));
+            // Mine scrolls the list down a row, to the player's.
+            Press(StageWindow(), "MineButton");
+            Assert.Equal(-110f, Find<RectTransform>(StageWindow(), "Content").anchoredPosition.y);
         }
 
         [Fact]

@@ -191,6 +191,11 @@ namespace Home
                 ranking.transform.SetParent(listContentRoot_.transform, false);
                 //パラメーターの書き込み
                 ranking.GetComponent<RankingContent>().Setup(rankingData[i], i + 1);
+                // The mine button scrolls the list down to the player's row.
+                if (rankingData[i].type_ == ScoreData.Type.Player)
+                {
+                    mineButton_.onClick.AddListener(() => scrollControl_.SetPosition(-ranking.transform.localPosition));
+                }
                 yield return null;
             }
 

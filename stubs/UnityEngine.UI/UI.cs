@@ -205,9 +205,29 @@ namespace UnityEngine.UI
         public void StopMovement() { }
     }
 
+    /// <summary>
+    /// Places its active children in cells from its top left, row by row, as many to a row as its
+    /// width holds (one at least), each by its top left corner, and fits its height to the rows,
+    /// as the ContentSizeFitter beside it in a scene does. Laid out in LateUpdate.
+    /// </summary>
     public class GridLayoutGroup : MonoBehaviour
     {
         public Vector2 cellSize { get; set; }
         public Vector2 spacing { get; set; }
+
+        protected void LateUpdate()
+        {
+            RectTransform rect = (RectTransform)transform;
+            int columns = Math.Max(1, (int)((rect.sizeDelta.x + spacing.x) / (cellSize.x + spacing.x)));
+            int count = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                ((RectTransform)child).anchoredPosition = new Vector2(count % columns * (cellSize.x + spacing.x), -(count / columns) * (cellSize.y + spacing.y));
+                count++;
+            }
+            int rows = (count + columns - 1) / columns;
+            rect.sizeDelta = new Vector2(rect.sizeDelta.x, Math.Max(0, rows * (cellSize.y + spacing.y) - spacing.y));
+        }
     }
 }

@@ -522,7 +522,7 @@ public class ConnectionData
 		foreach(BingoReward.Response.Reward reward in response.GetReward_()) {
 			//報酬カテゴリがコイン
 			if(reward.GetType_() == (int)BingoReward.Response.Reward.Type.COIN) {
-
+				gold_ += reward.GetVal_();
 			}
 			//報酬カテゴリがアイテム
 			else if(reward.GetType_() == (int)BingoReward.Response.Reward.Type.ITEM) {

@@ -232,6 +232,7 @@ namespace Game.Tests
             RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 3);
             RunUntil(() => GameObject.Find("BingoCompleteWindow") != null && Find<Text>(bingo, "Text").text == "10ジェム");
             Assert.Equal(110, ServerUser().Gold);
+            Assert.Equal(110, ConnectionData.Instance.GoldCount);
             Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, ServerUser().BingoMissions[1]);
             saved.Load();
             Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));

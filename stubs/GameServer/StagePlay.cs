@@ -24,11 +24,14 @@ namespace GameServer
         /// <summary>The value ("val") every mission of the bingo master has.</summary>
         public const int BingoMissionValue = 1;
 
-        /// <summary>The reward of each line of a sheet, by line number: type (0 gold, 1 item, 2 life), id, value.</summary>
+        /// <summary>
+        /// The reward of each line of a sheet, by line number: type (0 gold, 1 item: the two that the
+        /// bingo complete window shows), id, value.
+        /// </summary>
         public static readonly int[][] BingoLineRewards =
         {
             new[] { 0, 0, 10 }, new[] { 1, 1, 1 }, new[] { 0, 0, 20 }, new[] { 1, 2, 1 },
-            new[] { 2, 0, 1 }, new[] { 1, 3, 1 }, new[] { 0, 0, 30 }, new[] { 0, 0, 50 },
+            new[] { 0, 0, 40 }, new[] { 1, 3, 1 }, new[] { 0, 0, 30 }, new[] { 0, 0, 50 },
         };
 
         /// <summary>Spends a life and hands out the stage session; 103 when no life is left.</summary>
@@ -169,8 +172,7 @@ namespace GameServer
                     if (lines[line].Any(cell => missions[cell] != -1) || !user.BingoRewarded.Add(user.SelectedSheet + ":" + line)) continue;
                     int[] reward = BingoLineRewards[line % BingoLineRewards.Length];
                     if (reward[0] == 0) user.FreeGold += reward[2];
-                    else if (reward[0] == 1) user.Items[reward[1]] = ItemCount(user, reward[1]) + reward[2];
-                    else user.AddLives(Now, reward[2]);
+                    else user.Items[reward[1]] = ItemCount(user, reward[1]) + reward[2];
                     rewards.Add(new JsonObject { ["line"] = line, ["type"] = reward[0], ["id"] = reward[1], ["val"] = reward[2] });
                 }
             }

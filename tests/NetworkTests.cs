@@ -75,6 +75,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ServerStoppedDuringTheDownloadIsWaitedForAndTheDownloadEndsAtTheTitle()
+        {
+            Example.Scenes.Persistent();
+            Load("DownloadScene");
+            RunUntil(() => NetManager.Instance.GetSessionCreateState() == NetManager.enumSessionState.success);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
+            // The stage master fails: the mask lifts, and the step is sent again.
+            RunUntil(() => !NetAPI.Instance.IsShowMask());
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
+            RunUntil(() => Application.loadedLevelName == "Title");
+        }
+
+        [Fact]
         public void SessionKeyOpensTheNextCall()
         {
             Example.Scenes.Persistent();

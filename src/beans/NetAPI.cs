@@ -287,8 +287,8 @@ namespace beans
             }
             else
             {
-                // A connection failure with errorDialog false neither calls finallyEvent nor hides
-                // the mask. The caller gets no signal at all.
+                // A connection failure with errorDialog false hides the mask and calls finallyEvent
+                // with ConnectError, so the caller may send again.
                 result = netm.GetNetworkTaskError(handle);
                 if (errorDialog)
                 {
@@ -303,6 +303,17 @@ namespace beans
                     {
                         Retry(apiType, autoMask, errorDialog, finallyEvent);
                     }));
+                }
+                else
+                {
+                    if (autoMask)
+                    {
+                        ShowMask(false);
+                    }
+                    if (finallyEvent != null)
+                    {
+                        finallyEvent(Status.ConnectError);
+                    }
                 }
             }
 

@@ -93,6 +93,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FacebookSignInOutlastsARestartWithTheSameId()
+        {
+            LoginToHome(true);
+            long id = FacebookController.Instance.UserID;
+            Restart(Host.DataRoot);
+            LoginToHome();
+            Assert.Equal(id, FacebookController.Instance.UserID);
+            Assert.Equal(id, ServerUser().FacebookId);
+        }
+
+        [Fact]
         public void AnswerWithAnErrorCodeGoesThroughTheDialogBackToTitle()
         {
             LoginToHome();

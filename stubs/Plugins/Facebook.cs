@@ -1,11 +1,13 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity), a sign-in service: not rebuilt. Init
-// calls its delegate; a login signs in one local user with a made-up id and a token that carries
-// it ("fb-<id>-<random>", which the server stand-in reads in place of asking Facebook); the Graph API
-// answers "me" with that user and "me/friends" with the friends a test adds; an app request
-// answers with the ids it was sent to; LogOut signs out. Picture URLs are Graph URLs, which the
-// GAME_SERVER_URL setting turns towards the server stand-in.
+// restores the user signed in at an earlier run and calls its delegate; a login signs in one local
+// user with a made-up id and a token that carries it ("fb-<id>-<random>", which the server stand-in
+// reads in place of asking Facebook), kept in the app's data as the SDK keeps its token; the Graph
+// API answers "me" with that user and "me/friends" with the friends a test adds; an app request
+// answers with the ids it was sent to; LogOut signs out and forgets the token. Picture URLs are
+// Graph URLs, which the GAME_SERVER_URL setting turns towards the server stand-in.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Boomlagoon.JSON;
 
@@ -76,6 +78,17 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
+        /// <summary>The signed-in user's token, in the app's data.</summary>
+        private static string TokenFile { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "FacebookToken.json"); } }
+
+        /// <summary>The app's end (Host.Reset): what the SDK held in memory is gone.</summary>
+        internal static void Unload()
+        {
+            IsInitialized = false;
+            AccessToken.CurrentAccessToken = null;
+            userId_ = null;
+        }
+
         /// <summary>Stand-in only, for tests: the next login signs in another person.</summary>
         public static void NewUser()
         {
@@ -92,6 +105,12 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            if (File.Exists(TokenFile))
+            {
+                JSONObject saved = JSONObject.Parse(File.ReadAllText(TokenFile));
+                userId_ = saved.GetString("user_id");
+                AccessToken.CurrentAccessToken = new AccessToken(saved.GetString("access_token"), userId_);
+            }
             if (onInitComplete != null) onInitComplete();
         }
 
@@ -99,6 +118,7 @@ namespace Facebook.Unity
         {
             if (userId_ == null) userId_ = (10000000000L + new Random().Next(1, int.MaxValue)).ToString();
             AccessToken.CurrentAccessToken = new AccessToken("fb-" + userId_ + "-" + Guid.NewGuid().ToString("N"), userId_);
+            File.WriteAllText(TokenFile, AccessToken.CurrentAccessToken.ToJson());
             if (callback != null) callback(new Result(AccessToken.CurrentAccessToken.ToJson()));
         }
 
@@ -106,6 +126,7 @@ namespace Facebook.Unity
         {
             AccessToken.CurrentAccessToken = null;
             friends_.Clear();
+            File.Delete(TokenFile);
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)

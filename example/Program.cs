@@ -1,8 +1,9 @@
 // The start. Unity is the host of the game and no registry serves it, so this program does the
 // host's part on the Unity stand-in: it loads the first scene and runs frames, presses Play on
 // the title as a user would (confirming the terms on first boot), plays the tutorial's
-// InGameScene by touch for a new player (Player.cs), and stops when Home loads. It prints each
-// level loaded, the stage's result and what was stored. Given a test
+// InGameScene by touch for a new player (Player.cs), and stops when Home loads; it presses the
+// button of an error dialog that shows. It prints each level loaded, each dialog, the stage's
+// result and what was stored, or that the app ended (Application.Quit). Given a test
 // scene's name (SoundTestScene, TestMain), it starts that scene instead and does its user's part,
 // printing what the scene shows. Run it with GAME_SERVER_URL pointing at the game server stand-in
 // (see README.md).
@@ -122,7 +123,10 @@ namespace Example
             return scene.transform.Find(text).GetComponent<Text>().text;
         }
 
-        /// <summary>Runs frames until one of the levels loads, printing each level loaded.</summary>
+        /// <summary>
+        /// Runs frames until one of the levels loads, printing each level loaded; as a user would,
+        /// it presses the button of an error dialog that shows (the store's ends the app).
+        /// </summary>
         private static bool RunTo(params string[] levels)
         {
             string level = Application.loadedLevelName;
@@ -133,9 +137,15 @@ namespace Example
                     level = Application.loadedLevelName;
                     Console.WriteLine("Level loaded: " + level);
                 }
+                GameObject dialog = GameObject.Find("ErrorDialog");
+                if (dialog != null)
+                {
+                    Console.WriteLine("Dialog: " + Shown(dialog, "Header") + ": " + Shown(dialog, "Message").Replace("\n", " ") + "; pressing " + Shown(dialog, "ButtonText"));
+                    dialog.transform.Find("OKButton").GetComponent<Button>().onClick.Invoke();
+                }
                 return Array.IndexOf(levels, level) >= 0;
             }, 60f);
-            if (!reached) Console.WriteLine("Stopped in " + level);
+            if (!reached) Console.WriteLine(Host.Ended ? "The app ended" : "Stopped in " + level);
             return reached;
         }
     }

@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OldAppIsSentToTheStoreAndStaysAtBoot()
+        public void OldAppIsSentToTheStoreAndEnds()
         {
             GameServer.Server server = new GameServer.Server(FreePort(), int.MaxValue);
             server.Start();
@@ -44,11 +44,10 @@ namespace Game.Tests
                 Assert.Equal("バージョンアップ", DialogText("Header"));
                 Assert.Equal("ストア", DialogText("ButtonText"));
 
-                // Only a failure sends the check again: the app asks for the update again.
+                // The store's button opens the store and ends the app: no check is sent again.
                 PressDialogButton();
-                Assert.False(ErrorDialog.activeSelf);
-                RunUntil(() => ErrorDialog.activeSelf);
-                Assert.Equal("BootScene", Application.loadedLevelName);
+                Assert.True(Host.Ended);
+                Assert.False(Host.RunUntil(() => ErrorDialog.activeSelf, 1f));
             }
             finally
             {

@@ -42,9 +42,10 @@ namespace UnityEngine
             Host.LoadLevel(name);
         }
 
-        /// <summary>As in the editor, the app goes on: the host ends its run.</summary>
+        /// <summary>As on the device, the app ends: the host's run ends (Host.Ended).</summary>
         public static void Quit()
         {
+            Host.Quit();
         }
 
         public static void OpenURL(string url)

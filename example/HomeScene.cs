@@ -86,7 +86,8 @@ namespace Example
             GameObject goldIcon = Node("GoldIcon", header.transform);
             Add<GoldIcon>(goldIcon, "goldNum_", Label("Gold", header));
             GameObject messageIcon = Node("MessageIcon", header.transform);
-            Add<MessageUI>(messageIcon, "badge_", Node("Badge", messageIcon.transform), "messageCount_", Label("MessageCount", messageIcon));
+            GameObject messageBadge = Node("Badge", messageIcon.transform);
+            Add<MessageUI>(messageIcon, "badge_", messageBadge, "messageCount_", Label("MessageCount", messageBadge));
 
             global::Home.Home home = Add<global::Home.Home>(Node("Home", root.transform), "stageManager_", stageManager, "characterManager_", characterManager,
                 "windowController_", windowController, "mapManager_", mapManager, "mapScrollControl_", mapScroll,

@@ -197,8 +197,9 @@ namespace Example
 
         /// <summary>
         /// Home.MessageListWindow: the tab of messages (Home.MessageListController, its rows a
-        /// prefab) and the tab of news (Home.InformationListController, the same), with the in-app
-        /// web page (tagged "WebView") that news, options and the shop open.
+        /// prefab) and the tab of news (Home.InformationListController, the same), their toggles
+        /// one group, with the in-app web page (tagged "WebView") that news, options and the shop
+        /// open.
         /// </summary>
         public static GameObject MessageListWindow(Transform parent)
         {
@@ -231,6 +232,7 @@ namespace Example
 
             Toggle messageTab = Add<Toggle>(Node("MessageTab", root.transform));
             Toggle newsTab = Add<Toggle>(Node("NewsTab", root.transform));
+            messageTab.group = newsTab.group = Add<ToggleGroup>(root);
             global::Home.MessageListWindow window = Add<global::Home.MessageListWindow>(root, "messageToggle_", messageTab, "informationToggle_", newsTab,
                 "messageList_", messageList, "informationList_", newsList);
             messageTab.onValueChanged.AddListener(messages.SetActive);

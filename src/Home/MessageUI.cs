@@ -34,7 +34,7 @@ namespace Home
 		public void CheckMessage()
 		{
 			beforeMessageCount_ = ConnectionData.Instance.GetNotificationCount;
-			// With zero or fewer messages the badge hides and the old count text stays behind it.
+			// With zero or fewer messages the badge, the count inside it, hides; the text keeps the old count.
 			if (beforeMessageCount_ > 0)
 			{
 				badge_.SetActive(true);

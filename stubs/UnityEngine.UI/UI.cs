@@ -1,6 +1,7 @@
 // Stand-in for Unity's UI (UnityEngine.UI) and events (UnityEngine.Events): components that hold
 // their values (a new slider or field value calls its listeners; a field takes what the host
-// types), and events that call their listeners. Nothing is drawn.
+// types; a toggle group keeps one toggle on; a grid lays out its children), and events that call
+// their listeners. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,8 +116,15 @@ namespace UnityEngine.UI
         }
 
         private bool isOn_;
+        private ToggleGroup group_;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return group_; }
+            set { group_ = value; value.toggles_.Add(this); }
+        }
 
         public bool isOn
         {
@@ -124,13 +132,23 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        /// <summary>Sets the value, calling onValueChanged on a change only when sendCallback.</summary>
+        /// <summary>
+        /// Sets the value, calling onValueChanged on a change only when sendCallback; turned on,
+        /// it first turns the other toggles of its group off.
+        /// </summary>
         public void Set(bool value, bool sendCallback)
         {
             if (isOn_ == value) return;
             isOn_ = value;
+            if (value && group_ != null) group_.toggles_.Where(t => t != this).ToList().ForEach(t => t.isOn = false);
             if (sendCallback) onValueChanged.Invoke(value);
         }
+    }
+
+    /// <summary>Toggles of which one at most is on: one turned on turns the others off.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        internal readonly List<Toggle> toggles_ = new List<Toggle>();
     }
 
     public class Slider : Selectable

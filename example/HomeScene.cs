@@ -86,7 +86,8 @@ namespace Example
             GameObject goldIcon = Node("GoldIcon", header.transform);
             Add<GoldIcon>(goldIcon, "goldNum_", Label("Gold", header));
             GameObject messageIcon = Node("MessageIcon", header.transform);
-            Add<MessageUI>(messageIcon, "badge_", Node("Badge", messageIcon.transform), "messageCount_", Label("MessageCount", messageIcon));
+            GameObject messageBadge = Node("Badge", messageIcon.transform);
+            Add<MessageUI>(messageIcon, "badge_", messageBadge, "messageCount_", Label("MessageCount", messageBadge));
 
             global::Home.Home home = Add<global::Home.Home>(Node("Home", root.transform), "stageManager_", stageManager, "characterManager_", characterManager,
                 "windowController_", windowController, "mapManager_", mapManager, "mapScrollControl_", mapScroll,
@@ -123,7 +124,7 @@ namespace Example
             Add<AutoVisible>(tree, "cameraTag_", "MainCamera", "objects", new List<GameObject> { Add<Image>(Node("Picture", tree.transform)).gameObject });
         }
 
-        /// <summary>A stage on the map: its name, its icon in each state (tapped to open the stage), and its route line.</summary>
+        /// <summary>A stage on the map: its name, its icon in each state (tapped to open the stage) with its grade hidden, and its route line.</summary>
         private static GameObject StagePrefab()
         {
             GameObject stage = Host.Prefab("Stage");
@@ -134,7 +135,7 @@ namespace Example
                 "stop_", Node("Stop", icon.transform), "cleard_", Node("Cleared", icon.transform));
             Host.SetField(stageIcon, "gradeIcon_", new StageIcon.GradeIcon
             {
-                grade1_ = Node("Grade1", icon.transform), grade2_ = Node("Grade2", icon.transform), grade3_ = Node("Grade3", icon.transform),
+                grade1_ = Node("Grade1", icon.transform, false), grade2_ = Node("Grade2", icon.transform, false), grade3_ = Node("Grade3", icon.transform, false),
             });
             GameObject line = Host.Prefab("MapLine");
             Add<MapLine>(line, "closeLine_", Node("Close", line.transform), "openLine_", Node("Open", line.transform));

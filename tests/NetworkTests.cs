@@ -32,7 +32,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OldAppIsSentToTheStoreAndStaysAtBoot()
+        public void OldAppIsSentToTheStoreAndEnds()
         {
             GameServer.Server server = new GameServer.Server(FreePort(), int.MaxValue);
             server.Start();
@@ -44,11 +44,10 @@ namespace Game.Tests
                 Assert.Equal("バージョンアップ", DialogText("Header"));
                 Assert.Equal("ストア", DialogText("ButtonText"));
 
-                // Only a failure sends the check again: the app asks for the update again.
+                // The store's button opens the store and ends the app: no check is sent again.
                 PressDialogButton();
-                Assert.False(ErrorDialog.activeSelf);
-                RunUntil(() => ErrorDialog.activeSelf);
-                Assert.Equal("BootScene", Application.loadedLevelName);
+                Assert.True(Host.Ended);
+                Assert.False(Host.RunUntil(() => ErrorDialog.activeSelf, 1f));
             }
             finally
             {
@@ -72,6 +71,19 @@ namespace Game.Tests
             });
             Assert.False(back);
             Assert.Equal(1f, last);
+        }
+
+        [Fact]
+        public void ServerStoppedDuringTheDownloadIsWaitedForAndTheDownloadEndsAtTheTitle()
+        {
+            Example.Scenes.Persistent();
+            Load("DownloadScene");
+            RunUntil(() => NetManager.Instance.GetSessionCreateState() == NetManager.enumSessionState.success);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
+            // The stage master fails: the mask lifts, and the step is sent again.
+            RunUntil(() => !NetAPI.Instance.IsShowMask());
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
+            RunUntil(() => Application.loadedLevelName == "Title");
         }
 
         [Fact]

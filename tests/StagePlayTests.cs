@@ -47,7 +47,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StageWindowOfAFacebookPlayerRanksTheFriendsScores()
+        public void StageWindowOfAFacebookPlayerRanksTheFriendsScoresAndMineScrollsToThePlayer()
         {
             BootAndPlay(facebook: true);
             int friendScore = ClearTheStage(100f);
@@ -67,6 +67,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "1:Friend:" + friendScore, "2:" + FacebookController.Instance.UserName + ":" + score }, StageWindow()
                 .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
                 + Find<Text>(r.gameObject, "Name").text + ":" + Find<Text>(r.gameObject, "Score").text));
+            // Mine scrolls the list down a row, to the player's.
+            Press(StageWindow(), "MineButton");
+            Assert.Equal(-110f, Find<RectTransform>(StageWindow(), "Content").anchoredPosition.y);
         }
 
         [Fact]
@@ -283,6 +286,7 @@ namespace Game.Tests
             RunUntil(() => bingo.GetComponentsInChildren<Bingo.BingoCell>().Count(c => c.IsAnimation) == 3);
             RunUntil(() => GameObject.Find("BingoCompleteWindow") != null && Find<Text>(bingo, "Text").text == "10ジェム");
             Assert.Equal(110, ServerUser().Gold);
+            Assert.Equal(110, ConnectionData.Instance.GoldCount);
             Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, ServerUser().BingoMissions[1]);
             saved.Load();
             Assert.Equal(new[] { -1, -1, -1, 0, 0, 0, 0, 0, 0 }, saved.GetMissionData(1));

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UI (UnityEngine.UI) and events (UnityEngine.Events): components that hold
 // their values (a new slider or field value calls its listeners; a field takes what the host
-// types), and events that call their listeners. Nothing is drawn.
+// types; a toggle group keeps one toggle on; a grid lays out its children), and events that call
+// their listeners. Nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -115,8 +116,15 @@ namespace UnityEngine.UI
         }
 
         private bool isOn_;
+        private ToggleGroup group_;
 
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get { return group_; }
+            set { group_ = value; value.toggles_.Add(this); }
+        }
 
         public bool isOn
         {
@@ -124,13 +132,23 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        /// <summary>Sets the value, calling onValueChanged on a change only when sendCallback.</summary>
+        /// <summary>
+        /// Sets the value, calling onValueChanged on a change only when sendCallback; turned on,
+        /// it first turns the other toggles of its group off.
+        /// </summary>
         public void Set(bool value, bool sendCallback)
         {
             if (isOn_ == value) return;
             isOn_ = value;
+            if (value && group_ != null) group_.toggles_.Where(t => t != this).ToList().ForEach(t => t.isOn = false);
             if (sendCallback) onValueChanged.Invoke(value);
         }
+    }
+
+    /// <summary>Toggles of which one at most is on: one turned on turns the others off.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        internal readonly List<Toggle> toggles_ = new List<Toggle>();
     }
 
     public class Slider : Selectable
@@ -205,9 +223,29 @@ namespace UnityEngine.UI
         public void StopMovement() { }
     }
 
+    /// <summary>
+    /// Places its active children in cells from its top left, row by row, as many to a row as its
+    /// width holds (one at least), each by its top left corner, and fits its height to the rows,
+    /// as the ContentSizeFitter beside it in a scene does. Laid out in LateUpdate.
+    /// </summary>
     public class GridLayoutGroup : MonoBehaviour
     {
         public Vector2 cellSize { get; set; }
         public Vector2 spacing { get; set; }
+
+        protected void LateUpdate()
+        {
+            RectTransform rect = (RectTransform)transform;
+            int columns = Math.Max(1, (int)((rect.sizeDelta.x + spacing.x) / (cellSize.x + spacing.x)));
+            int count = 0;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                ((RectTransform)child).anchoredPosition = new Vector2(count % columns * (cellSize.x + spacing.x), -(count / columns) * (cellSize.y + spacing.y));
+                count++;
+            }
+            int rows = (count + columns - 1) / columns;
+            rect.sizeDelta = new Vector2(rect.sizeDelta.x, Math.Max(0, rows * (cellSize.y + spacing.y) - spacing.y));
+        }
     }
 }

@@ -120,7 +120,8 @@ namespace Example
             return Find("InGameMain(Clone)").transform.Find(container).Cast<Transform>();
         }
 
-        private static Vector2 ToScreen(Vector3 point)
+        /// <summary>The screen point where the field's point shows.</summary>
+        public static Vector2 ToScreen(Vector3 point)
         {
             Vector3 v = Camera.main.WorldToViewportPoint(point);
             return new Vector2(v.x * Screen.width, v.y * Screen.height);

@@ -110,7 +110,7 @@ namespace Game.Tests
             GameObject chain = GameObject.Find("UIHead(Clone)").transform.Find("Chain").gameObject;
             Assert.True(chain.activeSelf);
             // A finger held in the enemy's way, below it: the enemy comes down onto the circle.
-            Host.SetTouch(0, ToScreen(new Vector3(0, -2f)));
+            Host.SetTouch(0, Example.Player.ToScreen(new Vector3(0, -2f)));
             Host.Frame();
             Assert.NotNull(GameObject.Find("MyCircle(Clone)"));
             RunUntil(() => GameObject.Find("MyCircle(Clone)") == null, 10f);
@@ -345,17 +345,11 @@ namespace Game.Tests
         /// <summary>Holds a finger on the field's point for the frames given, then lifts it.</summary>
         private static void Hold(Vector3 point, int frames)
         {
-            Host.SetTouch(0, ToScreen(point));
+            Host.SetTouch(0, Example.Player.ToScreen(point));
             for (int i = 0; i < frames; i++) Host.Frame();
             Host.SetTouch(0, null);
             Host.Frame();
             Host.Frame();
-        }
-
-        private static Vector2 ToScreen(Vector3 point)
-        {
-            Vector3 v = Camera.main.WorldToViewportPoint(point);
-            return new Vector2(v.x * Screen.width, v.y * Screen.height);
         }
 
         /// <summary>Runs the puzzle untouched until its time is up and the continue window shows.</summary>

@@ -152,12 +152,13 @@ public class ContinueWindow : Home.WindowBase
 			});
 		};
 
-		continueProcess(0);
+		// A continue by video sends the ad count the window shows, in place of the gem price.
+		continueProcess(IsUseAdvertisment() ? ConnectionData.Instance.AdvertismentCount : 0);
 	}
 
 	private bool IsUseAdvertisment()
 	{
-		return false;
+		return ConnectionData.Instance.IsUseAdvertisment;
 	}
 
 	private bool IsUseUnityAds()

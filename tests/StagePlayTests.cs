@@ -179,6 +179,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ContinueByVideoWhenTheServerOffersAdsSpendsAnAdAndNoGold()
+        {
+            PlayStage2(ads: 1);
+            GameObject continueWindow = TimeUp();
+            Assert.True(Find<Transform>(continueWindow, "MoveContinue").gameObject.activeSelf);
+            Assert.Equal("1", Find<Text>(continueWindow, "RestCount").text);
+            Press(continueWindow, "OKButton");
+            RunUntil(() => GameObject.Find("ContinueCompleteWindow(Clone)") != null);
+            Assert.Equal(0, ServerUser().Ads);
+            Assert.Equal(100, ServerUser().Gold);
+            Assert.Equal(100, ConnectionData.Instance.GoldCount);
+            Assert.False(ConnectionData.Instance.IsUseAdvertisment);
+        }
+
+        [Fact]
         public void StageClearSendsTheScoreKeepsTheBestAndOpensTheNextStage()
         {
             PlayStage2();
@@ -318,10 +333,14 @@ namespace Game.Tests
             RunUntil(() => StageWindow().activeSelf);
         }
 
-        /// <summary>Stage 2 started from its window, its countdown run: the puzzle is in play.</summary>
-        private static void PlayStage2()
+        /// <summary>
+        /// Stage 2 started from its window, its countdown run: the puzzle is in play. The server
+        /// offers the video ads given.
+        /// </summary>
+        private static void PlayStage2(int ads = 0)
         {
             PlayerAtHome();
+            ServerUser().Ads = ads;
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");
             RunUntil(() => GameObject.Find("Enemy(Clone)") != null);

@@ -45,7 +45,7 @@ namespace GameServer
             user.SessionStage = (int?)request["stageId"] ?? 0;
             user.StageSession = Guid.NewGuid().ToString("N");
             AdvanceMissions(user, MissionChallenge, user.SessionStage, 1);
-            return Answer(0, new JsonObject { ["life"] = Life(user), ["session"] = user.StageSession, ["ad"] = NoAd() });
+            return Answer(0, new JsonObject { ["life"] = Life(user), ["session"] = user.StageSession, ["ad"] = Ad(user) });
         }
 
         /// <summary>
@@ -69,7 +69,10 @@ namespace GameServer
             return Answer(0, new JsonObject { ["life"] = Life(user) });
         }
 
-        /// <summary>A continue of the session's stage for gold; 111 when short.</summary>
+        /// <summary>
+        /// A continue of the session's stage: by a video ad when the request names its ad count and
+        /// the player has one left, else for gold; 111 when short.
+        /// </summary>
         [Api("stage/continue")]
         private JsonObject StageContinue(User user, JsonObject request)
         {
@@ -77,11 +80,15 @@ namespace GameServer
             {
                 return Answer(BadRequest);
             }
-            if (!user.Spend(ContinuePrice))
+            if ((int?)request["ad"] > 0 && user.Ads > 0)
+            {
+                user.Ads--;
+            }
+            else if (!user.Spend(ContinuePrice))
             {
                 return Answer(GoldShort);
             }
-            return Answer(0, new JsonObject { ["ad"] = NoAd() });
+            return Answer(0, new JsonObject { ["ad"] = Ad(user) });
         }
 
         /// <summary>The score of each friend named who has played the stage.</summary>
@@ -182,9 +189,10 @@ namespace GameServer
         /// <summary>The item count each purchase adds (the "count" of the item master).</summary>
         public const int ItemPackCount = 3;
 
-        private static JsonObject NoAd()
+        /// <summary>The video ads offered: type 1 while the player has some left, else none (0).</summary>
+        private static JsonObject Ad(User user)
         {
-            return new JsonObject { ["no"] = 0, ["count"] = 0 };
+            return new JsonObject { ["no"] = user.Ads > 0 ? 1 : 0, ["count"] = user.Ads };
         }
 
         private static int ItemCount(User user, int id)

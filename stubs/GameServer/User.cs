@@ -55,6 +55,8 @@ namespace GameServer
         /// <summary>Bridge transaction id to the product bought.</summary>
         public readonly Dictionary<string, string> Deposits = new Dictionary<string, string>();
         public int Invites;
+        /// <summary>Continues the player may take by watching a video ad; none unless a test sets some.</summary>
+        public int Ads;
 
         public int Gold { get { return PaidGold + FreeGold; } }
 

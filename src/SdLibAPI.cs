@@ -111,11 +111,13 @@ public class SdLibAPI : MonoBehaviour
 	/// </summary>
 	public static bool SdSoundSystem_Util_IsOtherAudioPlaying()
 	{
-		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
-		AndroidJavaObject context = activity.Call<AndroidJavaObject> ("getApplicationContext");
+		using (AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity"))
+		using (AndroidJavaObject context = activity.Call<AndroidJavaObject> ("getApplicationContext"))
 		// "audio" is the value of Context.AUDIO_SERVICE.
-		AndroidJavaObject audioManager = context.Call<AndroidJavaObject> ("getSystemService", "audio");
-		return audioManager.Call<bool> ("isMusicActive");
+		using (AndroidJavaObject audioManager = context.Call<AndroidJavaObject> ("getSystemService", "audio"))
+		{
+			return audioManager.Call<bool> ("isMusicActive");
+		}
 	}
 }

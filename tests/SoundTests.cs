@@ -51,7 +51,7 @@ namespace Game.Tests
             Assert.Equal(0, SdLibAPI.SdSoundSystem_SoundCtrl_IsExist(map));
 
             // An empty field is not a number: the sound chosen stays.
-            Assert.Throws<FormatException>(() => number.Type(string.Empty));
+            number.Type(string.Empty);
             Assert.Equal("MAP_BGM", Shown(scene, "Name"));
         }
 

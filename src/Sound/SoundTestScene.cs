@@ -45,11 +45,10 @@ namespace Sound
 		{
 			string text = inputSeNum.text;
 
-			// Throws FormatException on empty or non-numeric input; out-of-range numbers are
-			// ignored.
-			int num = int.Parse (text);
+			// Empty or non-numeric input and out-of-range numbers are ignored.
+			int num;
 
-			if (num >= 0 && num < 109)
+			if (int.TryParse (text, out num) && num >= 0 && num < 109)
 			{
 				seType = (SoundType)num;
 				textSeName.text = seType.ToString ();

@@ -484,9 +484,12 @@ namespace beans
 			if (animObj != null) {
 				GameObject ch2 = animObj.transform.FindChild("goblinModel").gameObject;
 				if (ch2) {
-					Vector3 tilt = ch2.transform.rotation.eulerAngles;
-					float angle = Vector3.Angle( tilt, new Vector3(0f,1f,0f) );
-					if (tilt.x < 0) {
+					// ModelRotate turns the model about its up axis after the tilt: with the tilt taken
+					// off, that turn carries the model's front (0,0,1) to (sin, 0, cos) of the heading,
+					// which is laid back on the x-y plane to be measured as ModelRotate measured dir.
+					Vector3 front = (Quaternion.Inverse(orgRot * objTilt.transform.rotation) * ch2.transform.rotation) * new Vector3(0f,0f,1f);
+					float angle = Vector3.Angle( new Vector3(front.x,front.z,0f), new Vector3(0f,1f,0f) );
+					if (front.x < 0) {
 						angle = 360f - angle;
 					}
 					if (angle >= (360f)) {

@@ -882,7 +882,7 @@ namespace beans
 						GameObject tmpobj = createEnemy(e.GetDivType(),tmpsize,tmpspeed,1.0f,v,(int)mode,e.retTime,false);
 						e.SetDivChild(tmpobj);
 						
-						enemyStartCount = igsd.enemy.Length;
+						enemyStartCount++;
 						
 						e.SetSplit();
 						e.SetDivTime(10.0f);

@@ -144,7 +144,7 @@ namespace beans
 
 			//　スペルカウント
 			var spellcount1 = new StageEnd.Request.Skill();
-			spellcount1.SetCount_ ( 1 );
+			spellcount1.SetId_ ( 1 );
 			spellcount1.SetCount_ ( 0 );
 			request.AddSkill_ ( spellcount1 );
 

@@ -129,10 +129,10 @@ namespace beans
 				v.y = Mathf.Cos(ang * Mathf.Deg2Rad);
 				// Rounding error near zero is cleared; for example cos(90°) gives about -4e-8,
 				// which becomes 0.
-				if (Mathf.Approximately (v.x, 0)){
+				if (Mathf.Abs (v.x) < 1e-6f){
 					v.x = 0;
 				}
-				if (Mathf.Approximately (v.y, 0)){
+				if (Mathf.Abs (v.y) < 1e-6f){
 					v.y = 0;
 				}
 				v *= mag;

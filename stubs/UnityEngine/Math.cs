@@ -200,6 +200,11 @@ namespace UnityEngine
         {
             return new Quaternion(-x, -y, -z, w);
         }
+
+        public static Quaternion Inverse(Quaternion rotation)
+        {
+            return rotation.Inverse();
+        }
     }
 
     public struct Color

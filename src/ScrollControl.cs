@@ -116,7 +116,7 @@ public class ScrollControl : MonoBehaviour  {
             return -tmpAnchoredPosition;
         }
 
-        // PIVOT mode ignores the half-cell shift and uses the raw input.
-        return -anchoredPosition;
+        // PIVOT mode ignores the half-cell shift and uses the raw input, up to the far end.
+        return (anchoredPosition > endAnchoredPosition) ? -endAnchoredPosition : -anchoredPosition;
     }
 }

@@ -233,16 +233,27 @@ public class ValueSprite : MonoBehaviour
         float ScalePixel = Camera.main.orthographicSize / Screen.height;
         // Processed according to the screen size of the scale
         float offsetInterval = step * ScalePixel;
-        // half of ((Pixel interval number of sprites in unity) * (number of digits set))
-        float offset = (valueDigit - 1) * offsetInterval * 0.5f;
+        float offsetIntervalComma = commaoff * ScalePixel;
+        // half of ((Pixel interval number of sprites in unity) * (number of digits set) + the shown commas' gaps)
+        float offset = ((valueDigit - 1) * offsetInterval + (commaFlag ? (valueDigit - 1) / 3 : 0) * offsetInterval / 2) * 0.5f;
 
-        // Shifting by half the span of the active digits centres them on the transform. For
-        // example, 3 digits 1.28 apart sit at +1.28, 0 and -1.28.
+        // comma correction value
+        float aaa = 0;
+
+        // Shifting by half the span of the active digits and commas centres them on the
+        // transform. For example, 3 digits 1.28 apart sit at +1.28, 0 and -1.28. Commas keep
+        // their places from CreateNumSprite, shifted alike.
         for (int i = 0; i < maxDigit; i++)
         {
+            if (commaFlag && (i % 3) == 0 && i != 0)
+            {
+                listCommaObj[(i / 3) - 1].transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f - aaa + offsetIntervalComma, pos.y, pos.z);
+                aaa += offsetInterval / 2;
+            }
+
             GameObject obj1 = this.listObj[i];
             // In the unity position reference position Transform.position the offset was taken from the unit position
-            obj1.transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f, pos.y, pos.z);
+            obj1.transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f - aaa, pos.y, pos.z);
         }
     }
 

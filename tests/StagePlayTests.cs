@@ -67,9 +67,10 @@ namespace Game.Tests
             Assert.Equal(new[] { "1:Friend:" + friendScore, "2:" + FacebookController.Instance.UserName + ":" + score }, StageWindow()
                 .GetComponentsInChildren<Home.RankingContent>().Select(r => Find<Text>(r.gameObject, "Rank").text + ":"
                 + Find<Text>(r.gameObject, "Name").text + ":" + Find<Text>(r.gameObject, "Score").text));
-            // Mine scrolls the list down a row, to the player's.
+            // Mine scrolls the list to the player's row, the last: to the list's end (two rows of
+            // 100 with 10 between, 150 in view), not past it.
             Press(StageWindow(), "MineButton");
-            Assert.Equal(-110f, Find<RectTransform>(StageWindow(), "Content").anchoredPosition.y);
+            Assert.Equal(-60f, Find<RectTransform>(StageWindow(), "Content").anchoredPosition.y);
         }
 
         [Fact]

@@ -140,9 +140,8 @@ namespace Home
                 // sprite that points up.
                 float TARGET_ANGLE = (Mathf.Atan2(y0 , x0) * Mathf.Rad2Deg) - 90.0f;
 
-                // An angle of 0 doubles as "no segment yet", so an integer angle of exactly 0 also
-                // creates a fresh segment here.
-                if ( oldAngle == 0 )
+                // The first sample starts the first segment.
+                if ( obj == null )
                 {
                     var go = Instantiate(linePrefab) as GameObject;
                     go.transform.SetParent(lineRoot.transform , false);

@@ -107,7 +107,12 @@ namespace Game.Tests
             SendToFriend(notice.transform.Find("LifeSelector(Clone)"));
             Press(notice, "Close");
             Press(GameObject.Find("Header"), "FriendRequestButton");
-            SendToFriend(GameObject.Find("FriendRequestWindow").transform.Find("Frame/LifeSelector(Clone)"));
+            GameObject request = GameObject.Find("FriendRequestWindow");
+            SendToFriend(request.transform.Find("Frame/LifeSelector(Clone)"));
+            // Opened again, it shows its friends again.
+            RunUntil(() => !request.activeSelf);
+            Press(GameObject.Find("Header"), "FriendRequestButton");
+            Press(request, "Frame/LifeSelector(Clone)/Close");
 
             GameObject gate = OpenStage(4, "LockStageWindow");
             Press(gate, "FriendRequest");
@@ -377,7 +382,9 @@ namespace Game.Tests
             Assert.Contains("エラー（120）", DialogText("Message"));
             PressDialogButton();
             Host.Frame();
-            Assert.Equal(0, window.transform.Find("Messages/Contents").childCount);
+            // The message was not read here: it stays.
+            Assert.Equal(1, window.transform.Find("Messages/Contents").childCount);
+            Assert.Single(ConnectionData.Instance.MessageList);
             Assert.Equal(0, ConnectionData.Instance.ItemCount(1));
             Assert.Empty(ServerUser().Items);
             Assert.False(NetAPI.Instance.IsShowMask());

@@ -29,6 +29,7 @@ namespace Home
 
 		public void Setup()
 		{
+			int count = 0;
 			foreach(var i in ConnectionData.Instance.InfoList)
 			{
 				if(!i.IsShow()) {
@@ -38,9 +39,10 @@ namespace Home
 				InformationContent content = instObj.GetComponent<InformationContent>();
 				content.Setup(i, this);
 				instObj.transform.SetParent(contents_, false);
+				count++;
 			}
-			// The badge counts every item, including ones skipped as not shown.
-			badgeText_.text = ConnectionData.Instance.InfoList.Count.ToString();
+			// The badge counts the rows listed, not the items skipped as not shown.
+			badgeText_.text = count.ToString();
 		}
 
         public void Close() {

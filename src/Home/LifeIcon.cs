@@ -53,6 +53,12 @@ namespace Home
 						break;
 				}
 			}
+
+			// No recovery time left means full life.
+			foreach (var lifeMaxDeactiveObject in lifeMaxDeactiveObjects_)
+			{
+				lifeMaxDeactiveObject.SetActive(lifeStatus.totalInterval_ != 0);
+			}
 		}
 	}
 }

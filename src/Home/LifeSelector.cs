@@ -139,6 +139,8 @@ namespace Home
 			exitCallback_ = exitCallback;
 			// Nothing is ticked yet, so this leaves the send button disabled.
 			SendButtonStateUpdate();
+			// Close hides the selector, so a reopening shows it again here.
+			gameObject.SetActive(true);
 		}
 
 		/// <summary>

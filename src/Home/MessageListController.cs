@@ -220,7 +220,7 @@ namespace Home
                     MessageData messageData = messageContent.MessageData;
 
                     // ライフプレゼントならIDを保持
-                    if (messageData.type_ == LIFE_REQUEST && messageData.from_ != -1)
+                    if (messageData.type_ == LIFE_REQUEST && messageData.from_ != 0)
                     {
                         lifeRequestIDs.Add(messageData.from_);
                     }
@@ -291,10 +291,11 @@ namespace Home
                         ExecuteMessageRead(removeTarget, completeCallback, index + 1);
                     }, false, true, (NetAPI.Status status) =>
                     {
-                        // On failure the walk stops and the rows collected so far are handed to
-                        // completeCallback.
+                        // On failure the walk stops and the rows read so far are handed to
+                        // completeCallback; the failed one stays, as it was not read.
                         if (status != NetAPI.Status.SUCCESS)
                         {
+                            removeTarget.Remove(mc);
                             completeCallback(removeTarget);
                         }
                     });

@@ -15,10 +15,8 @@ namespace Home
 
         public void OnPushOK()
         {
+            // Close runs the callback, which must be set before.
             Close();
-            // The callback also runs inside Close, so pressing OK invokes it twice; it must be set
-            // before either runs.
-            closeStageLockBuyWindow_();
         }
 
         public override void Close()

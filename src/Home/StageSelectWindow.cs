@@ -98,9 +98,12 @@ namespace Home
 		protected override void Update()
 		{
 			// The window only honours the back key while the ranking allows it, so back does not
-			// close the stage window under an open ranking view.
-			BackKey = rankingWindow_.IsBacKeyEnable();
-			base.Update();
+			// close the stage window under an open ranking view; the base keeps it off while the
+			// window opens or closes.
+			if (rankingWindow_.IsBacKeyEnable())
+			{
+				base.Update();
+			}
 		}
 
 		protected override void ShowCalledTask()

@@ -128,15 +128,14 @@ namespace Home
 
 		public void AllWindowClose()
 		{
-			foreach (var window in openedWindowList_)
+			// Close calls OnWindowClose, which removes from the list, so a copy is iterated.
+			foreach (var window in openedWindowList_.ToArray())
 			{
-				// Close calls OnWindowClose, which removes from this list while it is being
-				// iterated. That ordering matters for anyone changing this loop.
 				window.Close();
 			}
 			openedWindowList_.Clear();
 
-			StartCoroutine(DisableObjectAlphaChange(false));
+			StartCoroutine(DisableObjectAlphaChange(true));
 		}
 
 		public void ShowLockStageWindow()

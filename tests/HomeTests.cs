@@ -259,9 +259,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PurchaseNotCommittedBeforeTheAppEndedIsCommittedAtTheNextStart()
+        public void PurchaseNotCommittedBeforeTheAppEndedIsKeptUntilTheServerCreditsIt()
         {
-            LoginToHome(false, user => user.Birth = "1990-01");
+            // Under 16: 5000 yen a month.
+            LoginToHome(false, user => { user.Birth = (DateTime.Now.Year - 10) + "-01"; user.ChargeMoneyThisMonth = 4000; });
             Press(GameObject.Find("MessageListWindow"), "Close");
             Press(GameObject.Find("Header"), "GoldIcon");
             GameObject shop = null;
@@ -270,15 +271,67 @@ namespace Game.Tests
             Press(shop.transform.Find("Products").GetChild(1).gameObject, "Buy");
             RunUntil(() => Gold.PurchaseObserver.Instance.Purchases.Count == 1);
 
+            // Meanwhile bought elsewhere, the month's purchases leave it no room: the server does
+            // not credit it at the next start, and it waits for the next month.
             Restart(Host.DataRoot);
-            LoginToHome();
+            LoginToHome(false, user => user.ChargeMoneyThisMonth = 4800);
             Assert.Equal("ジェム購入エラー", DialogText("Header"));
             PressDialogButton();
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+            RunUntil(() => Gold.PurchaseObserver.Instance.Purchases.Count == 0 && !NetAPI.Instance.IsShowMask());
+            Assert.Equal(100, ServerUser().Gold);
+            Press(shop, "Close");
+            ServerUser().ChargeMoneyThisMonth = 0;
+            Press(GameObject.Find("Header"), "GoldIcon");
             RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
             RunUntil(() => shop.transform.Find("SuccessWindow").gameObject.activeSelf);
             Press(shop, "SuccessWindow/OK");
             RunUntil(() => ConnectionData.Instance.GoldCount == 650);
             Assert.Equal(480, ServerUser().ChargeMoneyThisMonth);
+        }
+
+        [Fact]
+        public void PurchaseWhoseIdIsLostIsDroppedAndThoseAfterItAreCommitted()
+        {
+            LoginToHome(false, user => user.Birth = "1990-01");
+            Press(GameObject.Find("MessageListWindow"), "Close");
+            Press(GameObject.Find("Header"), "GoldIcon");
+            GameObject shop = null;
+            RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+            Prime31.GoogleIAB.ApproveNextPurchase();
+            Press(Row(shop, "Products").gameObject, "Buy");
+            RunUntil(() => Gold.PurchaseObserver.Instance.Purchases.Count == 1);
+            try
+            {
+                // Installed anew before it was committed, the app has lost the purchase's id: the
+                // purchase is dropped, and the one bought next is committed.
+                Restart(Path.Combine(Host.DataRoot, "installed again"));
+                LoginToHome(false, user => user.Birth = "1990-01");
+                PressDialogButton();
+                RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+                RunUntil(() => Gold.PurchaseObserver.Instance.Purchases.Count == 0 && !NetAPI.Instance.IsShowMask());
+                Prime31.GoogleIAB.ApproveNextPurchase();
+                Press(shop.transform.Find("Products").GetChild(1).gameObject, "Buy");
+                RunUntil(() => shop.transform.Find("SuccessWindow").gameObject.activeSelf);
+                Press(shop, "SuccessWindow/OK");
+
+                // At the next start, one left uncommitted waits behind the dropped one.
+                Prime31.GoogleIAB.ApproveNextPurchase();
+                Press(shop.transform.Find("Products").GetChild(1).gameObject, "Buy");
+                RunUntil(() => Gold.PurchaseObserver.Instance.Purchases.Count == 1);
+                Restart(Host.DataRoot);
+                LoginToHome();
+                PressDialogButton();
+                RunUntil(() => (shop = GameObject.Find("BuyGoldWindow")) != null);
+                RunUntil(() => shop.transform.Find("SuccessWindow").gameObject.activeSelf);
+                Assert.Equal(1000, ServerUser().PaidGold);
+            }
+            finally
+            {
+                // The store forgets what the test left owned.
+                Prime31.GoogleIAB.consumeProduct("gold_100");
+                Prime31.GoogleIAB.consumeProduct("gold_500");
+            }
         }
 
         [Fact]

@@ -79,7 +79,8 @@ namespace Gold
 
 		/// <summary>
 		/// At most one commit runs at a time. commitTask_ blocks re-entry until the commit's status
-		/// callback clears it. An open "already applied" dialog also pauses commits.
+		/// callback clears it, or a purchase with no stored id is dropped. An open "already
+		/// applied" dialog also pauses commits.
 		/// </summary>
 		protected override void Update()
 		{
@@ -296,15 +297,17 @@ namespace Gold
             }
             else
             {
-                // A purchase with no stored id at all is dropped from the list.
+                // A purchase with no stored id at all is dropped from the list, uncommitted; the
+                // next one is committed by the next Update.
                 if (PlayerPrefs.HasKey(purchase.productId) == false)
                 {
                     purchases.RemoveAt(0);
                     if (purchases.Count == 0)
                     {
                         beans.NetAPI.Instance.ShowMask(false);
-                        yield break;
                     }
+                    commitTask_ = false;
+                    yield break;
                 }
                 bridgeTransactionID = PlayerPrefs.GetString(purchase.productId);
             }
@@ -315,10 +318,14 @@ namespace Gold
             request.SetBridgeTransId_(bridgeTransactionID);
             byte[] data = System.Text.Encoding.UTF8.GetBytes(purchase.originalJson);
             request.SetPurchaseData_(System.Convert.ToBase64String(data));
-            // The purchase is consumed whatever the server code is, so the store can sell it
-            // again.
+            // The purchase is consumed once the server has credited it (0, or 116 for one credited
+            // before), so the store can sell it again. Any other code leaves it owned, to be
+            // committed again when the shop next opens.
             beans.NetAPI.Instance.RunGoldBuyCommit(request, response => {
-                GoogleIAB.consumeProduct(purchase.productId);
+                if (response.GetStatus_().GetCode_() == 0 || response.GetStatus_().GetCode_() == 116)
+                {
+                    GoogleIAB.consumeProduct(purchase.productId);
+                }
 
                 if (response.GetStatus_().GetCode_() == 0)
                 {

@@ -157,16 +157,14 @@ namespace GameServer
 
         /// <summary>
         /// A purchase begins: a bridge transaction for the product, unless the month's purchases
-        /// would pass the limit of the player's age (under 16: 5000 yen, under 20: 30000 yen).
+        /// would pass the limit of the player's age.
         /// </summary>
         [Api("deposit/android/start")]
         private JsonObject DepositStart(User user, JsonObject request)
         {
             JsonNode product = Product((string)request["productId"]);
             if (product == null) return Answer(Refused);
-            int age = user.Birth.Length == 0 ? 0 : (int)((DateTime.UtcNow - DateTime.ParseExact(user.Birth, "yyyy-MM", null)).TotalDays / 365.25);
-            int limit = age < 16 ? 5000 : age < 20 ? 30000 : int.MaxValue;
-            if (user.ChargeMoneyThisMonth + (int)product["price"] > limit) return Answer(PurchaseLimit);
+            if (PastLimit(user, product)) return Answer(PurchaseLimit);
             string id = Guid.NewGuid().ToString("N");
             user.Deposits[id] = (string)product["id"];
             return Answer(0, new JsonObject { ["bridgeTransId"] = id });
@@ -174,7 +172,8 @@ namespace GameServer
 
         /// <summary>
         /// Credits the gold of a purchase once per bridge transaction, and only for one that the
-        /// billing service reports as paid: purchase state 0, and its signature over the data.
+        /// billing service reports as paid: purchase state 0, and its signature over the data; one
+        /// that would now pass the month's limit waits.
         /// </summary>
         [Api("deposit/android/commit")]
         private JsonObject DepositCommit(User user, JsonObject request)
@@ -199,13 +198,25 @@ namespace GameServer
             {
                 return Answer(Refused);
             }
-            user.Deposits[id] = null;
             JsonNode product = Product(productId);
+            if (PastLimit(user, product)) return Answer(PurchaseLimit);
+            user.Deposits[id] = null;
             user.PaidGold += (int)product["gold"];
             user.FreeGold += (int)product["free"];
             user.ChargeMoneyThisMonth += (int)product["price"];
             user.ChargeMoneyTotal += (int)product["price"];
             return Answer(0);
+        }
+
+        /// <summary>
+        /// Whether the product would take the month's purchases past the limit of the player's age
+        /// (under 16: 5000 yen, under 20: 30000 yen).
+        /// </summary>
+        private static bool PastLimit(User user, JsonNode product)
+        {
+            int age = user.Birth.Length == 0 ? 0 : (int)((DateTime.UtcNow - DateTime.ParseExact(user.Birth, "yyyy-MM", null)).TotalDays / 365.25);
+            int limit = age < 16 ? 5000 : age < 20 ? 30000 : int.MaxValue;
+            return user.ChargeMoneyThisMonth + (int)product["price"] > limit;
         }
 
         /// <summary>The product of the product master with that id, or null.</summary>

@@ -139,9 +139,9 @@ namespace Game.Tests
             Press("SESSION");
             Assert.Equal(NetManager.enumSessionState.success, NetManager.Instance.GetSessionCreateState());
 
-            GUI.Type("JSON:", "{\"id\":7}");
+            GUI.Type("JSON:", "{\"id\":7,\"name\":\"ゆう\"}");
             Press("POST");
-            Assert.EndsWith("{\"id\":7}\n{\"id\":7}", GUI.Shown.Last());
+            Assert.EndsWith("{\"id\":7,\"name\":\"ゆう\"}\n{\"id\":7,\"name\":\"ゆう\"}", GUI.Shown.Last());
 
             Press("GET");
             Assert.Contains("PNG", GUI.Shown.Last());

@@ -320,6 +320,9 @@ namespace beans
          resStream = response.GetResponseStream();
          reader = new StreamReader(resStream, Encoding.GetEncoding("UTF-8"));
          string resStrm = reader.ReadToEnd();
+         // Closing the reader closes the stream; the response gives its connection back.
+         reader.Close();
+         response.Close();
          // The body is decoded as UTF-8 and re-encoded, so ans always holds UTF-8 bytes, whatever
          // the server sent.
          readData = System.Text.Encoding.UTF8.GetBytes(resStrm);
@@ -415,8 +418,8 @@ namespace beans
          // For example, api "user/info" with session key "abc" becomes "user/info/abc/".
          string strAPI = api + "/" + sessionKey + "/";
          string strURL = "https://api.game.example";
-         // A null json throws ArgumentNullException here. Non-ASCII characters become '?'.
-         byte[] data = System.Text.Encoding.ASCII.GetBytes(json);//nullは困る
+         // A null json throws ArgumentNullException here. The text is sent as UTF-8.
+         byte[] data = System.Text.Encoding.UTF8.GetBytes(json);//nullは困る
          return SetNetworkTask_POST2(strURL, strAPI, data, timeout, retry, true, true);
       }
       //-------------------------------------------------------------------------
@@ -424,8 +427,8 @@ namespace beans
       //-------------------------------------------------------------------------
       public int SetNetworkTask_POST(string url, string api, string json, float timeout, int retry, bool enc)
       {
-         // ASCII encoding: any character above 127 in json is sent as '?'.
-         return SetNetworkTask_POST_ByteParam(url, api, System.Text.Encoding.ASCII.GetBytes(json), timeout, retry, enc);
+         // UTF-8 encoding: text beyond ASCII is sent as it is.
+         return SetNetworkTask_POST_ByteParam(url, api, System.Text.Encoding.UTF8.GetBytes(json), timeout, retry, enc);
       }
       //-------------------------------------------------------------------------
       //ネットワーク処理部分：POST送信命令(パラメーターをバイト配列）

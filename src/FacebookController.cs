@@ -569,10 +569,10 @@ public class FacebookController : SingletonMonobehaviour<FacebookController>
                 errorMessage = "Error";
                 errorMessage = net.GetNetworkTaskError(handle);
                 net.ResetNetworkTask(handle);
-                // A failed download is retried right away with the same downloader and no limit.
-                // DownloadPicture sets downloadTaskRunning_ back to true, but the line after this
-                // one clears it, so LateUpdate can start another task while the retry runs.
-                DownloadPicture(downloader);
+                // A failed download, which NetManager has already tried again, ends with no
+                // picture, so the callers go on; the next request for the picture downloads it
+                // again.
+                downloader.completeCallback_(null);
             }
 
             // Reached on both success and failure. This is what lets LateUpdate take the next

@@ -93,6 +93,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FacebookLoginWithTheServerUnreachableGoesOnWithoutThePictureToTheRetryDialog()
+        {
+            BootToTitle();
+            Press("FacebookLogin");
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + FreePort());
+            Press("PlayButton");
+            GameObject.Find("TermsService").transform.Find("Confirm").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => ErrorDialog.activeSelf);
+
+            System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
+            PressDialogButton();
+            RunUntil(() => Application.loadedLevelName == "InGameScene");
+        }
+
+        [Fact]
         public void FacebookSignInOutlastsARestartWithTheSameId()
         {
             LoginToHome(true);

@@ -347,9 +347,9 @@ public class ConnectionData
 				// the master data.
 				stageID = MasterDataManager.Instance.StageData.Last().Key;
 			}
-			// Add throws on a repeated Facebook ID, including if this is called again without
-			// Initialize in between.
-			friendStageProgress_.Add(friend.GetFacebookId_(), stageID);
+			// A Facebook ID already stored, as when this is called again without Initialize in
+			// between, takes the stage of this answer.
+			friendStageProgress_[friend.GetFacebookId_()] = stageID;
 		}
 		UpdateServerTime(response.GetServerTime_());
 	}

@@ -30,7 +30,7 @@ namespace Example
             MapScrollControl mapScroll = Add<MapScrollControl>(scroll, "contentsRootRectTransform_", mapRoot.GetComponent<RectTransform>());
 
             GameObject windows = Node("Windows", root.transform);
-            Add<UITween.TweenValue>(windows, "duration_", 0.2f);
+            Add<UITween.TweenValue>(windows, "duration_", 0.2f, "from_", 1f, "to_", 0f);
             GameObject header = Node("Header", root.transform);
             GameObject bingoIcon = Node("BingoIcon", header.transform);
             Add<BingoIcon>(bingoIcon, "badge_", Node("Badge", bingoIcon.transform));

@@ -346,7 +346,10 @@ namespace Game.Tests
             Press(GameObject.Find("MessageListWindow"), "Close");
             Press(GameObject.Find("Header"), "OptionButton");
             GameObject options = GameObject.Find("OptionWindow");
-            Host.Frame();
+            // The header fades out from fully shown under an open window, and back in once it closes.
+            Text gold = GameObject.Find("Header").transform.Find("Gold").GetComponent<Text>();
+            Assert.Equal(1f, gold.color.a);
+            RunUntil(() => gold.color.a == 0f);
             Assert.Equal(1f, options.transform.Find("Bgm").GetComponent<Slider>().value);
 
             options.transform.Find("Bgm").GetComponent<Slider>().value = 0.3f;
@@ -366,6 +369,8 @@ namespace Game.Tests
             Press(options, "PushSetting");
             RunUntil(() => Utility.PlayerPrefsWrapper.Notification);
             Assert.Equal(token, ServerUser().RegistrationId);
+            Press(options, "Close");
+            RunUntil(() => gold.color.a == 1f);
         }
 
         [Fact]

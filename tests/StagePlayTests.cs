@@ -208,8 +208,10 @@ namespace Game.Tests
             RunUntil(() => StageWindow().activeSelf && Find<Text>(StageWindow(), "Level").text == "ステージStage 3");
 
             // A replay with one large circle scores less, and the best score and grade stay, on the
-            // server and on the map.
+            // server and on the map. The stage window plays its close animation before it hides.
             Press(StageWindow(), "CloseButton");
+            Assert.True(StageWindow().activeSelf);
+            RunUntil(() => !StageWindow().activeSelf);
             TapMapStage(2);
             Press(StageWindow(), "PlayButton");
             RunUntil(() => Application.loadedLevelName == "InGameScene");

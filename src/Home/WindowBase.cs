@@ -128,11 +128,11 @@ namespace Home
 				else
 				{
 					transformTween_.Play(true, tweenExit);
+					closeTween = true;
 				}
 			}
 
-			// When there is no mask tween, tweenExit is called here directly, even if the
-			// transform tween was also given it.
+			// With neither tween, tweenExit is called here directly.
 			if (closeTween == false)
 			{
 				tweenExit();

@@ -60,8 +60,9 @@ namespace beans {
 		public void SetTutorialGrow()
 		{
 			SetGrow( true );
-			// Unlike SetGrow, this touches anim without a null check.
-			anim.SetBool( "tutorialGrow", true );
+			if( anim ){
+				anim.SetBool( "tutorialGrow", true );
+			}
 			tutorialFlag = true;
 		}
 	}

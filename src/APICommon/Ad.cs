@@ -27,34 +27,34 @@ namespace APICommon
 
         public static Ad Parse(JSONObject jsonObject)
         {
-            Ad obj_ = new Ad();
+            Ad ad = new Ad();
             if (jsonObject.ContainsKey("no"))
             {
                 // JSON numbers are read as doubles, and the int cast truncates toward zero, so 2.9
                 // becomes 2.
-                obj_.no_ = (int)jsonObject.GetValue("no").Number;
-                obj_.noOutput_ = true;
+                ad.no_ = (int)jsonObject.GetValue("no").Number;
+                ad.noOutput_ = true;
             }
             if (jsonObject.ContainsKey("count"))
             {
-                obj_.count_ = (int)jsonObject.GetValue("count").Number;
-                obj_.countOutput_ = true;
+                ad.count_ = (int)jsonObject.GetValue("count").Number;
+                ad.countOutput_ = true;
             }
-            return obj_;
+            return ad;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (noOutput_)
             {
-                jsonObject_.Add("no", no_);
+                jsonObject.Add("no", no_);
             }
             if (countOutput_)
             {
-                jsonObject_.Add("count", count_);
+                jsonObject.Add("count", count_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         /// <summary>

@@ -20,11 +20,11 @@ namespace APICommon
 
         public static BingoData Parse(JSONObject jsonObject)
         {
-            BingoData obj_ = new BingoData();
+            BingoData bingoData = new BingoData();
             if (jsonObject.ContainsKey("id"))
             {
-                obj_.id_ = (int)jsonObject.GetValue("id").Number;
-                obj_.idOutput_ = true;
+                bingoData.id_ = (int)jsonObject.GetValue("id").Number;
+                bingoData.idOutput_ = true;
             }
             if (jsonObject.ContainsKey("mission"))
             {
@@ -33,20 +33,20 @@ namespace APICommon
                 {
                     for (int i = 0; i < jsonArray.Length; i++)
                     {
-                        obj_.mission_.Add((int)jsonArray[i].Number);
+                        bingoData.mission_.Add((int)jsonArray[i].Number);
                     }
-                    obj_.missionOutput_ = true;
+                    bingoData.missionOutput_ = true;
                 }
             }
-            return obj_;
+            return bingoData;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (idOutput_)
             {
-                jsonObject_.Add("id", id_);
+                jsonObject.Add("id", id_);
             }
             if (missionOutput_)
             {
@@ -55,9 +55,9 @@ namespace APICommon
                 {
                     jsonArray.Add(value);
                 }
-                jsonObject_.Add("mission", jsonArray);
+                jsonObject.Add("mission", jsonArray);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public int GetId_()

@@ -19,32 +19,32 @@ namespace APICommon
 
         public static Item Parse(JSONObject jsonObject)
         {
-            Item obj_ = new Item();
+            Item item = new Item();
             if (jsonObject.ContainsKey("id"))
             {
-                obj_.id_ = (int)jsonObject.GetValue("id").Number;
-                obj_.idOutput_ = true;
+                item.id_ = (int)jsonObject.GetValue("id").Number;
+                item.idOutput_ = true;
             }
             if (jsonObject.ContainsKey("count"))
             {
-                obj_.count_ = (int)jsonObject.GetValue("count").Number;
-                obj_.countOutput_ = true;
+                item.count_ = (int)jsonObject.GetValue("count").Number;
+                item.countOutput_ = true;
             }
-            return obj_;
+            return item;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (idOutput_)
             {
-                jsonObject_.Add("id", id_);
+                jsonObject.Add("id", id_);
             }
             if (countOutput_)
             {
-                jsonObject_.Add("count", count_);
+                jsonObject.Add("count", count_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public int GetId_()

@@ -22,41 +22,41 @@ namespace APICommon
 
         public static Life Parse(JSONObject jsonObject)
         {
-            Life obj_ = new Life();
+            Life life = new Life();
             if (jsonObject.ContainsKey("max"))
             {
-                obj_.max_ = (int)jsonObject.GetValue("max").Number;
-                obj_.maxOutput_ = true;
+                life.max_ = (int)jsonObject.GetValue("max").Number;
+                life.maxOutput_ = true;
             }
             if (jsonObject.ContainsKey("recoveryTime"))
             {
-                obj_.recoveryTime_ = (long)jsonObject.GetValue("recoveryTime").Number;
-                obj_.recoveryTimeOutput_ = true;
+                life.recoveryTime_ = (long)jsonObject.GetValue("recoveryTime").Number;
+                life.recoveryTimeOutput_ = true;
             }
             if (jsonObject.ContainsKey("interval"))
             {
-                obj_.interval_ = (long)jsonObject.GetValue("interval").Number;
-                obj_.intervalOutput_ = true;
+                life.interval_ = (long)jsonObject.GetValue("interval").Number;
+                life.intervalOutput_ = true;
             }
-            return obj_;
+            return life;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (maxOutput_)
             {
-                jsonObject_.Add("max", max_);
+                jsonObject.Add("max", max_);
             }
             if (recoveryTimeOutput_)
             {
-                jsonObject_.Add("recoveryTime", recoveryTime_);
+                jsonObject.Add("recoveryTime", recoveryTime_);
             }
             if (intervalOutput_)
             {
-                jsonObject_.Add("interval", interval_);
+                jsonObject.Add("interval", interval_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public int GetMax_()

@@ -21,41 +21,41 @@ namespace APICommon
 
         public static Position Parse(JSONObject jsonObject)
         {
-            Position obj_ = new Position();
+            Position position = new Position();
             if (jsonObject.ContainsKey("x"))
             {
-                obj_.x_ = (float)jsonObject.GetValue("x").Number;
-                obj_.xOutput_ = true;
+                position.x_ = (float)jsonObject.GetValue("x").Number;
+                position.xOutput_ = true;
             }
             if (jsonObject.ContainsKey("y"))
             {
-                obj_.y_ = (float)jsonObject.GetValue("y").Number;
-                obj_.yOutput_ = true;
+                position.y_ = (float)jsonObject.GetValue("y").Number;
+                position.yOutput_ = true;
             }
             if (jsonObject.ContainsKey("z"))
             {
-                obj_.z_ = (float)jsonObject.GetValue("z").Number;
-                obj_.zOutput_ = true;
+                position.z_ = (float)jsonObject.GetValue("z").Number;
+                position.zOutput_ = true;
             }
-            return obj_;
+            return position;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (xOutput_)
             {
-                jsonObject_.Add("x", x_);
+                jsonObject.Add("x", x_);
             }
             if (yOutput_)
             {
-                jsonObject_.Add("y", y_);
+                jsonObject.Add("y", y_);
             }
             if (zOutput_)
             {
-                jsonObject_.Add("z", z_);
+                jsonObject.Add("z", z_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public float GetX_()

@@ -21,41 +21,41 @@ namespace APICommon
 
         public static Stage Parse(JSONObject jsonObject)
         {
-            Stage obj_ = new Stage();
+            Stage stage = new Stage();
             if (jsonObject.ContainsKey("id"))
             {
-                obj_.id_ = (int)jsonObject.GetValue("id").Number;
-                obj_.idOutput_ = true;
+                stage.id_ = (int)jsonObject.GetValue("id").Number;
+                stage.idOutput_ = true;
             }
             if (jsonObject.ContainsKey("score"))
             {
-                obj_.score_ = (int)jsonObject.GetValue("score").Number;
-                obj_.scoreOutput_ = true;
+                stage.score_ = (int)jsonObject.GetValue("score").Number;
+                stage.scoreOutput_ = true;
             }
             if (jsonObject.ContainsKey("grade"))
             {
-                obj_.grade_ = (int)jsonObject.GetValue("grade").Number;
-                obj_.gradeOutput_ = true;
+                stage.grade_ = (int)jsonObject.GetValue("grade").Number;
+                stage.gradeOutput_ = true;
             }
-            return obj_;
+            return stage;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (idOutput_)
             {
-                jsonObject_.Add("id", id_);
+                jsonObject.Add("id", id_);
             }
             if (scoreOutput_)
             {
-                jsonObject_.Add("score", score_);
+                jsonObject.Add("score", score_);
             }
             if (gradeOutput_)
             {
-                jsonObject_.Add("grade", grade_);
+                jsonObject.Add("grade", grade_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public void SetId_(int value)

@@ -18,23 +18,23 @@ namespace APICommon
 
         public static Status Parse(JSONObject jsonObject)
         {
-            Status obj_ = new Status();
+            Status status = new Status();
             if (jsonObject.ContainsKey("code"))
             {
-                obj_.code_ = (int)jsonObject.GetValue("code").Number;
-                obj_.codeOutput_ = true;
+                status.code_ = (int)jsonObject.GetValue("code").Number;
+                status.codeOutput_ = true;
             }
-            return obj_;
+            return status;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (codeOutput_)
             {
-                jsonObject_.Add("code", code_);
+                jsonObject.Add("code", code_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public int GetCode_()

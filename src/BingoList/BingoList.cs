@@ -24,23 +24,23 @@ namespace BingoList
 
         public static Request Parse(JSONObject jsonObject)
         {
-            Request obj_ = new Request();
+            Request request = new Request();
             if (jsonObject.ContainsKey("facebookFriend"))
             {
-                obj_.facebookFriend_ = (int)jsonObject.GetValue("facebookFriend").Number;
-                obj_.facebookFriendOutput_ = true;
+                request.facebookFriend_ = (int)jsonObject.GetValue("facebookFriend").Number;
+                request.facebookFriendOutput_ = true;
             }
-            return obj_;
+            return request;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (facebookFriendOutput_)
             {
-                jsonObject_.Add("facebookFriend", facebookFriend_);
+                jsonObject.Add("facebookFriend", facebookFriend_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public void SetFacebookFriend_(int value)
@@ -86,71 +86,71 @@ namespace BingoList
 
         public static Response Parse(JSONObject jsonObject)
         {
-            Response obj_ = new Response();
+            Response response = new Response();
             if (jsonObject.ContainsKey("status"))
             {
-                obj_.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
-                obj_.statusOutput_ = true;
+                response.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
+                response.statusOutput_ = true;
             }
             if (jsonObject.ContainsKey("bingo"))
             {
-                JSONArray array_ = jsonObject.GetArray("bingo");
+                JSONArray jsonArray = jsonObject.GetArray("bingo");
                 // If GetArray gives null, the list stays empty and "bingo" is not marked for
                 // output.
-                if (array_ != null)
+                if (jsonArray != null)
                 {
-                    for (int index_ = 0; index_ < array_.Length; index_++)
+                    for (int i = 0; i < jsonArray.Length; i++)
                     {
-                        JSONValue item_ = array_[index_];
-                        obj_.bingo_.Add(APICommon.BingoData.Parse(item_.Obj));
+                        JSONValue value = jsonArray[i];
+                        response.bingo_.Add(APICommon.BingoData.Parse(value.Obj));
                     }
                     // This is set even for an empty array, so "bingo": [] round-trips as an empty
                     // array instead of being dropped.
-                    obj_.bingoOutput_ = true;
+                    response.bingoOutput_ = true;
                 }
             }
             if (jsonObject.ContainsKey("selectId"))
             {
-                obj_.selectId_ = (int)jsonObject.GetValue("selectId").Number;
-                obj_.selectIdOutput_ = true;
+                response.selectId_ = (int)jsonObject.GetValue("selectId").Number;
+                response.selectIdOutput_ = true;
             }
             if (jsonObject.ContainsKey("serverTime"))
             {
                 // The double-to-long cast keeps integers exactly only up to 2^53. Beyond that, low
                 // digits are lost.
-                obj_.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
-                obj_.serverTimeOutput_ = true;
+                response.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
+                response.serverTimeOutput_ = true;
             }
-            return obj_;
+            return response;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (statusOutput_)
             {
                 // A status set to null still has its flag set, so status_ must be non-null for
                 // this call.
-                jsonObject_.Add("status", status_.ToJsonObject());
+                jsonObject.Add("status", status_.ToJsonObject());
             }
             if (bingoOutput_)
             {
-                JSONArray array_ = new JSONArray();
-                foreach (APICommon.BingoData item_ in bingo_)
+                JSONArray jsonArray = new JSONArray();
+                foreach (APICommon.BingoData bingo in bingo_)
                 {
-                    array_.Add(item_.ToJsonObject());
+                    jsonArray.Add(bingo.ToJsonObject());
                 }
-                jsonObject_.Add("bingo", array_);
+                jsonObject.Add("bingo", jsonArray);
             }
             if (selectIdOutput_)
             {
-                jsonObject_.Add("selectId", selectId_);
+                jsonObject.Add("selectId", selectId_);
             }
             if (serverTimeOutput_)
             {
-                jsonObject_.Add("serverTime", serverTime_);
+                jsonObject.Add("serverTime", serverTime_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public void SetStatus_(APICommon.Status value)

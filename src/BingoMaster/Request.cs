@@ -23,24 +23,24 @@ namespace BingoMaster
 
         public static Request Parse(JSONObject jsonObject)
         {
-            Request obj_ = new Request();
+            Request request = new Request();
             if (jsonObject.ContainsKey("serialNo"))
             {
                 // The int cast truncates a fractional JSON number toward zero.
-                obj_.serialNo_ = (int)jsonObject.GetValue("serialNo").Number;
-                obj_.serialNoOutput_ = true;
+                request.serialNo_ = (int)jsonObject.GetValue("serialNo").Number;
+                request.serialNoOutput_ = true;
             }
-            return obj_;
+            return request;
         }
 
         public JSONObject ToJsonObject()
         {
-            JSONObject jsonObject_ = new JSONObject();
+            JSONObject jsonObject = new JSONObject();
             if (serialNoOutput_)
             {
-                jsonObject_.Add("serialNo", serialNo_);
+                jsonObject.Add("serialNo", serialNo_);
             }
-            return jsonObject_;
+            return jsonObject;
         }
 
         public void SetSerialNo_(int value)

@@ -95,17 +95,17 @@ namespace BingoMaster
 
                 if (this.idOutput_)
                 {
-                    jsonObject.Add("id", (JSONValue)this.id_);
+                    jsonObject.Add("id", this.id_);
                 }
 
                 if (this.nameOutput_)
                 {
-                    jsonObject.Add("name", (JSONValue)this.name_);
+                    jsonObject.Add("name", this.name_);
                 }
 
                 if (this.typeOutput_)
                 {
-                    jsonObject.Add("type", (JSONValue)this.type_);
+                    jsonObject.Add("type", this.type_);
                 }
 
                 if (this.missionOutput_)
@@ -113,9 +113,9 @@ namespace BingoMaster
                     var jsonArray = new JSONArray();
                     foreach (var item in this.mission_)
                     {
-                        jsonArray.Add((JSONValue)item.ToJsonObject());
+                        jsonArray.Add(item.ToJsonObject());
                     }
-                    jsonObject.Add("mission", (JSONValue)jsonArray);
+                    jsonObject.Add("mission", jsonArray);
                 }
 
                 return jsonObject;
@@ -230,22 +230,22 @@ namespace BingoMaster
 
                     if (this.noOutput_)
                     {
-                        jsonObject.Add("no", (JSONValue)this.no_);
+                        jsonObject.Add("no", this.no_);
                     }
 
                     if (this.typeOutput_)
                     {
-                        jsonObject.Add("type", (JSONValue)this.type_);
+                        jsonObject.Add("type", this.type_);
                     }
 
                     if (this.idOutput_)
                     {
-                        jsonObject.Add("id", (JSONValue)this.id_);
+                        jsonObject.Add("id", this.id_);
                     }
 
                     if (this.valOutput_)
                     {
-                        jsonObject.Add("val", (JSONValue)this.val_);
+                        jsonObject.Add("val", this.val_);
                     }
 
                     return jsonObject;
@@ -364,12 +364,12 @@ namespace BingoMaster
             {
                 // status_ is dereferenced here. SetStatus_ sets the flag whatever the value, so it
                 // must not be given null.
-                jsonObject.Add("status", (JSONValue)this.status_.ToJsonObject());
+                jsonObject.Add("status", this.status_.ToJsonObject());
             }
 
             if (this.serialNoOutput_)
             {
-                jsonObject.Add("serialNo", (JSONValue)this.serialNo_);
+                jsonObject.Add("serialNo", this.serialNo_);
             }
 
             if (this.bingoOutput_)
@@ -377,14 +377,14 @@ namespace BingoMaster
                 var jsonArray = new JSONArray();
                 foreach (var item in this.bingo_)
                 {
-                    jsonArray.Add((JSONValue)item.ToJsonObject());
+                    jsonArray.Add(item.ToJsonObject());
                 }
-                jsonObject.Add("bingo", (JSONValue)jsonArray);
+                jsonObject.Add("bingo", jsonArray);
             }
 
             if (this.serverTimeOutput_)
             {
-                jsonObject.Add("serverTime", (JSONValue)this.serverTime_);
+                jsonObject.Add("serverTime", this.serverTime_);
             }
 
             return jsonObject;

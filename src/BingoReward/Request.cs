@@ -35,7 +35,7 @@ namespace BingoReward
 
             if (this.requestTokenOutput_)
             {
-                jsonObject.Add("requestToken", (JSONValue)this.requestToken_);
+                jsonObject.Add("requestToken", this.requestToken_);
             }
 
             return jsonObject;

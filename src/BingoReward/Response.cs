@@ -83,22 +83,22 @@ namespace BingoReward
 
                 if (this.lineOutput_)
                 {
-                    jsonObject.Add("line", (JSONValue)this.line_);
+                    jsonObject.Add("line", this.line_);
                 }
 
                 if (this.typeOutput_)
                 {
-                    jsonObject.Add("type", (JSONValue)this.type_);
+                    jsonObject.Add("type", this.type_);
                 }
 
                 if (this.idOutput_)
                 {
-                    jsonObject.Add("id", (JSONValue)this.id_);
+                    jsonObject.Add("id", this.id_);
                 }
 
                 if (this.valOutput_)
                 {
-                    jsonObject.Add("val", (JSONValue)this.val_);
+                    jsonObject.Add("val", this.val_);
                 }
 
                 return jsonObject;
@@ -209,7 +209,7 @@ namespace BingoReward
             {
                 // status_ is dereferenced, and the flag is set whatever value was given, so a null
                 // status throws here.
-                jsonObject.Add("status", (JSONValue)this.status_.ToJsonObject());
+                jsonObject.Add("status", this.status_.ToJsonObject());
             }
 
             if (this.rewardOutput_)
@@ -217,14 +217,14 @@ namespace BingoReward
                 var jsonArray = new JSONArray();
                 foreach (var item in this.reward_)
                 {
-                    jsonArray.Add((JSONValue)item.ToJsonObject());
+                    jsonArray.Add(item.ToJsonObject());
                 }
-                jsonObject.Add("reward", (JSONValue)jsonArray);
+                jsonObject.Add("reward", jsonArray);
             }
 
             if (this.serverTimeOutput_)
             {
-                jsonObject.Add("serverTime", (JSONValue)this.serverTime_);
+                jsonObject.Add("serverTime", this.serverTime_);
             }
 
             return jsonObject;

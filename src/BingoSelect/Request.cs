@@ -36,7 +36,7 @@ namespace BingoSelect
 
             if (this.bingoIdOutput_)
             {
-                jsonObject.Add("bingoId", (JSONValue)this.bingoId_);
+                jsonObject.Add("bingoId", this.bingoId_);
             }
 
             return jsonObject;

@@ -77,7 +77,7 @@ namespace BingoSelect
             {
                 // A null status set through SetStatus_ throws here, because the flag is set
                 // regardless of the value.
-                jsonObject.Add("status", (JSONValue)this.status_.ToJsonObject());
+                jsonObject.Add("status", this.status_.ToJsonObject());
             }
 
             if (this.bingoOutput_)
@@ -85,19 +85,19 @@ namespace BingoSelect
                 var jsonArray = new JSONArray();
                 foreach (var item in this.bingo_)
                 {
-                    jsonArray.Add((JSONValue)item.ToJsonObject());
+                    jsonArray.Add(item.ToJsonObject());
                 }
-                jsonObject.Add("bingo", (JSONValue)jsonArray);
+                jsonObject.Add("bingo", jsonArray);
             }
 
             if (this.selectIdOutput_)
             {
-                jsonObject.Add("selectId", (JSONValue)this.selectId_);
+                jsonObject.Add("selectId", this.selectId_);
             }
 
             if (this.serverTimeOutput_)
             {
-                jsonObject.Add("serverTime", (JSONValue)this.serverTime_);
+                jsonObject.Add("serverTime", this.serverTime_);
             }
 
             return jsonObject;

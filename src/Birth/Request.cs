@@ -46,12 +46,12 @@ namespace Birth
 
             if (this.birthOutput_)
             {
-                jsonObject.Add("birth", (JSONValue)this.birth_);
+                jsonObject.Add("birth", this.birth_);
             }
 
             if (this.requestTokenOutput_)
             {
-                jsonObject.Add("requestToken", (JSONValue)this.requestToken_);
+                jsonObject.Add("requestToken", this.requestToken_);
             }
 
             return jsonObject;

@@ -46,12 +46,12 @@ namespace Birth
             {
                 // A null status set through SetStatus_ throws here, since the flag is set whatever
                 // the value.
-                jsonObject.Add("status", (JSONValue)this.status_.ToJsonObject());
+                jsonObject.Add("status", this.status_.ToJsonObject());
             }
 
             if (this.serverTimeOutput_)
             {
-                jsonObject.Add("serverTime", (JSONValue)this.serverTime_);
+                jsonObject.Add("serverTime", this.serverTime_);
             }
 
             return jsonObject;

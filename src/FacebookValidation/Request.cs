@@ -35,7 +35,7 @@ namespace FacebookValidation
 
             if (this.accessTokenOutput_)
             {
-                jsonObject.Add("accessToken", (JSONValue)this.accessToken_);
+                jsonObject.Add("accessToken", this.accessToken_);
             }
 
             return jsonObject;

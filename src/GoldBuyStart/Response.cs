@@ -51,7 +51,7 @@ namespace GoldBuyStart
         jsonObject.Add ("bridgeTransId", bridgeTransId_);
       }
       if (serverTimeOutput_) {
-        jsonObject.Add ("serverTime", (double)serverTime_);
+        jsonObject.Add ("serverTime", serverTime_);
       }
       return jsonObject;
     }

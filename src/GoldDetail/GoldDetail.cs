@@ -79,13 +79,13 @@ namespace GoldDetail
       }
       if (paidOutput_) {
         // Counts go out as double because JSON has one number type; every int fits exactly.
-        jsonObject.Add ("paid", (double)paid_);
+        jsonObject.Add ("paid", paid_);
       }
       if (freeOutput_) {
-        jsonObject.Add ("free", (double)free_);
+        jsonObject.Add ("free", free_);
       }
       if (serverTimeOutput_) {
-        jsonObject.Add ("serverTime", (double)serverTime_);
+        jsonObject.Add ("serverTime", serverTime_);
       }
       return jsonObject;
     }

@@ -60,7 +60,7 @@ namespace MessageList {
         jsonObject.Add("message", array);
       }
       if (serverTimeOutput_) {
-        jsonObject.Add("serverTime", (double)serverTime_);
+        jsonObject.Add("serverTime", serverTime_);
       }
       return jsonObject;
     }
@@ -153,25 +153,25 @@ namespace MessageList {
       public Boomlagoon.JSON.JSONObject ToJsonObject() {
         Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();
         if (idOutput_) {
-          jsonObject.Add("id", (double)id_);
+          jsonObject.Add("id", id_);
         }
         if (fromOutput_) {
-          jsonObject.Add("from", (double)from_);
+          jsonObject.Add("from", from_);
         }
         if (textOutput_) {
           jsonObject.Add("text", text_);
         }
         if (typeOutput_) {
-          jsonObject.Add("type", (double)type_);
+          jsonObject.Add("type", type_);
         }
         if (itemOutput_) {
-          jsonObject.Add("item", (double)item_);
+          jsonObject.Add("item", item_);
         }
         if (timeOutput_) {
-          jsonObject.Add("time", (double)time_);
+          jsonObject.Add("time", time_);
         }
         if (expireOutput_) {
-          jsonObject.Add("expire", (double)expire_);
+          jsonObject.Add("expire", expire_);
         }
         return jsonObject;
       }

@@ -25,7 +25,7 @@ namespace MessageRead {
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();
       if (idOutput_) {
-        jsonObject.Add("id", (double)id_);
+        jsonObject.Add("id", id_);
       }
       if (requestTokenOutput_) {
         jsonObject.Add("requestToken", requestToken_);

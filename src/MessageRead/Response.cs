@@ -45,13 +45,13 @@ namespace MessageRead {
         jsonObject.Add("life", life_.ToJsonObject());
       }
       if (stageOutput_) {
-        jsonObject.Add("stage", (double)stage_);
+        jsonObject.Add("stage", stage_);
       }
       if (itemOutput_) {
         jsonObject.Add("item", item_.ToJsonObject());
       }
       if (serverTimeOutput_) {
-        jsonObject.Add("serverTime", (double)serverTime_);
+        jsonObject.Add("serverTime", serverTime_);
       }
       return jsonObject;
     }

@@ -27,10 +27,10 @@ namespace ProductMaster {
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();
       if (serialNoOutput_) {
-        jsonObject.Add("serialNo", (double)serialNo_);
+        jsonObject.Add("serialNo", serialNo_);
       }
       if (osOutput_) {
-        jsonObject.Add("os", (double)os_);
+        jsonObject.Add("os", os_);
       }
       return jsonObject;
     }

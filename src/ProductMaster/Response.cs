@@ -44,7 +44,7 @@ namespace ProductMaster {
         jsonObject.Add("status", status_.ToJsonObject());
       }
       if (serialNoOutput_) {
-        jsonObject.Add("serialNo", (double)serialNo_);
+        jsonObject.Add("serialNo", serialNo_);
       }
       if (productOutput_) {
         Boomlagoon.JSON.JSONArray array = new Boomlagoon.JSON.JSONArray();
@@ -54,7 +54,7 @@ namespace ProductMaster {
         jsonObject.Add("product", array);
       }
       if (serverTimeOutput_) {
-        jsonObject.Add("serverTime", (double)serverTime_);
+        jsonObject.Add("serverTime", serverTime_);
       }
       return jsonObject;
     }
@@ -135,13 +135,13 @@ namespace ProductMaster {
           jsonObject.Add("id", id_);
         }
         if (goldOutput_) {
-          jsonObject.Add("gold", (double)gold_);
+          jsonObject.Add("gold", gold_);
         }
         if (freeOutput_) {
-          jsonObject.Add("free", (double)free_);
+          jsonObject.Add("free", free_);
         }
         if (priceOutput_) {
-          jsonObject.Add("price", (double)price_);
+          jsonObject.Add("price", price_);
         }
         return jsonObject;
       }

@@ -27,7 +27,7 @@ namespace Push {
         jsonObject.Add("status", status_.ToJsonObject());
       }
       if (serverTimeOutput_) {
-        jsonObject.Add("serverTime", (double)serverTime_);
+        jsonObject.Add("serverTime", serverTime_);
       }
       return jsonObject;
     }

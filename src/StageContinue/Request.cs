@@ -32,7 +32,7 @@ namespace StageContinue {
         jsonObject.Add("session", session_);
       }
       if (adOutput_) {
-        jsonObject.Add("ad", (double)ad_);
+        jsonObject.Add("ad", ad_);
       }
       if (requestTokenOutput_) {
         jsonObject.Add("requestToken", requestToken_);

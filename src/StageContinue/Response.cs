@@ -35,7 +35,7 @@ namespace StageContinue {
         jsonObject.Add("ad", ad_.ToJsonObject());
       }
       if (serverTimeOutput_) {
-        jsonObject.Add("serverTime", (double)serverTime_);
+        jsonObject.Add("serverTime", serverTime_);
       }
       return jsonObject;
     }

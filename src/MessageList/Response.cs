@@ -18,10 +18,10 @@ namespace MessageList {
     /// key was present.
     /// </summary>
     public static Response Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Response o = new Response();
+      Response response = new Response();
       if (jsonObject.ContainsKey("status")) {
-        o.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
-        o.statusOutput_ = true;
+        response.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
+        response.statusOutput_ = true;
       }
       if (jsonObject.ContainsKey("message")) {
         // The flag is set only when GetArray returns a non-null array. An empty array still sets
@@ -32,18 +32,18 @@ namespace MessageList {
             Boomlagoon.JSON.JSONValue value = jsonArray[i];
             // Each element is read through value.Obj, so the array is expected to hold objects
             // only.
-            o.message_.Add(Message.Parse(value.Obj));
+            response.message_.Add(Message.Parse(value.Obj));
           }
-          o.messageOutput_ = true;
+          response.messageOutput_ = true;
         }
       }
       if (jsonObject.ContainsKey("serverTime")) {
         // JSON numbers arrive as double and are truncated to long here. Integers above 2^53 can
         // lose precision on the way in and on the way back out at line 49.
-        o.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
-        o.serverTimeOutput_ = true;
+        response.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
+        response.serverTimeOutput_ = true;
       }
-      return o;
+      return response;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();
@@ -53,11 +53,11 @@ namespace MessageList {
         jsonObject.Add("status", status_.ToJsonObject());
       }
       if (messageOutput_) {
-        Boomlagoon.JSON.JSONArray array = new Boomlagoon.JSON.JSONArray();
-        foreach (Message val in message_) {
-          array.Add(val.ToJsonObject());
+        Boomlagoon.JSON.JSONArray jsonArray = new Boomlagoon.JSON.JSONArray();
+        foreach (Message message in message_) {
+          jsonArray.Add(message.ToJsonObject());
         }
-        jsonObject.Add("message", array);
+        jsonObject.Add("message", jsonArray);
       }
       if (serverTimeOutput_) {
         jsonObject.Add("serverTime", serverTime_);
@@ -116,39 +116,39 @@ namespace MessageList {
         return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
       }
       public static Message Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-        Message o = new Message();
+        Message message = new Message();
         if (jsonObject.ContainsKey("id")) {
           // The double from JSON is cast to int, so a fractional value is truncated toward zero.
-          o.id_ = (int)jsonObject.GetValue("id").Number;
-          o.idOutput_ = true;
+          message.id_ = (int)jsonObject.GetValue("id").Number;
+          message.idOutput_ = true;
         }
         if (jsonObject.ContainsKey("from")) {
-          o.from_ = (long)jsonObject.GetValue("from").Number;
-          o.fromOutput_ = true;
+          message.from_ = (long)jsonObject.GetValue("from").Number;
+          message.fromOutput_ = true;
         }
         if (jsonObject.ContainsKey("text")) {
           // The text is stored as given by Str. When the key is present this may be null if the
           // value is not a JSON string.
-          o.text_ = jsonObject.GetValue("text").Str;
-          o.textOutput_ = true;
+          message.text_ = jsonObject.GetValue("text").Str;
+          message.textOutput_ = true;
         }
         if (jsonObject.ContainsKey("type")) {
-          o.type_ = (int)jsonObject.GetValue("type").Number;
-          o.typeOutput_ = true;
+          message.type_ = (int)jsonObject.GetValue("type").Number;
+          message.typeOutput_ = true;
         }
         if (jsonObject.ContainsKey("item")) {
-          o.item_ = (int)jsonObject.GetValue("item").Number;
-          o.itemOutput_ = true;
+          message.item_ = (int)jsonObject.GetValue("item").Number;
+          message.itemOutput_ = true;
         }
         if (jsonObject.ContainsKey("time")) {
-          o.time_ = (long)jsonObject.GetValue("time").Number;
-          o.timeOutput_ = true;
+          message.time_ = (long)jsonObject.GetValue("time").Number;
+          message.timeOutput_ = true;
         }
         if (jsonObject.ContainsKey("expire")) {
-          o.expire_ = (long)jsonObject.GetValue("expire").Number;
-          o.expireOutput_ = true;
+          message.expire_ = (long)jsonObject.GetValue("expire").Number;
+          message.expireOutput_ = true;
         }
-        return o;
+        return message;
       }
       public Boomlagoon.JSON.JSONObject ToJsonObject() {
         Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

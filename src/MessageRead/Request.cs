@@ -9,18 +9,18 @@ namespace MessageRead {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Request Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Request o = new Request();
+      Request request = new Request();
       if (jsonObject.ContainsKey("id")) {
-        o.id_ = (int)jsonObject.GetValue("id").Number;
-        o.idOutput_ = true;
+        request.id_ = (int)jsonObject.GetValue("id").Number;
+        request.idOutput_ = true;
       }
       // The token is copied as a string and sent back unchanged. This class does not check its
       // format or whether it is empty.
       if (jsonObject.ContainsKey("requestToken")) {
-        o.requestToken_ = jsonObject.GetValue("requestToken").Str;
-        o.requestTokenOutput_ = true;
+        request.requestToken_ = jsonObject.GetValue("requestToken").Str;
+        request.requestTokenOutput_ = true;
       }
-      return o;
+      return request;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

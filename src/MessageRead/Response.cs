@@ -10,30 +10,30 @@ namespace MessageRead {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Response Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Response o = new Response();
+      Response response = new Response();
       if (jsonObject.ContainsKey("status")) {
-        o.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
-        o.statusOutput_ = true;
+        response.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
+        response.statusOutput_ = true;
       }
       if (jsonObject.ContainsKey("life")) {
         // Nested objects are handed to the APICommon parsers. Their handling of odd input is
         // decided there, not here.
-        o.life_ = APICommon.Life.Parse(jsonObject.GetObject("life"));
-        o.lifeOutput_ = true;
+        response.life_ = APICommon.Life.Parse(jsonObject.GetObject("life"));
+        response.lifeOutput_ = true;
       }
       if (jsonObject.ContainsKey("stage")) {
-        o.stage_ = (int)jsonObject.GetValue("stage").Number;
-        o.stageOutput_ = true;
+        response.stage_ = (int)jsonObject.GetValue("stage").Number;
+        response.stageOutput_ = true;
       }
       if (jsonObject.ContainsKey("item")) {
-        o.item_ = APICommon.Item.Parse(jsonObject.GetObject("item"));
-        o.itemOutput_ = true;
+        response.item_ = APICommon.Item.Parse(jsonObject.GetObject("item"));
+        response.itemOutput_ = true;
       }
       if (jsonObject.ContainsKey("serverTime")) {
-        o.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
-        o.serverTimeOutput_ = true;
+        response.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
+        response.serverTimeOutput_ = true;
       }
-      return o;
+      return response;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

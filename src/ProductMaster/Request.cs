@@ -12,17 +12,17 @@ namespace ProductMaster {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Request Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Request o = new Request();
+      Request request = new Request();
       if (jsonObject.ContainsKey("serialNo")) {
         // serialNo is cast from double to int, so values above int range do not survive the cast.
-        o.serialNo_ = (int)jsonObject.GetValue("serialNo").Number;
-        o.serialNoOutput_ = true;
+        request.serialNo_ = (int)jsonObject.GetValue("serialNo").Number;
+        request.serialNoOutput_ = true;
       }
       if (jsonObject.ContainsKey("os")) {
-        o.os_ = (int)jsonObject.GetValue("os").Number;
-        o.osOutput_ = true;
+        request.os_ = (int)jsonObject.GetValue("os").Number;
+        request.osOutput_ = true;
       }
-      return o;
+      return request;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

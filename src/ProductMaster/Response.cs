@@ -11,14 +11,14 @@ namespace ProductMaster {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Response Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Response o = new Response();
+      Response response = new Response();
       if (jsonObject.ContainsKey("status")) {
-        o.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
-        o.statusOutput_ = true;
+        response.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
+        response.statusOutput_ = true;
       }
       if (jsonObject.ContainsKey("serialNo")) {
-        o.serialNo_ = (int)jsonObject.GetValue("serialNo").Number;
-        o.serialNoOutput_ = true;
+        response.serialNo_ = (int)jsonObject.GetValue("serialNo").Number;
+        response.serialNoOutput_ = true;
       }
       if (jsonObject.ContainsKey("product")) {
         // The product flag follows the same rule as the message list: it is set for any non-null
@@ -27,16 +27,16 @@ namespace ProductMaster {
         if (jsonArray != null) {
           for (int i=0; i<jsonArray.Length; ++i) {
             Boomlagoon.JSON.JSONValue value = jsonArray[i];
-            o.product_.Add(Product.Parse(value.Obj));
+            response.product_.Add(Product.Parse(value.Obj));
           }
-          o.productOutput_ = true;
+          response.productOutput_ = true;
         }
       }
       if (jsonObject.ContainsKey("serverTime")) {
-        o.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
-        o.serverTimeOutput_ = true;
+        response.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
+        response.serverTimeOutput_ = true;
       }
-      return o;
+      return response;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();
@@ -47,11 +47,11 @@ namespace ProductMaster {
         jsonObject.Add("serialNo", serialNo_);
       }
       if (productOutput_) {
-        Boomlagoon.JSON.JSONArray array = new Boomlagoon.JSON.JSONArray();
-        foreach (Product val in product_) {
-          array.Add(val.ToJsonObject());
+        Boomlagoon.JSON.JSONArray jsonArray = new Boomlagoon.JSON.JSONArray();
+        foreach (Product product in product_) {
+          jsonArray.Add(product.ToJsonObject());
         }
-        jsonObject.Add("product", array);
+        jsonObject.Add("product", jsonArray);
       }
       if (serverTimeOutput_) {
         jsonObject.Add("serverTime", serverTime_);
@@ -109,25 +109,25 @@ namespace ProductMaster {
         return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
       }
       public static Product Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-        Product o = new Product();
+        Product product = new Product();
         if (jsonObject.ContainsKey("id")) {
-          o.id_ = jsonObject.GetValue("id").Str;
-          o.idOutput_ = true;
+          product.id_ = jsonObject.GetValue("id").Str;
+          product.idOutput_ = true;
         }
         if (jsonObject.ContainsKey("gold")) {
-          o.gold_ = (int)jsonObject.GetValue("gold").Number;
-          o.goldOutput_ = true;
+          product.gold_ = (int)jsonObject.GetValue("gold").Number;
+          product.goldOutput_ = true;
         }
         if (jsonObject.ContainsKey("free")) {
-          o.free_ = (int)jsonObject.GetValue("free").Number;
-          o.freeOutput_ = true;
+          product.free_ = (int)jsonObject.GetValue("free").Number;
+          product.freeOutput_ = true;
         }
         if (jsonObject.ContainsKey("price")) {
           // price is read as int, so a fractional price from JSON loses its decimal part.
-          o.price_ = (int)jsonObject.GetValue("price").Number;
-          o.priceOutput_ = true;
+          product.price_ = (int)jsonObject.GetValue("price").Number;
+          product.priceOutput_ = true;
         }
-        return o;
+        return product;
       }
       public Boomlagoon.JSON.JSONObject ToJsonObject() {
         Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

@@ -10,16 +10,16 @@ namespace Push {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Request Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Request o = new Request();
+      Request request = new Request();
       if (jsonObject.ContainsKey("iosDeviceToken")) {
-        o.iosDeviceToken_ = jsonObject.GetValue("iosDeviceToken").Str;
-        o.iosDeviceTokenOutput_ = true;
+        request.iosDeviceToken_ = jsonObject.GetValue("iosDeviceToken").Str;
+        request.iosDeviceTokenOutput_ = true;
       }
       if (jsonObject.ContainsKey("androidRegistrationId")) {
-        o.androidRegistrationId_ = jsonObject.GetValue("androidRegistrationId").Str;
-        o.androidRegistrationIdOutput_ = true;
+        request.androidRegistrationId_ = jsonObject.GetValue("androidRegistrationId").Str;
+        request.androidRegistrationIdOutput_ = true;
       }
-      return o;
+      return request;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

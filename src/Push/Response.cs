@@ -9,17 +9,17 @@ namespace Push {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Response Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Response o = new Response();
+      Response response = new Response();
       if (jsonObject.ContainsKey("status")) {
-        o.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
-        o.statusOutput_ = true;
+        response.status_ = APICommon.Status.Parse(jsonObject.GetObject("status"));
+        response.statusOutput_ = true;
       }
       if (jsonObject.ContainsKey("serverTime")) {
         // serverTime goes through double, so this long has exact precision only up to 2^53.
-        o.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
-        o.serverTimeOutput_ = true;
+        response.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
+        response.serverTimeOutput_ = true;
       }
-      return o;
+      return response;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

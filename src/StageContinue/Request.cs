@@ -9,22 +9,22 @@ namespace StageContinue {
       return Parse(Boomlagoon.JSON.JSONObject.Parse(jsonText));
     }
     public static Request Parse(Boomlagoon.JSON.JSONObject jsonObject) {
-      Request o = new Request();
+      Request request = new Request();
       if (jsonObject.ContainsKey("session")) {
-        o.session_ = jsonObject.GetValue("session").Str;
-        o.sessionOutput_ = true;
+        request.session_ = jsonObject.GetValue("session").Str;
+        request.sessionOutput_ = true;
       }
       if (jsonObject.ContainsKey("ad")) {
         // ad is sent as a plain int. This class gives no meaning to its values.
-        o.ad_ = (int)jsonObject.GetValue("ad").Number;
-        o.adOutput_ = true;
+        request.ad_ = (int)jsonObject.GetValue("ad").Number;
+        request.adOutput_ = true;
       }
       // As in the message read request, the token is passed through as text with no checks.
       if (jsonObject.ContainsKey("requestToken")) {
-        o.requestToken_ = jsonObject.GetValue("requestToken").Str;
-        o.requestTokenOutput_ = true;
+        request.requestToken_ = jsonObject.GetValue("requestToken").Str;
+        request.requestTokenOutput_ = true;
       }
-      return o;
+      return request;
     }
     public Boomlagoon.JSON.JSONObject ToJsonObject() {
       Boomlagoon.JSON.JSONObject jsonObject = new Boomlagoon.JSON.JSONObject();

@@ -49,7 +49,7 @@ namespace ItemMaster
 		public bool Visible { 
 			get {
 				// Any nonzero display flag means visible.
-				return visible_ == 0 ? false : true;
+				return visible_ != 0;
 			}
 		}
 		public Sprite Image {

@@ -39,7 +39,7 @@ namespace MessageList {
       }
       if (jsonObject.ContainsKey("serverTime")) {
         // JSON numbers arrive as double and are truncated to long here. Integers above 2^53 can
-        // lose precision on the way in and on the way back out at line 49.
+        // lose precision on the way in and on the way back out in ToJsonObject.
         response.serverTime_ = (long)jsonObject.GetValue("serverTime").Number;
         response.serverTimeOutput_ = true;
       }

@@ -165,7 +165,7 @@ namespace StageScore
 		{
 			JSONObject jsonObject = new JSONObject();
 			if (this.statusOutput_) {
-				// status_ is only non-null once set or parsed, which the flag guarantees here.
+				// status_ is non-null here unless SetStatus_ was given null, as only the flag guards it.
 				jsonObject.Add("status", this.status_.ToJsonObject());
 			}
 			if (this.friendOutput_) {

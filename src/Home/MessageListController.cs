@@ -293,7 +293,7 @@ namespace Home
                     {
                         // On failure the walk stops and the rows read so far are handed to
                         // completeCallback; the failed one stays, as it was not read.
-                        if (status != NetAPI.Status.SUCCESS)
+                        if (status != NetAPI.Status.Success)
                         {
                             removeTarget.Remove(mc);
                             completeCallback(removeTarget);

@@ -113,7 +113,7 @@ namespace Home
 
             NetAPI.Instance.RunPushSetting(request, (Push.Response response) =>
             {
-                if (response.GetStatus_().GetCode_() == (int)NetAPI.Status.SUCCESS)
+                if (response.GetStatus_().GetCode_() == (int)NetAPI.Status.Success)
                 {
                     // pushSettingOn_ is flipped only when the server confirms, so a failed request
                     // leaves the button as it was.

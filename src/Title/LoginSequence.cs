@@ -229,7 +229,7 @@ namespace Title
 		/// <param name="status"></param>
 		private static void FinallyEvent(NetAPI.Status status)
 		{
-			if (status != NetAPI.Status.SUCCESS)
+			if (status != NetAPI.Status.Success)
 			{
 				Utility.SingletonMonobehaviour<NetAPI>.Instance.ShowMask(false);
 			}

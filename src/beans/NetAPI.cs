@@ -60,7 +60,6 @@ namespace beans
             ConnectError,
             NO_WAIT,
             TITLE_BACK,
-            SUCCESS = Success,
         }
 
         /// <summary>

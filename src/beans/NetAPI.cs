@@ -216,7 +216,7 @@ namespace beans
         public void Retry(ApiType apiType, bool autoMask, bool errorDialog, Action<Status> finallyEvent)
         {
             var jsonObject = cacheRequest_[apiType];
-            StartCoroutine(StartConnection("https://api.game.example", apiType, jsonObject, cacheConnectionResultCallback_[apiType], autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, jsonObject, cacheConnectionResultCallback_[apiType], autoMask, errorDialog, finallyEvent));
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace beans
 
             const ApiType apiType = ApiType.Version;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunFacebookValidation(FacebookValidation.Request request, Action<FacebookValidation.Response> successCallback, bool autoMask, bool errorDialog, Action<Status> finallyEvent)
@@ -380,7 +380,7 @@ namespace beans
 
             const ApiType apiType = ApiType.FacebookValidation;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunLoginAPI(Login.Request request, Action<Login.Response> successCallback, bool autoMask, bool errorDialog, Action<Status> finallyEvent)
@@ -395,7 +395,7 @@ namespace beans
 
             const ApiType apiType = ApiType.Login;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunFriendStageProgress(FriendStage.Request request, Action<FriendStage.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -410,7 +410,7 @@ namespace beans
 
             const ApiType apiType = ApiType.FriendStageProgress;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         /// <summary>
@@ -432,7 +432,7 @@ namespace beans
 
             const ApiType apiType = ApiType.StageScore;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunStageStart(StageStart.Request request, Action<StageStart.Response> successCallback)
@@ -450,7 +450,7 @@ namespace beans
 
             const ApiType apiType = ApiType.StageStart;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunStageContinue(StageContinue.Request request, Action<StageContinue.Response> successCallback)
@@ -468,7 +468,7 @@ namespace beans
 
             const ApiType apiType = ApiType.StageContinue;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunStageEnd(StageEnd.Request request, Action<StageEnd.Response> successCallback)
@@ -486,7 +486,7 @@ namespace beans
 
             const ApiType apiType = ApiType.StageEnd;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunItemBuy(ItemBuy.Request request, Action<ItemBuy.Response> successCallback)
@@ -504,7 +504,7 @@ namespace beans
 
             const ApiType apiType = ApiType.ItemBuy;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunItemUse(ItemUse.Request request, Action<ItemUse.Response> successCallback)
@@ -522,7 +522,7 @@ namespace beans
 
             const ApiType apiType = ApiType.ItemUse;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunLifeBuy(LifeBuy.Request request, Action<LifeBuy.Response> successCallback)
@@ -540,7 +540,7 @@ namespace beans
 
             const ApiType apiType = ApiType.LifeBuy;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunLifeSend(LifeSend.Request request, Action<LifeSend.Response> successCallback)
@@ -558,7 +558,7 @@ namespace beans
 
             const ApiType apiType = ApiType.LifeSend;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunLifeRequest(LifeRequest.Request request, Action<LifeRequest.Response> successCallback)
@@ -576,7 +576,7 @@ namespace beans
 
             const ApiType apiType = ApiType.LifeRequest;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunMessageList(MessageList.Request request, Action<MessageList.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -591,7 +591,7 @@ namespace beans
 
             const ApiType apiType = ApiType.MessageList;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunMessageRead(MessageRead.Request request, Action<MessageRead.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -606,7 +606,7 @@ namespace beans
 
             const ApiType apiType = ApiType.MessageRead;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunInfoList(Action<InfoList.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -623,7 +623,7 @@ namespace beans
             const ApiType apiType = ApiType.InfoList;
 
             // The info list request has no body, so null is passed and is sent as an empty string.
-            StartCoroutine(StartConnection("https://api.game.example", apiType, null, connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, null, connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunInfoRead(InfoRead.Request request, Action<InfoRead.Response> successCallback)
@@ -641,7 +641,7 @@ namespace beans
 
             const ApiType apiType = ApiType.InfoRead;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunGateInfo(GateInfo.Request request, Action<GateInfo.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -657,7 +657,7 @@ namespace beans
 
             var apiType = ApiType.GateInfo;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunGateOpenRequest(GateRequest.Request request, Action<GateRequest.Response> successCallback)
@@ -675,7 +675,7 @@ namespace beans
 
             const ApiType apiType = ApiType.GateOpenRequest;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunGateOpenBuy(GateOpen.Request request, Action<GateOpen.Response> successCallback)
@@ -693,7 +693,7 @@ namespace beans
 
             const ApiType apiType = ApiType.GateOpenBuy;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunInviteFriends(Invite.Request request, Action<Invite.Response> successCallback, Action<Status> finallyEvent)
@@ -712,7 +712,7 @@ namespace beans
 
             const ApiType apiType = ApiType.InviteFriends;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunBingoList(BingoList.Request request, Action<BingoList.Response> successCallback, bool autoMask, bool errorDialog)
@@ -727,7 +727,7 @@ namespace beans
 
             const ApiType apiType = ApiType.BingoList;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunBingoSelect(BingoSelect.Request request, Action<BingoSelect.Response> successCallback)
@@ -745,7 +745,7 @@ namespace beans
 
             const ApiType apiType = ApiType.BingoSelect;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunBingoReward(BingoReward.Request request, Action<BingoReward.Response> successCallback, Action<Status> finallyEvent)
@@ -764,7 +764,7 @@ namespace beans
 
             const ApiType apiType = ApiType.BingoReward;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunUserGold(Gold.Request request, Action<Gold.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -780,7 +780,7 @@ namespace beans
 
             const ApiType apiType = ApiType.UserGold;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunUserGoldDetail(GoldDetail.Request request, Action<GoldDetail.Response> successCallback)
@@ -798,7 +798,7 @@ namespace beans
 
             const ApiType apiType = ApiType.UserGoldDetail;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunUserBirth(Birth.Request request, Action<Birth.Response> successCallback)
@@ -816,7 +816,7 @@ namespace beans
 
             const ApiType apiType = ApiType.UserBirth;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunGoldBuyStart(GoldBuyStart.Request request, Action<GoldBuyStart.Response> successCallback, Action<Status> finallyEvent)
@@ -836,7 +836,7 @@ namespace beans
 
             const ApiType apiType = ApiType.StartGoldBuy_Android;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunGoldBuyCommit(GoldBuyCommitAndroid.Request request, Action<GoldBuyCommitAndroid.Response> successCallback, Action<Status> finallyEvent)
@@ -856,7 +856,7 @@ namespace beans
 
             const ApiType apiType = ApiType.CommitGoldBuy_Android;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunPushSetting(Push.Request request, Action<Push.Response> successCallback)
@@ -874,7 +874,7 @@ namespace beans
 
             const ApiType apiType = ApiType.PushSetting;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog));
         }
 
         public void RunStageMasterAPI(StageMaster.Request request, Action<StageMaster.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -890,7 +890,7 @@ namespace beans
 
             const ApiType apiType = ApiType.StageMaster;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunItemMasterAPI(ItemMaster.Request request, Action<ItemMaster.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -906,7 +906,7 @@ namespace beans
 
             const ApiType apiType = ApiType.ItemMaster;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunBingoMasterAPI(BingoMaster.Request request, Action<BingoMaster.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -922,7 +922,7 @@ namespace beans
 
             const ApiType apiType = ApiType.BingoMaster;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         public void RunProductMasterAPI(ProductMaster.Request request, Action<ProductMaster.Response> successCallback, bool autoMask = true, bool errorDialog = true, Action<Status> finallyEvent = null)
@@ -938,7 +938,7 @@ namespace beans
 
             const ApiType apiType = ApiType.ProductMaster;
 
-            StartCoroutine(StartConnection("https://api.game.example", apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
+            StartCoroutine(StartConnection(URL.API, apiType, request.ToJsonObject(), connectResultParse, autoMask, errorDialog, finallyEvent));
         }
 
         /// <summary>
@@ -1059,7 +1059,7 @@ namespace beans
                                 }
                                 else
                                 {
-                                    Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.game");
+                                    Application.OpenURL(URL.STORE);
                                     Platform.Exit();
                                 }
                             }));

@@ -417,7 +417,7 @@ namespace beans
       {
          // For example, api "user/info" with session key "abc" becomes "user/info/abc/".
          string strAPI = api + "/" + sessionKey + "/";
-         string strURL = "https://api.game.example";
+         string strURL = URL.API;
          // A null json throws ArgumentNullException here. The text is sent as UTF-8.
          byte[] data = System.Text.Encoding.UTF8.GetBytes(json);//nullは困る
          return SetNetworkTask_POST2(strURL, strAPI, data, timeout, retry, true, true);
@@ -573,7 +573,7 @@ namespace beans
          string strSessionAPI = "session/token";
          // The result is not checked for -1. If the queue is full, GetNetworkTaskState(-1) returns
          // handle_error, which matches neither branch, so the loop keeps waiting.
-         netTaskHandle = SetNetworkTask_POST("https://api.game.example", strSessionAPI, strJSON, timeout, 5, false);
+         netTaskHandle = SetNetworkTask_POST(URL.API, strSessionAPI, strJSON, timeout, 5, false);
          while(true)
          {
             // Yields before the first poll, so the worker gets at least one frame to run.
@@ -687,7 +687,7 @@ namespace beans
          string strSessionUpdateAPI = "session/update";
          strJSON = new Boomlagoon.JSON.JSONObject() { { "nativeSessionId", nativeSessionId} }.ToString();
          // This request is not encrypted, but its response is decrypted.
-         netTaskHandle = SetNetworkTask_POST2("https://api.game.example", strSessionUpdateAPI, System.Text.Encoding.ASCII.GetBytes(strJSON), timeout, 5, false, true);
+         netTaskHandle = SetNetworkTask_POST2(URL.API, strSessionUpdateAPI, System.Text.Encoding.ASCII.GetBytes(strJSON), timeout, 5, false, true);
          while (true)
          {
             yield return null;

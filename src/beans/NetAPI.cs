@@ -973,8 +973,8 @@ namespace beans
                     case 111:
                     case 115:
                     case 116:
-                    case 117:
-                    case 700:
+                    case (int)ERROR.OVERLOAD_ITEM:
+                    case (int)ERROR.NOT_UPDATE_MASTER:
                         if (autoMask)
                         {
                             ShowMask(false);
@@ -989,8 +989,8 @@ namespace beans
                     // For 800 and 801, a call made outside the boot, download and title scenes
                     // sends the player back to the title. Inside those scenes the button opens the
                     // maintenance page instead.
-                    case 800:
-                    case 801:
+                    case (int)ERROR.MAINTENANCE:
+                    case (int)ERROR.MAINTENANCE_391:
                         // The button label has to match what the dialog callback will do, so it
                         // uses the same scene test as that callback.
                         var errorButtonName = (IsTitleBackApiError()) ? "OK" : "詳細";
@@ -1033,8 +1033,8 @@ namespace beans
                     // For 901 and 902, a call made outside the boot, download and title scenes
                     // returns to the title. Inside those scenes the button opens the store page
                     // and then exits the app.
-                    case 901:
-                    case 902:
+                    case (int)ERROR.UPDATE_VERSION_901:
+                    case (int)ERROR.UPDATE_VERSION_902:
                         // The label is chosen by the same scene test as the action below, so the
                         // two stay in step.
                         var buttonName = (IsTitleBackApiError()) ? "OK" : "ストア";
@@ -1077,7 +1077,7 @@ namespace beans
                     // Code 101 shows its dialog even when errorDialog is false and always goes
                     // back to the title. finallyEvent is never called, and the mask is cleared
                     // only through GoToTitle.
-                    case 101:
+                    case (int)ERROR.USER_NOT_FOUND:
                         errorMessage = ErrorDialogMessage.GetMessage(status);
                         connectionLayerController_.ShowErrorDialog(errorMessage.header_, errorMessage.message_, () =>
                         {

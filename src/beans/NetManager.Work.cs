@@ -59,17 +59,17 @@ namespace beans
 
             case netWorkState.post_write:
                netWebRequest.ContentLength = writeData.Length;
-               war = netWebRequest.BeginGetRequestStream(null, netWebRequest);
+               writeAsyncResult = netWebRequest.BeginGetRequestStream(null, netWebRequest);
                workState = netWorkState.post_write_wait;
                break;
 
             case netWorkState.post_write_wait:
-               if (war.IsCompleted)
+               if (writeAsyncResult.IsCompleted)
                {
                   // The body is written here, on the main thread, so the request is whole before
                   // the answer is asked for.
                   workState = netWorkState.post_response;
-                  netWriteCallBack(war);
+                  netWriteCallBack(writeAsyncResult);
                }
                else if (isTimeout(key))
                {
@@ -78,12 +78,12 @@ namespace beans
                break;
 
             case netWorkState.post_response:
-               rar = netWebRequest.BeginGetResponse(null, null);
+               readAsyncResult = netWebRequest.BeginGetResponse(null, null);
                workState = netWorkState.post_response_wait;
                break;
 
             case netWorkState.post_response_wait:
-               if (rar.IsCompleted)
+               if (readAsyncResult.IsCompleted)
                {
                   workState = netWorkState.post_response_get;
                }
@@ -96,7 +96,7 @@ namespace beans
             case netWorkState.post_response_get:
                try
                {
-                  using (HttpWebResponse response = (HttpWebResponse)netWebRequest.EndGetResponse(rar))
+                  using (HttpWebResponse response = (HttpWebResponse)netWebRequest.EndGetResponse(readAsyncResult))
                   using (MemoryStream body = new MemoryStream())
                   {
                      readCode = (int)response.StatusCode;

@@ -78,8 +78,8 @@ namespace beans
       private byte[] writeData;
       private byte[] readData;
       private int readCode;
-      private IAsyncResult war;
-      private IAsyncResult rar;
+      private IAsyncResult writeAsyncResult;
+      private IAsyncResult readAsyncResult;
       private netWorkState workState;
       /// <summary>
       /// Stored as given by the native session step. A new session replaces it.
@@ -132,8 +132,7 @@ namespace beans
             // allowing callers to enqueue in the same frame.
             if (mInstance == null)
             {
-               GameObject netObj;
-               netObj = new GameObject("NetManager");
+               GameObject netObj = new GameObject("NetManager");
                DontDestroyOnLoad(netObj);
                mInstance = netObj.AddComponent<NetManager>();
                mInstance.update_netStart();
@@ -488,8 +487,7 @@ namespace beans
          // ans stays null until a response is stored, so null means there is no body yet.
          if (netTaskList[handle].ans != null)
          {
-            string ret = System.Text.Encoding.UTF8.GetString( netTaskList[handle].ans );
-            return ret;
+            return System.Text.Encoding.UTF8.GetString( netTaskList[handle].ans );
          }
          return null;
       }
@@ -566,14 +564,14 @@ namespace beans
       {
          int netTaskHandle = -1;
          string strJSON = string.Empty;
-         float timeout = 5;
+         float sessionTimeout = 5;
          string ans;
          
          /// ---- step1 トークンを取得
          string strSessionAPI = "session/token";
          // The result is not checked for -1. If the queue is full, GetNetworkTaskState(-1) returns
          // handle_error, which matches neither branch, so the loop keeps waiting.
-         netTaskHandle = SetNetworkTask_POST(URL.API, strSessionAPI, strJSON, timeout, 5, false);
+         netTaskHandle = SetNetworkTask_POST(URL.API, strSessionAPI, strJSON, sessionTimeout, 5, false);
          while(true)
          {
             // Yields before the first poll, so the worker gets at least one frame to run.
@@ -640,7 +638,7 @@ namespace beans
          // The native key is set from the UUID before the bridge request that uses it is queued.
          setKey(strUUID);
 
-         netTaskHandle = SetNetworkTask_POST("https://psg.bridge.example", strNativeSessionAPI, strJSON, timeout, 5, false);
+         netTaskHandle = SetNetworkTask_POST("https://psg.bridge.example", strNativeSessionAPI, strJSON, sessionTimeout, 5, false);
          while (true)
          {
             yield return null;
@@ -687,7 +685,7 @@ namespace beans
          string strSessionUpdateAPI = "session/update";
          strJSON = new Boomlagoon.JSON.JSONObject() { { "nativeSessionId", nativeSessionId} }.ToString();
          // This request is not encrypted, but its response is decrypted.
-         netTaskHandle = SetNetworkTask_POST2(URL.API, strSessionUpdateAPI, System.Text.Encoding.ASCII.GetBytes(strJSON), timeout, 5, false, true);
+         netTaskHandle = SetNetworkTask_POST2(URL.API, strSessionUpdateAPI, System.Text.Encoding.ASCII.GetBytes(strJSON), sessionTimeout, 5, false, true);
          while (true)
          {
             yield return null;

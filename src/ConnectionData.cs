@@ -212,13 +212,10 @@ public class ConnectionData
 		// Seconds since the last response, truncated to whole seconds, added to the last server
 		// timestamp.
 		long elaspedTime = (long)(Time.realtimeSinceStartup - receveResponseTime_);
-		long ret = serverTime_ + elaspedTime;
-		return ret;
+		return serverTime_ + elaspedTime;
 	}
 	//各ユーザーのステージ進捗
 	public int FrinedStageProgress(long friendFacebookID) {
-		foreach (KeyValuePair<long, int> pair in friendStageProgress_) {
-		}
 		//ここで落ちることがあるので注意
 		return friendStageProgress_[friendFacebookID];
 	}
@@ -334,7 +331,7 @@ public class ConnectionData
 		birth_ = response.GetBirth_();
 		nativeTagName_ = response.GetTagName_();
 		// Any nonzero value enables the flag.
-		Utility.PlayerPrefsWrapper.SmartBeat = response.GetSmartBeat_() == 0 ? false : true;
+		Utility.PlayerPrefsWrapper.SmartBeat = response.GetSmartBeat_() != 0;
 		UpdateServerTime(response.GetServerTime_());
 	}
 	//ユーザーの友達のステージ情報

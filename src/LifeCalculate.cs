@@ -34,10 +34,10 @@ public class LifeCalculate {
 
 		long remainder = 0;
 		// Each whole interval still to wait is one missing life beyond the one now recovering:
-		// with max 5, interval 1800 and 4000 s left, div is 2, giving 2 lives and 400 s to the
-		// next.
-		int div = (int)Math.DivRem(totalRecoveryElaspedTime, life_.GetInterval_(), out remainder);
-		cacheLifeData_ = new LifeData(life_.GetMax_() - div - 1, totalRecoveryElaspedTime, remainder);
+		// with max 5, interval 1800 and 4000 s left, wholeIntervals is 2, giving 2 lives and 400 s
+		// to the next.
+		int wholeIntervals = (int)Math.DivRem(totalRecoveryElaspedTime, life_.GetInterval_(), out remainder);
+		cacheLifeData_ = new LifeData(life_.GetMax_() - wholeIntervals - 1, totalRecoveryElaspedTime, remainder);
 
 		return cacheLifeData_;
 	}

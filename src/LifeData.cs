@@ -21,23 +21,23 @@ public struct LifeData {
 		} else {
 			//回復までの秒数
 			int sec;
-			int div = Math.DivRem(lifeRecoveryInterval_, 60, out sec);
+			int minute = Math.DivRem(lifeRecoveryInterval_, 60, out sec);
 			// Seconds are shown with two digits: 125 s gives "2:05".
-			lifeRecocertyIntervalText_ = string.Format("{0}:{1:00}", div, sec);
+			lifeRecocertyIntervalText_ = string.Format("{0}:{1:00}", minute, sec);
 
 			//回復までの時間の秒数
 			sec = 0;
-			div = Math.DivRem(totalInterval_, 60, out sec);
+			minute = Math.DivRem(totalInterval_, 60, out sec);
 			// 90061 s gives 1501 min and 1 s, then 25 h and 1 min, then 1 day and 1 h: "1日1時間1分".
-			int hour = Math.DivRem(div, 60, out div);
+			int hour = Math.DivRem(minute, 60, out minute);
 			int day = Math.DivRem(hour, 24, out hour);
 
 			if(day > 0) {
-				totalIntervalText_ = string.Format("{0}日{1}時間{2}分", day, hour, div);
+				totalIntervalText_ = string.Format("{0}日{1}時間{2}分", day, hour, minute);
 			} else if(hour > 0) {
-				totalIntervalText_ = string.Format("{0}時間{1}分", hour, div);
+				totalIntervalText_ = string.Format("{0}時間{1}分", hour, minute);
 			} else {
-				totalIntervalText_ = string.Format("{0}分", div);
+				totalIntervalText_ = string.Format("{0}分", minute);
 			}
 		}
 	}

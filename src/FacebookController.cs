@@ -566,7 +566,6 @@ public class FacebookController : SingletonMonobehaviour<FacebookController>
             }
             else
             {
-                errorMessage = "Error";
                 errorMessage = net.GetNetworkTaskError(handle);
                 net.ResetNetworkTask(handle);
                 // A failed download, which NetManager has already tried again, ends with no
@@ -647,17 +646,17 @@ public class FacebookController : SingletonMonobehaviour<FacebookController>
             NetManager net = NetManager.Instance;
             NetManager.enumNetTaskState state = net.GetNetworkTaskState(handle);
 
-            string errorMessage = string.Empty;
+            string result = string.Empty;
 
             if (state == NetManager.enumNetTaskState.success)
             {
-                errorMessage = net.GetNetworkTaskAns(handle);
+                result = net.GetNetworkTaskAns(handle);
 
-                UpdateFriendsList(callback, JSONObject.Parse(errorMessage));
+                UpdateFriendsList(callback, JSONObject.Parse(result));
             }
             else
             {
-                errorMessage = net.GetNetworkTaskError(handle);
+                result = net.GetNetworkTaskError(handle);
                 // On a failed page the retry calls the public overload, which clears the list and
                 // fetches again from the first page.
                 ConnectError(ErrorDialogHeader, () =>
@@ -666,7 +665,7 @@ public class FacebookController : SingletonMonobehaviour<FacebookController>
                 });
             }
 
-            return errorMessage;
+            return result;
         };
         
         StartCoroutine(StartConnection(next, connectExitCallback));

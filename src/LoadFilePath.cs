@@ -99,13 +99,6 @@ public static class ResourcesFilePath
         get { return "LocalMaster/InGameData"; }
     }
 
-    /// <summary>使うアイテムの画像ファイルパス</summary>
-    public static string ItemImagePath(int itemID)
-    {
-        string path = String.Format("ItemImage/t_ItemIcon{0}", itemID);
-        return path;
-    }
-
     /// <summary>マップオブジェクトの名前</summary>
     /// <param name="type">マップオブジェクトの名前</param>
     public static string MapObjectPath(string type)

@@ -65,7 +65,7 @@ namespace LocalData
 		/// <param name="id">Identifier.　お知らせ管理ID</param>
 		public bool IsRead(int id)
 		{
-			var findID = readData_.GetIdList_ ().FindIndex(
+			var foundIndex = readData_.GetIdList_ ().FindIndex(
 				(readID) =>
 				{
 					return id == readID;
@@ -73,7 +73,7 @@ namespace LocalData
 			);
 
 			// 見つかったか
-			return findID != -1;
+			return foundIndex != -1;
 		}
 
 	}

@@ -25,8 +25,7 @@ namespace SmartBeat
         
         bool IsEnabled()
         {
-            var isEnabled = PlayerPrefsWrapper.SmartBeat;
-            return isEnabled;
+            return PlayerPrefsWrapper.SmartBeat;
         }
 
         /// <summary>

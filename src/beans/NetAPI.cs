@@ -51,7 +51,7 @@ namespace beans
         }
 
         /// <summary>
-        /// Passed to finallyEvent. The handlers shown here only ever report Success or StatusError.
+        /// Passed to finallyEvent. Only Success, StatusError and ConnectError are ever reported.
         /// </summary>
         public enum Status
         {

@@ -69,21 +69,18 @@ namespace Bingo {
 		/// other types return null and CreateSheet then fails on it.
 		/// </summary>
 		private GameObject CreateSheetObject(int type) {
-			if (type != 0) {
-				if (type != 1) {
-				} else {
-					return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix3Prefab_);
-				}
-			} else {
+			if (type == 0) {
 				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix5Prefab_);
+			}
+			if (type == 1) {
+				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix3Prefab_);
 			}
 			return null;
 		}
 		protected override void ShowCalledTask() {
 			// Local progress is reloaded only when the login state changed since it was last
 			// loaded.
-			bool flag = this.facebookLoginStatus_ != Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
-			if (flag) {
+			if (this.facebookLoginStatus_ != Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin()) {
 				this.localMissionData_.Load();
 				this.facebookLoginStatus_ = Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
 			}
@@ -97,8 +94,7 @@ namespace Bingo {
 		private void SetMissionStatusForLocal() {
 			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
 				List<int> missionData = this.localMissionData_.GetMissionData(current.ID);
-				bool flag = missionData == null;
-				if (!flag) {
+				if (missionData != null) {
 					current.UpdateCellStatus(missionData);
 				}
 			}
@@ -106,8 +102,7 @@ namespace Bingo {
 		private void SetBingoLineStatus() {
 			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
 				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(current.ID);
-				bool flag = bingoData == null;
-				if (!flag) {
+				if (bingoData != null) {
 					current.UpdateLineStatus(bingoData);
 				}
 			}
@@ -132,8 +127,7 @@ namespace Bingo {
 		private IEnumerator MissionStatusUpdate() {
 			GameObject eventSystem = GameObject.FindGameObjectWithTag("EventSystem");
 			eventSystem.SetActive(false);
-			bool isNewClearMission = this.IsNewClearMission();
-			if (isNewClearMission) {
+			if (this.IsNewClearMission()) {
 				this.UpdateMissionClear();
 				BingoSheetContent activeBingoSheet = null;
 				this.PassSelectedSheetContent(delegate(int page, BingoSheetContent content) {
@@ -149,8 +143,7 @@ namespace Bingo {
 			// Re-enabled before the reward request, then disabled again inside BingoStateUpdate
 			// once the response arrives.
 			eventSystem.SetActive(true);
-			bool isNewBingoLine = this.IsNewBingoLine();
-			if (isNewBingoLine) {
+			if (this.IsNewBingoLine()) {
 				BingoReward.Request bingoRewardRequest = new BingoReward.Request();
 				// A fresh GUID per request token.
 				bingoRewardRequest.SetRequestToken_(Guid.NewGuid().ToString());
@@ -192,8 +185,7 @@ namespace Bingo {
 		public void UpdateMissionClear() {
 			this.PassSelectedSheetContent(delegate(int page, BingoSheetContent sheetContent) {
 				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(sheetContent.ID);
-				bool flag = bingoData != null;
-				if (flag) {
+				if (bingoData != null) {
 					sheetContent.UpdateCellStatus(bingoData);
 					this.localMissionData_.UpdateMissionData(sheetContent.ID, bingoData.GetMission_());
 				}
@@ -213,8 +205,7 @@ namespace Bingo {
 		public void OnPageChanged(int pageIndex, PagingScrollViewController.Status status) {
 			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
 			// The select button is disabled when the shown page is already the active sheet.
-			bool flag = selectedSheetID == this.bingoSheetContents_[pageIndex].ID;
-			if (flag) {
+			if (selectedSheetID == this.bingoSheetContents_[pageIndex].ID) {
 				this.sheetSelectButton_.interactable = false;
 			} else {
 				this.sheetSelectButton_.interactable = true;
@@ -249,8 +240,7 @@ namespace Bingo {
 		private void PassSelectedSheetContent(Action<int, BingoSheetContent> callback) {
 			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
 			foreach (KeyValuePair<int, BingoSheetContent> current in this.bingoSheetContents_) {
-				bool flag = current.Value.ID == selectedSheetID;
-				if (flag) {
+				if (current.Value.ID == selectedSheetID) {
 					callback(current.Key, current.Value);
 					break;
 				}
@@ -270,8 +260,7 @@ namespace Bingo {
 			component.PageSet(pageIndex + 1);
 		}
 		private void UpdateAllow(PagingScrollViewController.Status status) {
-			PagingScrollViewController.Status status2 = status;
-			switch (status2) {
+			switch (status) {
 			case PagingScrollViewController.Status.Left:
 				this.allowLeft_.SetActive(false);
 				this.allowRight_.SetActive(true);

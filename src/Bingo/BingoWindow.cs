@@ -43,25 +43,25 @@ namespace Bingo {
 		}
 		protected override void Initialize() {
 			this.CreateSheet();
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			component.AddListener(new UnityEngine.Events.UnityAction<int, PagingScrollViewController.Status>(this.OnPageChanged));
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			pagingController.AddListener(this.OnPageChanged);
 			// Loaded after the sheets exist; the Facebook state is cached so ShowCalledTask can
 			// detect a login change.
 			this.localMissionData_.Load();
 			this.facebookLoginStatus_ = Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
 		}
 		private void CreateSheet() {
-			int num = 0;
-			foreach (BingoMaster.Response.Bingo current in MasterDataManager.Instance.BingoData.Values) {
-				GameObject gameObject = this.CreateSheetObject(current.GetType_());
-				gameObject.transform.SetParent(this.sheetRoot_, false);
-				gameObject.name = current.GetName_();
-				BingoSheetContent component = gameObject.GetComponent<BingoSheetContent>();
-				component.Setup(current, new System.Action(this.Close), new System.Action<Vector3>(this.OnPushCell));
+			int pageIndex = 0;
+			foreach (BingoMaster.Response.Bingo bingo in MasterDataManager.Instance.BingoData.Values) {
+				GameObject sheetObject = this.CreateSheetObject(bingo.GetType_());
+				sheetObject.transform.SetParent(this.sheetRoot_, false);
+				sheetObject.name = bingo.GetName_();
+				BingoSheetContent sheet = sheetObject.GetComponent<BingoSheetContent>();
+				sheet.Setup(bingo, this.Close, this.OnPushCell);
 				// Page index is the enumeration order of the master bingo data, so paging and this
 				// key must stay aligned.
-				this.bingoSheetContents_.Add(num, component);
-				num++;
+				this.bingoSheetContents_.Add(pageIndex, sheet);
+				pageIndex++;
 			}
 		}
 		/// <summary>
@@ -92,18 +92,18 @@ namespace Bingo {
 			this.bingoIcon_.BadgeDisable();
 		}
 		private void SetMissionStatusForLocal() {
-			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
-				List<int> missionData = this.localMissionData_.GetMissionData(current.ID);
+			foreach (BingoSheetContent sheet in this.bingoSheetContents_.Values) {
+				List<int> missionData = this.localMissionData_.GetMissionData(sheet.ID);
 				if (missionData != null) {
-					current.UpdateCellStatus(missionData);
+					sheet.UpdateCellStatus(missionData);
 				}
 			}
 		}
 		private void SetBingoLineStatus() {
-			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
-				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(current.ID);
+			foreach (BingoSheetContent sheet in this.bingoSheetContents_.Values) {
+				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(sheet.ID);
 				if (bingoData != null) {
-					current.UpdateLineStatus(bingoData);
+					sheet.UpdateLineStatus(bingoData);
 				}
 			}
 		}
@@ -113,8 +113,8 @@ namespace Bingo {
 			this.PassSelectedSheetContent(delegate(int key, BingoSheetContent sheetContent) {
 				pageIndex = key;
 			});
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			component.PageSet(pageIndex);
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			pagingController.PageSet(pageIndex);
 		}
 		protected override void ShowTransformTweenExit() {
 			this.scrollRect_.enabled = true;
@@ -220,8 +220,8 @@ namespace Bingo {
 		public void OnPushSheetChallenge() {
 			Sound.SoundManager.Instance.Play(Sound.SoundType.ACTIVE_SHEET_CHANGE);
 			BingoSelect.Request request = new BingoSelect.Request();
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			request.SetBingoId_(this.bingoSheetContents_[component.PageIndex].ID);
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			request.SetBingoId_(this.bingoSheetContents_[pagingController.PageIndex].ID);
 			Utility.SingletonMonobehaviour<NetAPI>.Instance.RunBingoSelect(request, delegate(BingoSelect.Response response) {
 				ConnectionData.Instance.SetBingoSelect(response);
 				this.SetActiveSheet();
@@ -239,25 +239,25 @@ namespace Bingo {
 		/// </summary>
 		private void PassSelectedSheetContent(Action<int, BingoSheetContent> callback) {
 			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
-			foreach (KeyValuePair<int, BingoSheetContent> current in this.bingoSheetContents_) {
-				if (current.Value.ID == selectedSheetID) {
-					callback(current.Key, current.Value);
+			foreach (KeyValuePair<int, BingoSheetContent> page in this.bingoSheetContents_) {
+				if (page.Value.ID == selectedSheetID) {
+					callback(page.Key, page.Value);
 					break;
 				}
 			}
 		}
 		public void OnPushAllowLeft() {
 			Sound.SoundManager.Instance.Play(Sound.SoundType.SHEET_CHANGE_ARRAW);
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			int pageIndex = component.PageIndex;
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			int pageIndex = pagingController.PageIndex;
 			// No bounds check here; the arrows are hidden at the ends by UpdateAllow.
-			component.PageSet(pageIndex - 1);
+			pagingController.PageSet(pageIndex - 1);
 		}
 		public void OnPushAllowRight() {
 			Sound.SoundManager.Instance.Play(Sound.SoundType.SHEET_CHANGE_ARRAW);
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			int pageIndex = component.PageIndex;
-			component.PageSet(pageIndex + 1);
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			int pageIndex = pagingController.PageIndex;
+			pagingController.PageSet(pageIndex + 1);
 		}
 		private void UpdateAllow(PagingScrollViewController.Status status) {
 			switch (status) {

@@ -29,30 +29,25 @@ namespace Bingo {
 			string jsonText = Utility.Reader.ReadText(LoadFilePath.BingoMissionFilePath);
 			if (!string.IsNullOrEmpty(jsonText)) {
 				BingoLocalData bingoLocalData = BingoLocalData.Parse(jsonText);
-				using (List<BingoLocalData.MissionData>.Enumerator enumerator = bingoLocalData.GetMissionData_().GetEnumerator()) {
-					while (enumerator.MoveNext()) {
-						BingoLocalData.MissionData current = enumerator.Current;
-						// Throws on a duplicate id in the file. The stored list is the parsed one,
-						// so later edits change it in place.
-						this.missionData_.Add(current.GetId_(), current.GetMission_());
-					}
-					// A non-empty file wins; defaults are built only when nothing is saved.
-					return;
+				foreach (BingoLocalData.MissionData saved in bingoLocalData.GetMissionData_()) {
+					// Throws on a duplicate id in the file. The stored list is the parsed one,
+					// so later edits change it in place.
+					this.missionData_.Add(saved.GetId_(), saved.GetMission_());
 				}
+				// A non-empty file wins; defaults are built only when nothing is saved.
+				return;
 			}
-			foreach (KeyValuePair<int, BingoMaster.Response.Bingo> current2 in MasterDataManager.Instance.BingoData) {
-				List<int> list = new List<int>();
+			foreach (KeyValuePair<int, BingoMaster.Response.Bingo> bingo in MasterDataManager.Instance.BingoData) {
+				List<int> missions = new List<int>();
 				// Sheet type 1 is 3x3 and type 0 is 5x5; any other type gets no entry, so
 				// GetMissionData returns null for it.
-				if (current2.Value.GetType_() == 1) {
+				if (bingo.Value.GetType_() == 1) {
 					// AddRange copies, so the shared default arrays are never mutated.
-					list.AddRange(BingoLocalMissionData.DefaultData[BingoSheetContent.MatrixType.Matrix3]);
-					this.missionData_.Add(current2.Value.GetId_(), list);
-				} else {
-					if (current2.Value.GetType_() == 0) {
-						list.AddRange(BingoLocalMissionData.DefaultData[BingoSheetContent.MatrixType.Matrix5]);
-						this.missionData_.Add(current2.Value.GetId_(), list);
-					}
+					missions.AddRange(BingoLocalMissionData.DefaultData[BingoSheetContent.MatrixType.Matrix3]);
+					this.missionData_.Add(bingo.Value.GetId_(), missions);
+				} else if (bingo.Value.GetType_() == 0) {
+					missions.AddRange(BingoLocalMissionData.DefaultData[BingoSheetContent.MatrixType.Matrix5]);
+					this.missionData_.Add(bingo.Value.GetId_(), missions);
 				}
 			}
 		}
@@ -71,18 +66,18 @@ namespace Bingo {
 				this.missionData_.Add(bingoID, updateMissionData);
 				return;
 			}
-			List<int> list = this.missionData_[bingoID];
-			for (int i = 0; i < list.Count; i++) {
-				list[i] = updateMissionData[i];
+			List<int> missions = this.missionData_[bingoID];
+			for (int i = 0; i < missions.Count; i++) {
+				missions[i] = updateMissionData[i];
 			}
 		}
 		public void Save() {
 			BingoLocalData bingoLocalData = new BingoLocalData();
-			foreach (KeyValuePair<int, List<int>> current in this.missionData_) {
+			foreach (KeyValuePair<int, List<int>> sheet in this.missionData_) {
 				BingoLocalData.MissionData missionData = new BingoLocalData.MissionData();
-				missionData.SetId_(current.Key);
-				foreach (int current2 in current.Value) {
-					missionData.AddMission_(current2);
+				missionData.SetId_(sheet.Key);
+				foreach (int state in sheet.Value) {
+					missionData.AddMission_(state);
 				}
 				bingoLocalData.AddMissionData_(missionData);
 			}

@@ -18,11 +18,10 @@ namespace Bingo {
 		public static BingoLocalData Parse(JSONObject jsonObject) {
 			BingoLocalData bingoLocalData = new BingoLocalData();
 			if (jsonObject.ContainsKey("MissionData")) {
-				JSONArray array = jsonObject.GetArray("MissionData");
-				if (array != null) {
-					for (int i = 0; i < array.Length; i++) {
-						JSONValue jSONValue = array[i];
-						bingoLocalData.MissionData_.Add(BingoLocalData.MissionData.Parse(jSONValue.Obj));
+				JSONArray jsonArray = jsonObject.GetArray("MissionData");
+				if (jsonArray != null) {
+					for (int i = 0; i < jsonArray.Length; i++) {
+						bingoLocalData.MissionData_.Add(BingoLocalData.MissionData.Parse(jsonArray[i].Obj));
 					}
 					// Set even for an empty array, so a parsed empty list round-trips as
 					// "MissionData": [] instead of being dropped.
@@ -32,18 +31,15 @@ namespace Bingo {
 			return bingoLocalData;
 		}
 		public JSONObject ToJsonObject() {
-			JSONObject jSONObject = new JSONObject();
+			JSONObject jsonObject = new JSONObject();
 			if (this.MissionDataOutput_) {
-				JSONArray jSONArray = new JSONArray();
-				using (List<MissionData>.Enumerator enumerator = this.MissionData_.GetEnumerator()) {
-					while (enumerator.MoveNext()) {
-						BingoLocalData.MissionData current = enumerator.Current;
-						jSONArray.Add(current.ToJsonObject());
-					}
+				JSONArray jsonArray = new JSONArray();
+				foreach (BingoLocalData.MissionData missionData in this.MissionData_) {
+					jsonArray.Add(missionData.ToJsonObject());
 				}
-				jSONObject.Add("MissionData", jSONArray);
+				jsonObject.Add("MissionData", jsonArray);
 			}
-			return jSONObject;
+			return jsonObject;
 		}
 		/// <summary>
 		/// Any add marks the list for output; appending does not check for a duplicate id.
@@ -76,11 +72,10 @@ namespace Bingo {
 					missionData.idOutput_ = true;
 				}
 				if (jsonObject.ContainsKey("mission")) {
-					JSONArray array = jsonObject.GetArray("mission");
-					if (array != null) {
-						for (int i = 0; i < array.Length; i++) {
-							JSONValue jSONValue = array[i];
-							missionData.mission_.Add((int)jSONValue.Number);
+					JSONArray jsonArray = jsonObject.GetArray("mission");
+					if (jsonArray != null) {
+						for (int i = 0; i < jsonArray.Length; i++) {
+							missionData.mission_.Add((int)jsonArray[i].Number);
 						}
 						missionData.missionOutput_ = true;
 					}
@@ -88,21 +83,18 @@ namespace Bingo {
 				return missionData;
 			}
 			public JSONObject ToJsonObject() {
-				JSONObject jSONObject = new JSONObject();
+				JSONObject jsonObject = new JSONObject();
 				if (this.idOutput_) {
-					jSONObject.Add("id", (double)this.id_);
+					jsonObject.Add("id", this.id_);
 				}
 				if (this.missionOutput_) {
-					JSONArray jSONArray = new JSONArray();
-					using (List<int>.Enumerator enumerator = this.mission_.GetEnumerator()) {
-						while (enumerator.MoveNext()) {
-							int current = enumerator.Current;
-							jSONArray.Add((double)current);
-						}
+					JSONArray jsonArray = new JSONArray();
+					foreach (int state in this.mission_) {
+						jsonArray.Add(state);
 					}
-					jSONObject.Add("mission", jSONArray);
+					jsonObject.Add("mission", jsonArray);
 				}
-				return jSONObject;
+				return jsonObject;
 			}
 			public void SetId_(int value) {
 				this.idOutput_ = true;

@@ -37,15 +37,13 @@ namespace Home {
 			base.transform.position = stage.transform.position;
 			// The final stage has no course, so the marker is placed and the callback fires at
 			// once.
-			bool isLast = !stage.HasNext();
-			if (isLast) {
+			if (!stage.HasNext()) {
 				if (exitCallback != null) {
 					exitCallback();
 				}
 				yield break;
 			}
-			bool hasAnimator = this.animator_ != null;
-			if (hasAnimator) {
+			if (this.animator_ != null) {
 				this.animator_.SetTrigger("move");
 			}
 			List<Vector3> coursePositions = stage.CousePositions;
@@ -60,8 +58,7 @@ namespace Home {
 			while (time <= (float)coursePositions.Count) {
 				Vector3 beforePosition = base.transform.localPosition;
 				Vector3 position = MathfUtils.Curve.B_Ppline3(ref coursePositions, time);
-				bool flag = mapScrollControl != null;
-				if (flag) {
+				if (mapScrollControl != null) {
 					mapScrollControl.SetPosition(position);
 				}
 				Vector3 nextPosition = this.initWorldToLocalMatrix_.MultiplyPoint(position);
@@ -77,12 +74,10 @@ namespace Home {
 			}
 			// Rotation is reset so the marker stands upright when it stops.
 			base.transform.eulerAngles = new Vector3(0f, 0f, 0f);
-			bool hasAnimator2 = this.animator_ != null;
-			if (hasAnimator2) {
+			if (this.animator_ != null) {
 				this.animator_.SetTrigger("stop");
 			}
-			bool flag2 = exitCallback != null;
-			if (flag2) {
+			if (exitCallback != null) {
 				exitCallback();
 			}
 		}
@@ -93,8 +88,7 @@ namespace Home {
 			localPosition.x += placeDiff.x;
 			localPosition.y += placeDiff.y;
 			base.transform.localPosition = localPosition;
-			bool flag = mapScroll != null;
-			if (flag) {
+			if (mapScroll != null) {
 				mapScroll.SetPosition(base.transform.position);
 			}
 		}

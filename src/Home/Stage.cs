@@ -126,7 +126,7 @@ namespace Home
             var firstPos = lineRoot.transform.TransformPoint(Vector3.zero);
             var tmpPos = Vector3.zero;
             int oldAngle = 0;
-            MapLine obj = null;
+            MapLine line = null;
             // Samples the curve every 0.1 of a point index, so a three-point course yields about
             // 30 samples.
             for (float i = 0; i < coursePosition.Count; i += 0.1f)
@@ -141,7 +141,7 @@ namespace Home
                 float TARGET_ANGLE = (Mathf.Atan2(y0 , x0) * Mathf.Rad2Deg) - 90.0f;
 
                 // The first sample starts the first segment.
-                if ( obj == null )
+                if ( line == null )
                 {
                     var go = Instantiate(linePrefab) as GameObject;
                     go.transform.SetParent(lineRoot.transform , false);
@@ -149,7 +149,7 @@ namespace Home
                     go.transform.rotation = Quaternion.Euler(0 , 0 , TARGET_ANGLE); // 最初の角度
 
                     // 前回の角度を保存しておく
-                    obj = go.GetComponent<MapLine>();
+                    line = go.GetComponent<MapLine>();
                     oldAngle = (int)TARGET_ANGLE;
                 }
 
@@ -159,32 +159,32 @@ namespace Home
                     // Length is measured in the line root's local space, so scaling of the root
                     // does not stretch the segment.
                     var postion = lineRoot.transform.InverseTransformPoint(tmpPos) - lineRoot.transform.InverseTransformPoint(firstPos);
-                    obj.Height(postion.magnitude);
+                    line.Height(postion.magnitude);
                     var go = Instantiate(linePrefab) as GameObject;
                     go.transform.SetParent(lineRoot.transform , false);
                     go.transform.position = tmpPos;  // 現在の終端位置を最初の位置にする
                     go.transform.rotation = Quaternion.Euler(0 , 0 , TARGET_ANGLE); // 現在の角度
 
                     // 現在の角度を保存しておく
-                    obj = go.GetComponent<MapLine>();
+                    line = go.GetComponent<MapLine>();
                     oldAngle = (int)TARGET_ANGLE;
                     firstPos = tmpPos; // 現在の終端位置を最初の位置にする
                 }
             }
 
             // The last segment is stretched to the final course point, not the last sample; with
-            // fewer than one sample obj stays null.
+            // fewer than one sample line stays null.
             var lastPostion = lineRoot.transform.InverseTransformPoint(coursePosition.Last()) - lineRoot.transform.InverseTransformPoint(firstPos);
-            obj.Height(lastPostion.magnitude);
+            line.Height(lastPostion.magnitude);
         }
 
         private void RouteStateUpdate(Status status)
         {
-            var oLinies = lineRoot_.GetComponentsInChildren<MapLine>();
-            foreach (var o in oLinies)
+            var lines = lineRoot_.GetComponentsInChildren<MapLine>();
+            foreach (var line in lines)
             {
                 // The parameter is ignored; lines always take the stage's current status_.
-                o.SetState(status_);
+                line.SetState(status_);
             }
         }
 
@@ -261,20 +261,20 @@ namespace Home
             // A row with fewer fields than the route count implies throws
             // IndexOutOfRangeException.
             string[] stageDataSplit = stageData.Split(',');
-            int num = 0;
-            ObjectName = stageDataSplit[num++];
-            string[] pos = stageDataSplit[num++].Split('/');
+            int field = 0;
+            ObjectName = stageDataSplit[field++];
+            string[] pos = stageDataSplit[field++].Split('/');
             // float.Parse uses the current culture, so decimal separators in the row must match
             // it.
             StagePosition = new Vector3(float.Parse(pos[0]) , float.Parse(pos[1]) , 0);
-            RouteNums = int.Parse(stageDataSplit[num++]);
+            RouteNums = int.Parse(stageDataSplit[field++]);
             for( int i = 0 ; i < RouteNums ; i ++ )
             {
-                string[] routePos = stageDataSplit[num++].Split('/');
+                string[] routePos = stageDataSplit[field++].Split('/');
                 AddRoutePosition(new Vector3(float.Parse(routePos[0]) , float.Parse(routePos[1]) , 0));
             }
-            Lock = (int.Parse(stageDataSplit[num++]) == 1) ? true : false;
-            Text = stageDataSplit[num++];
+            Lock = (int.Parse(stageDataSplit[field++]) == 1) ? true : false;
+            Text = stageDataSplit[field++];
         }
 
         public string ObjectName { get { return objectName_; } private set { objectName_ = value; } }

@@ -98,7 +98,7 @@ public class ValueSprite : MonoBehaviour
         Vector3 pos = transform.position;
 
         // comma correction value
-        float aaa = 0;
+        float commaShift = 0;
 
         for (int i = 0; i < maxDigit; i++)
         {
@@ -108,61 +108,61 @@ public class ValueSprite : MonoBehaviour
             // each at (i / 3) - 1.
             if (commaFlag && (i % 3) == 0 && i != 0)
             {
-                GameObject obj;
+                GameObject comma;
 
                 // generate comma origin prefab, conversion, and the sprite anchor value set
-                obj = GameObject.Instantiate(prefabNum) as GameObject;
+                comma = GameObject.Instantiate(prefabNum) as GameObject;
                 // define the parent node
-                obj.transform.parent = transform;
+                comma.transform.parent = transform;
 
                 // Calculate the transformed position of the screen pixel units value
                 // in unity position units
-                obj.transform.position = new Vector3((pos.x) + offsetInterval * i * -1.0f - aaa + offsetIntervalComma, pos.y, pos.z);
+                comma.transform.position = new Vector3((pos.x) + offsetInterval * i * -1.0f - commaShift + offsetIntervalComma, pos.y, pos.z);
 
                 // loading the comma sprite
-                SpriteRenderer view = obj.GetComponent<SpriteRenderer>();
+                SpriteRenderer view = comma.GetComponent<SpriteRenderer>();
                 view.sprite = this._Comma;
 
                 // save comma object
-                listCommaObj.Add(obj);
+                listCommaObj.Add(comma);
                 // adjust correction
-                aaa += offsetInterval / 2;
+                commaShift += offsetInterval / 2;
             }
 
-            GameObject obj1;
+            GameObject digit;
 
             // generate origin prefab, conversion, and the sprite anchor value set
-            obj1 = GameObject.Instantiate(prefabNum) as GameObject;
+            digit = GameObject.Instantiate(prefabNum) as GameObject;
             // define the parent node
-            obj1.transform.parent = transform;
+            digit.transform.parent = transform;
 
             // Calculate the transformed position of the screen pixel units value
             // in unity position units
-            obj1.transform.position = new Vector3((pos.x) + offsetInterval * i * -1.0f - aaa, pos.y, pos.z);
+            digit.transform.position = new Vector3((pos.x) + offsetInterval * i * -1.0f - commaShift, pos.y, pos.z);
 
             // save objects
-            listObj.Add(obj1);
+            listObj.Add(digit);
         }
     }
 
     // set the value to display
     public void SetValue(int val)
     {
-        int val_ = val;
+        int rest = val;
 
         // To display the maximum score digits over 10 to the n value
         int max = (int)Mathf.Pow((float)10, maxDigit);
         // The value is clamped to the largest that fits, e.g. maxDigit 5 gives 99999.
-        if (val_ >= max)
+        if (rest >= max)
         {
-            val_ = max - 1;
+            rest = max - 1;
         }
 
         // flag variable, whether the number is Avail
         bool first = true;
 
         // save the current number of valueDigit prior
-        int tdigit = this.valueDigit;
+        int previousDigit = this.valueDigit;
         // deployment number currently active valueDigit, the number of init
         this.valueDigit = 0;
 
@@ -171,23 +171,23 @@ public class ValueSprite : MonoBehaviour
         {
             if (commaFlag && (i % 3) == 0 && i != 0)
             {
-                int one = (i / 3) - 1;
-                GameObject obj = listCommaObj[one];
+                int commaIndex = (i / 3) - 1;
+                GameObject comma = listCommaObj[commaIndex];
 
                 // A comma is shown only while higher digits remain: 1234 shows the comma before
                 // the 1, while 999 hides it.
                 if (first)
                 {
-                    obj.SetActive(true);
+                    comma.SetActive(true);
                 }
                 else
                 {
-                    obj.SetActive(false);
+                    comma.SetActive(false);
                 }
             }
 
 
-            GameObject obj1 = this.listObj[i];
+            GameObject digit = this.listObj[i];
 
             // Be set to Active, the value of ValueDigit increase, error implicated in the center of reference value
             if (first)
@@ -195,30 +195,30 @@ public class ValueSprite : MonoBehaviour
                 // Zero still shows one digit, because the ones place is written before first is
                 // cleared.
                 this.valueDigit += 1;
-                obj1.SetActive(true);
+                digit.SetActive(true);
                 // The remaining number divided by 10
-                int inum = val_ % 10;
+                int digitValue = rest % 10;
                 // Find Sprite Renderer in each space, and set to the appropriate number
-                this.SetNum(obj1, inum);
+                this.SetNum(digit, digitValue);
                 // If the input number of tens, false
-                if (val_ < 10)
+                if (rest < 10)
                 {
                     first = false;
                 }
                 else
                 {
-                    val_ = val_ / 10;
+                    rest = rest / 10;
                 }
             }
             else
             {
                 // hide the unused digit spaces
-                obj1.SetActive(false);
+                digit.SetActive(false);
             }
         }
 
         // adjusting the reference of the central value , if number of digits has changed
-        if (centerFlag && tdigit != valueDigit)
+        if (centerFlag && previousDigit != valueDigit)
         {
             ChangeCenterPos();
         }
@@ -238,7 +238,7 @@ public class ValueSprite : MonoBehaviour
         float offset = ((valueDigit - 1) * offsetInterval + (commaFlag ? (valueDigit - 1) / 3 : 0) * offsetInterval / 2) * 0.5f;
 
         // comma correction value
-        float aaa = 0;
+        float commaShift = 0;
 
         // Shifting by half the span of the active digits and commas centres them on the
         // transform. For example, 3 digits 1.28 apart sit at +1.28, 0 and -1.28. Commas keep
@@ -247,13 +247,13 @@ public class ValueSprite : MonoBehaviour
         {
             if (commaFlag && (i % 3) == 0 && i != 0)
             {
-                listCommaObj[(i / 3) - 1].transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f - aaa + offsetIntervalComma, pos.y, pos.z);
-                aaa += offsetInterval / 2;
+                listCommaObj[(i / 3) - 1].transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f - commaShift + offsetIntervalComma, pos.y, pos.z);
+                commaShift += offsetInterval / 2;
             }
 
-            GameObject obj1 = this.listObj[i];
+            GameObject digit = this.listObj[i];
             // In the unity position reference position Transform.position the offset was taken from the unit position
-            obj1.transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f - aaa, pos.y, pos.z);
+            digit.transform.position = new Vector3(offset + pos.x + offsetInterval * i * -1.0f - commaShift, pos.y, pos.z);
         }
     }
 

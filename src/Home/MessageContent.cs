@@ -72,10 +72,10 @@ namespace Home
 			if(messageData.from_ == 0) {
                 text_.text = Regex.Unescape(messageData.text_);
 			} else {
-                var messageResut = regexObject_.Matches(messageData.text_);
+                var matches = regexObject_.Matches(messageData.text_);
                 string message = messageData.text_;
-                for(int i = 0, iz = messageResut.Count; i < iz; i++) {
-                    var result = messageResut[i];
+                for(int i = 0, iz = matches.Count; i < iz; i++) {
+                    var result = matches[i];
                     long facebookID = Convert.ToInt64(result.Groups[1].ToString());
                     // Each lambda has its own result; names are applied only if the callback runs
                     // before the next line reads message.
@@ -105,28 +105,28 @@ namespace Home
         /// </summary>
         private string InsertEndLine(string message)
         {
-            var message3Length = new StringBuilder();
-            var f = System.Globalization.StringInfo.GetTextElementEnumerator(message);
-            f.Reset();
-            int slen = 0;
-            int l = 0;
-            while(f.MoveNext())
+            var wrapped = new StringBuilder();
+            var elements = System.Globalization.StringInfo.GetTextElementEnumerator(message);
+            elements.Reset();
+            int lineWidth = 0;
+            int lineBreaks = 0;
+            while(elements.MoveNext())
             {
-                int len = System.Text.Encoding.UTF8.GetByteCount(f.GetTextElement()) > 1 ? 2 : 1;
+                int width = System.Text.Encoding.UTF8.GetByteCount(elements.GetTextElement()) > 1 ? 2 : 1;
                 // A newline also counts as a break and is copied after the inserted one, giving an
                 // empty line.
-                if(slen + len > 24 || f.GetTextElement() == "\n")
+                if(lineWidth + width > 24 || elements.GetTextElement() == "\n")
                 {
-                    l++;
-                    if(l >= 4)
+                    lineBreaks++;
+                    if(lineBreaks >= 4)
                         break;
-                    message3Length.Append("\n");
-                    slen = 0;
+                    wrapped.Append("\n");
+                    lineWidth = 0;
                 }
-                message3Length.Append(f.GetTextElement());
-                slen += len;
+                wrapped.Append(elements.GetTextElement());
+                lineWidth += width;
             }
-            return message3Length.ToString();
+            return wrapped.ToString();
         }
 
 		public void Select(bool active = true) {

@@ -180,13 +180,13 @@ namespace Home
 		private int GetNextGateID(int openGateID)
 		{
 			int result = -1;
-			var f = false;
+			var found = false;
 			foreach(int gateID in mapsDecorations_.Keys) {
 				if(openGateID < gateID) {
 					// どこか新しい方があったら
-					if(!f) {
+					if(!found) {
 						result = gateID;
-						f = true;
+						found = true;
 					} else if(result > gateID) { 
 						result = gateID;
 					}

@@ -40,14 +40,6 @@ namespace Home
 
 		private int stageID_;
 
-		private RankingWindow rankingWindow
-		{
-			get
-			{
-				return rankingWindow_;
-			}
-		}
-
 		/// <summary>
 		/// Grade 3 or higher shows the best friend score. Lower grades show the score needed for
 		/// the next grade instead.

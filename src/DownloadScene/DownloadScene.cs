@@ -199,8 +199,8 @@ namespace DownloadScene
 
             // スライダータイマー更新
             sliderMaxPercent_ = (int)status_ / 5f;
-            // Restarts the tween for each step, so the bar animates toward the new cap.
-            tweenValue_.Restart();
+            // Plays the tween on for each step, so the bar animates toward the new cap.
+            tweenValue_.Play();
         }
 
         /// <summary>次のタスクへ</summary>

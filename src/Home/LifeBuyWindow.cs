@@ -36,7 +36,7 @@ namespace Home
         protected void Start()
         {
             // The gem count shown is fixed at 90 rather than read from data.
-            goldNum_.text = 90.ToString();
+            goldNum_.text = Gold.BuyGoldDefine.LIFE_FULL_PACK_PRICE.ToString();
         }
 
         /// <summary>

@@ -49,7 +49,7 @@ namespace Home
             selector_.transform.SetParent( windowRoot_, false );
             selector_.SetActive(false);
             
-            goldNum_.text = 90.ToString();
+            goldNum_.text = Gold.BuyGoldDefine.LIFE_FULL_PACK_PRICE.ToString();
         }
 
         protected override void ShowCalledTask() {

@@ -22,7 +22,7 @@ namespace Home
 
         protected void Start()
         {
-            goldNum_.text = 90.ToString();
+            goldNum_.text = Gold.BuyGoldDefine.GATE_KEY_PRICE.ToString();
         }
 
         public void OnPushBuy()

@@ -64,7 +64,7 @@ namespace Home
             // Buying closes this lock window too, through the buy window's callback.
             lockStageBuyWindow_.GetComponent<StageLockBuyWindow>().CloseStageLockWindow = () => Close();
             lockStageBuyWindow_.GetComponent<StageLockBuyWindow>().BuyCompleteWindow = lockStageBuyCompleteWindow_.GetComponent<StageLockBuyCompleteWindow>();
-            goldCount_.text = 90.ToString(); /*ゴールド表示*/
+            goldCount_.text = Gold.BuyGoldDefine.GATE_KEY_PRICE.ToString(); /*ゴールド表示*/
         }
 
         protected override void Update()

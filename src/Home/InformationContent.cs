@@ -81,10 +81,10 @@ namespace Home {
 
         private void ShowWebview(string html, string title) {
             informationListController_.IsShowView = true;
-            GameObject t = GameObject.FindWithTag("WebView");
-            WebView wb = t.gameObject.GetComponent<WebView>();
+            GameObject webViewObj = GameObject.FindWithTag("WebView");
+            WebView webView = webViewObj.GetComponent<WebView>();
             // The flag stays set until the web view's close callback runs.
-            wb.LoadHtml(html, title, string.Empty, () => {
+            webView.LoadHtml(html, title, string.Empty, () => {
                 informationListController_.IsShowView = false;
             });
         }

@@ -77,7 +77,7 @@ namespace Home
             if (messages_.Count > 0) {
                 Sound.SoundManager.Instance.Play(Sound.SoundType.WINDOW_CLOSE);
 
-                tweenScale_.Play(true, new UnityAction(() => {
+                tweenScale_.Play(true, () => {
 
                     SetNextMessage();
 
@@ -85,7 +85,7 @@ namespace Home
 
                     Sound.SoundManager.Instance.Play(Sound.SoundType.WINDOW_OPEN);
 
-                }));
+                });
 
             } else {
                 // Throws if ExitCallback was never set.

@@ -230,7 +230,7 @@ namespace Home
                     }
 
                     // メッセージリストから該当メッセージを削除
-                    var result = messages_.Remove(messageContent);
+                    messages_.Remove(messageContent);
 
                     // 接続データリストから該当メッセージを削除
                     ConnectionData.Instance.RemoveMessage(messageData);

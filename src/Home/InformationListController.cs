@@ -30,14 +30,14 @@ namespace Home
 		public void Setup()
 		{
 			int count = 0;
-			foreach(var i in ConnectionData.Instance.InfoList)
+			foreach(var information in ConnectionData.Instance.InfoList)
 			{
-				if(!i.IsShow()) {
+				if(!information.IsShow()) {
 					continue;
 				}
 				GameObject instObj = Instantiate(informationContent_);
 				InformationContent content = instObj.GetComponent<InformationContent>();
-				content.Setup(i, this);
+				content.Setup(information, this);
 				instObj.transform.SetParent(contents_, false);
 				count++;
 			}

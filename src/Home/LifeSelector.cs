@@ -152,7 +152,7 @@ namespace Home
 			requestTarget_.Clear();
 			// The child count is read once, before any destroy; Destroy is deferred to the end of
 			// the frame, so indexes stay valid during the loop.
-			for (int index = friendListContentsRoot_.transform.childCount, i = 0; i < index; i++) 
+			for (int count = friendListContentsRoot_.transform.childCount, i = 0; i < count; i++) 
 			{
 				Transform child = friendListContentsRoot_.transform.GetChild(i);
 				Destroy(child.gameObject);

@@ -51,8 +51,8 @@ namespace Home
             enumerator.MoveNext();
             while (!complete)
             {
-                var current = enumerator.Current;
-                var currentID = current.GetId_();
+                var userStage = enumerator.Current;
+                var currentID = userStage.GetId_();
                 // Looking ahead one element tells whether the current stage is the last reached
                 // one.
                 bool isLast = !enumerator.MoveNext();
@@ -66,7 +66,7 @@ namespace Home
                     }
                     complete = true;
                 }
-                stages_[currentID].Open(routeState , current.GetScore_() , current.GetGrade_() );
+                stages_[currentID].Open(routeState , userStage.GetScore_() , userStage.GetGrade_() );
             } 
         }
 

@@ -157,17 +157,17 @@ namespace Home
 			int evaluateType = stageData.GetEvaluateType_();
 			// The evaluate type indexes this table directly, so it must be 0, 1 or 2, or an
 			// IndexOutOfRangeException is thrown.
-			string format0 = EvaluateFormat[evaluateType];
+			string format = EvaluateFormat[evaluateType];
 			switch (grade)
 			{
 				case 0:
-					return string.Format(format0, inGameData.GetSetting_().GetRank1_());
+					return string.Format(format, inGameData.GetSetting_().GetRank1_());
 
 				case 1:
-					return string.Format(format0, inGameData.GetSetting_().GetRank2_());
+					return string.Format(format, inGameData.GetSetting_().GetRank2_());
 
 				case 2:
-					return string.Format(format0, inGameData.GetSetting_().GetRank3_());
+					return string.Format(format, inGameData.GetSetting_().GetRank3_());
 			}
 			return string.Empty;
 		}

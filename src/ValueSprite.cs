@@ -151,7 +151,7 @@ public class ValueSprite : MonoBehaviour
         int rest = val;
 
         // To display the maximum score digits over 10 to the n value
-        int max = (int)Mathf.Pow((float)10, maxDigit);
+        int max = (int)Mathf.Pow(10, maxDigit);
         // The value is clamped to the largest that fits, e.g. maxDigit 5 gives 99999.
         if (rest >= max)
         {

@@ -55,7 +55,7 @@ namespace Home {
 			float time = 0f;
 			// The spline parameter runs 0..Count at twice real time, e.g. 4 points take about 2
 			// seconds.
-			while (time <= (float)coursePositions.Count) {
+			while (time <= coursePositions.Count) {
 				Vector3 beforePosition = base.transform.localPosition;
 				Vector3 position = MathfUtils.Curve.B_Ppline3(ref coursePositions, time);
 				if (mapScrollControl != null) {

@@ -111,7 +111,7 @@ public class ValueSprite : MonoBehaviour
                 GameObject comma;
 
                 // generate comma origin prefab, conversion, and the sprite anchor value set
-                comma = GameObject.Instantiate(prefabNum) as GameObject;
+                comma = GameObject.Instantiate(prefabNum);
                 // define the parent node
                 comma.transform.parent = transform;
 
@@ -132,7 +132,7 @@ public class ValueSprite : MonoBehaviour
             GameObject digit;
 
             // generate origin prefab, conversion, and the sprite anchor value set
-            digit = GameObject.Instantiate(prefabNum) as GameObject;
+            digit = GameObject.Instantiate(prefabNum);
             // define the parent node
             digit.transform.parent = transform;
 

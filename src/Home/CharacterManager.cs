@@ -62,7 +62,7 @@ namespace Home
                     facebookID,
                     (FacebookController.UserData friendData) => {
                         // 取得に成功したらオブジェクトの生成を行う
-                        GameObject friendObject = Instantiate(characterPrefab_) as GameObject;
+                        GameObject friendObject = Instantiate(characterPrefab_);
                         friendObject.name = friendData.name_;
                         friendObject.transform.SetParent(transform, false);
 

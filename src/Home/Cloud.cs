@@ -19,7 +19,7 @@ namespace Home
         protected void Start()
         {
             // マテリアルの生成
-            material_ = Instantiate(material_) as Material;
+            material_ = Instantiate(material_);
 
             MeshRenderer[] meshRendererList = GetComponentsInChildren<MeshRenderer>();
             foreach (var meshRenderer in meshRendererList) {

@@ -45,7 +45,7 @@ namespace Home
             lifeBuyCompleteWindow_.gameObject.SetActive(false);
             
             // セレクタの生成
-            selector_ = Instantiate( selector_ ) as GameObject;
+            selector_ = Instantiate( selector_ );
             selector_.transform.SetParent( windowRoot_, false );
             selector_.SetActive(false);
             

@@ -18,7 +18,7 @@ namespace Home
 
         protected void Awake() {
             // The serialized prefab field is replaced by the copy, so later code uses the copy.
-            lifeSelectorObject_ = Instantiate( lifeSelectorObject_ ) as GameObject;
+            lifeSelectorObject_ = Instantiate( lifeSelectorObject_ );
             lifeSelectorObject_.transform.SetParent( transformTween_.transform, false );
 
             lifeSelector_ = lifeSelectorObject_.GetComponent<LifeSelector>();

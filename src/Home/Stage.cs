@@ -143,7 +143,7 @@ namespace Home
                 // The first sample starts the first segment.
                 if ( line == null )
                 {
-                    var go = Instantiate(linePrefab) as GameObject;
+                    var go = Instantiate(linePrefab);
                     go.transform.SetParent(lineRoot.transform , false);
                     go.transform.position = firstPos;  // 最初の位置
                     go.transform.rotation = Quaternion.Euler(0 , 0 , TARGET_ANGLE); // 最初の角度
@@ -160,7 +160,7 @@ namespace Home
                     // does not stretch the segment.
                     var postion = lineRoot.transform.InverseTransformPoint(tmpPos) - lineRoot.transform.InverseTransformPoint(firstPos);
                     line.Height(postion.magnitude);
-                    var go = Instantiate(linePrefab) as GameObject;
+                    var go = Instantiate(linePrefab);
                     go.transform.SetParent(lineRoot.transform , false);
                     go.transform.position = tmpPos;  // 現在の終端位置を最初の位置にする
                     go.transform.rotation = Quaternion.Euler(0 , 0 , TARGET_ANGLE); // 現在の角度

@@ -47,17 +47,17 @@ namespace Home
         protected void Awake()
         {
             /*友達選択画面*/
-            var selector = Instantiate(friendSelectorPrefab_) as GameObject;
+            var selector = Instantiate(friendSelectorPrefab_);
             selector.transform.SetParent(windowRoot_.transform , false);
             selector.SetActive(false);
             friendSelector_ = selector.GetComponent<LifeSelector>();
 
             /*再購入確認ウィンドウ*/
-            lockStageBuyWindow_ = Instantiate(lockStageBuyWindow_) as GameObject;
+            lockStageBuyWindow_ = Instantiate(lockStageBuyWindow_);
             lockStageBuyWindow_.transform.SetParent(windowRoot_.transform , false);
             lockStageBuyWindow_.SetActive(false);
 
-            lockStageBuyCompleteWindow_ = Instantiate(lockStageBuyCompleteWindow_) as GameObject;
+            lockStageBuyCompleteWindow_ = Instantiate(lockStageBuyCompleteWindow_);
             lockStageBuyCompleteWindow_.transform.SetParent(windowRoot_.transform , false);
             lockStageBuyCompleteWindow_.SetActive(false);
 

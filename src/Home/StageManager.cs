@@ -72,7 +72,7 @@ namespace Home
 
         public Stage CreateStage( StageMaster.Response.Stage stageData )
         {
-            GameObject instance = Instantiate(stagePrefab_) as GameObject;
+            GameObject instance = Instantiate(stagePrefab_);
             Stage stage = instance.GetComponent<Stage>();
             instance.transform.SetParent(transform , false);
             stage.Initialize(stageData , this , stageClearMass_.transform );

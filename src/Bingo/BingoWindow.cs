@@ -43,25 +43,25 @@ namespace Bingo {
 		}
 		protected override void Initialize() {
 			this.CreateSheet();
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			component.AddListener(new UnityEngine.Events.UnityAction<int, PagingScrollViewController.Status>(this.OnPageChanged));
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			pagingController.AddListener(this.OnPageChanged);
 			// Loaded after the sheets exist; the Facebook state is cached so ShowCalledTask can
 			// detect a login change.
 			this.localMissionData_.Load();
 			this.facebookLoginStatus_ = Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
 		}
 		private void CreateSheet() {
-			int num = 0;
-			foreach (BingoMaster.Response.Bingo current in MasterDataManager.Instance.BingoData.Values) {
-				GameObject gameObject = this.CreateSheetObject(current.GetType_());
-				gameObject.transform.SetParent(this.sheetRoot_, false);
-				gameObject.name = current.GetName_();
-				BingoSheetContent component = gameObject.GetComponent<BingoSheetContent>();
-				component.Setup(current, new System.Action(this.Close), new System.Action<Vector3>(this.OnPushCell));
+			int pageIndex = 0;
+			foreach (BingoMaster.Response.Bingo bingo in MasterDataManager.Instance.BingoData.Values) {
+				GameObject sheetObject = this.CreateSheetObject(bingo.GetType_());
+				sheetObject.transform.SetParent(this.sheetRoot_, false);
+				sheetObject.name = bingo.GetName_();
+				BingoSheetContent sheet = sheetObject.GetComponent<BingoSheetContent>();
+				sheet.Setup(bingo, this.Close, this.OnPushCell);
 				// Page index is the enumeration order of the master bingo data, so paging and this
 				// key must stay aligned.
-				this.bingoSheetContents_.Add(num, component);
-				num++;
+				this.bingoSheetContents_.Add(pageIndex, sheet);
+				pageIndex++;
 			}
 		}
 		/// <summary>
@@ -69,21 +69,18 @@ namespace Bingo {
 		/// other types return null and CreateSheet then fails on it.
 		/// </summary>
 		private GameObject CreateSheetObject(int type) {
-			if (type != 0) {
-				if (type != 1) {
-				} else {
-					return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix3Prefab_);
-				}
-			} else {
+			if (type == 0) {
 				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix5Prefab_);
+			}
+			if (type == 1) {
+				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix3Prefab_);
 			}
 			return null;
 		}
 		protected override void ShowCalledTask() {
 			// Local progress is reloaded only when the login state changed since it was last
 			// loaded.
-			bool flag = this.facebookLoginStatus_ != Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
-			if (flag) {
+			if (this.facebookLoginStatus_ != Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin()) {
 				this.localMissionData_.Load();
 				this.facebookLoginStatus_ = Utility.SingletonMonobehaviour<FacebookController>.Instance.IsLogin();
 			}
@@ -95,20 +92,18 @@ namespace Bingo {
 			this.bingoIcon_.BadgeDisable();
 		}
 		private void SetMissionStatusForLocal() {
-			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
-				List<int> missionData = this.localMissionData_.GetMissionData(current.ID);
-				bool flag = missionData == null;
-				if (!flag) {
-					current.UpdateCellStatus(missionData);
+			foreach (BingoSheetContent sheet in this.bingoSheetContents_.Values) {
+				List<int> missionData = this.localMissionData_.GetMissionData(sheet.ID);
+				if (missionData != null) {
+					sheet.UpdateCellStatus(missionData);
 				}
 			}
 		}
 		private void SetBingoLineStatus() {
-			foreach (BingoSheetContent current in this.bingoSheetContents_.Values) {
-				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(current.ID);
-				bool flag = bingoData == null;
-				if (!flag) {
-					current.UpdateLineStatus(bingoData);
+			foreach (BingoSheetContent sheet in this.bingoSheetContents_.Values) {
+				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(sheet.ID);
+				if (bingoData != null) {
+					sheet.UpdateLineStatus(bingoData);
 				}
 			}
 		}
@@ -118,8 +113,8 @@ namespace Bingo {
 			this.PassSelectedSheetContent(delegate(int key, BingoSheetContent sheetContent) {
 				pageIndex = key;
 			});
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			component.PageSet(pageIndex);
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			pagingController.PageSet(pageIndex);
 		}
 		protected override void ShowTransformTweenExit() {
 			this.scrollRect_.enabled = true;
@@ -132,8 +127,7 @@ namespace Bingo {
 		private IEnumerator MissionStatusUpdate() {
 			GameObject eventSystem = GameObject.FindGameObjectWithTag("EventSystem");
 			eventSystem.SetActive(false);
-			bool isNewClearMission = this.IsNewClearMission();
-			if (isNewClearMission) {
+			if (this.IsNewClearMission()) {
 				this.UpdateMissionClear();
 				BingoSheetContent activeBingoSheet = null;
 				this.PassSelectedSheetContent(delegate(int page, BingoSheetContent content) {
@@ -149,8 +143,7 @@ namespace Bingo {
 			// Re-enabled before the reward request, then disabled again inside BingoStateUpdate
 			// once the response arrives.
 			eventSystem.SetActive(true);
-			bool isNewBingoLine = this.IsNewBingoLine();
-			if (isNewBingoLine) {
+			if (this.IsNewBingoLine()) {
 				BingoReward.Request bingoRewardRequest = new BingoReward.Request();
 				// A fresh GUID per request token.
 				bingoRewardRequest.SetRequestToken_(Guid.NewGuid().ToString());
@@ -192,8 +185,7 @@ namespace Bingo {
 		public void UpdateMissionClear() {
 			this.PassSelectedSheetContent(delegate(int page, BingoSheetContent sheetContent) {
 				APICommon.BingoData bingoData = ConnectionData.Instance.BingoChallengeData(sheetContent.ID);
-				bool flag = bingoData != null;
-				if (flag) {
+				if (bingoData != null) {
 					sheetContent.UpdateCellStatus(bingoData);
 					this.localMissionData_.UpdateMissionData(sheetContent.ID, bingoData.GetMission_());
 				}
@@ -213,8 +205,7 @@ namespace Bingo {
 		public void OnPageChanged(int pageIndex, PagingScrollViewController.Status status) {
 			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
 			// The select button is disabled when the shown page is already the active sheet.
-			bool flag = selectedSheetID == this.bingoSheetContents_[pageIndex].ID;
-			if (flag) {
+			if (selectedSheetID == this.bingoSheetContents_[pageIndex].ID) {
 				this.sheetSelectButton_.interactable = false;
 			} else {
 				this.sheetSelectButton_.interactable = true;
@@ -229,8 +220,8 @@ namespace Bingo {
 		public void OnPushSheetChallenge() {
 			Sound.SoundManager.Instance.Play(Sound.SoundType.ACTIVE_SHEET_CHANGE);
 			BingoSelect.Request request = new BingoSelect.Request();
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			request.SetBingoId_(this.bingoSheetContents_[component.PageIndex].ID);
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			request.SetBingoId_(this.bingoSheetContents_[pagingController.PageIndex].ID);
 			Utility.SingletonMonobehaviour<NetAPI>.Instance.RunBingoSelect(request, delegate(BingoSelect.Response response) {
 				ConnectionData.Instance.SetBingoSelect(response);
 				this.SetActiveSheet();
@@ -248,30 +239,28 @@ namespace Bingo {
 		/// </summary>
 		private void PassSelectedSheetContent(Action<int, BingoSheetContent> callback) {
 			int selectedSheetID = ConnectionData.Instance.SelectedSheetID;
-			foreach (KeyValuePair<int, BingoSheetContent> current in this.bingoSheetContents_) {
-				bool flag = current.Value.ID == selectedSheetID;
-				if (flag) {
-					callback(current.Key, current.Value);
+			foreach (KeyValuePair<int, BingoSheetContent> page in this.bingoSheetContents_) {
+				if (page.Value.ID == selectedSheetID) {
+					callback(page.Key, page.Value);
 					break;
 				}
 			}
 		}
 		public void OnPushAllowLeft() {
 			Sound.SoundManager.Instance.Play(Sound.SoundType.SHEET_CHANGE_ARRAW);
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			int pageIndex = component.PageIndex;
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			int pageIndex = pagingController.PageIndex;
 			// No bounds check here; the arrows are hidden at the ends by UpdateAllow.
-			component.PageSet(pageIndex - 1);
+			pagingController.PageSet(pageIndex - 1);
 		}
 		public void OnPushAllowRight() {
 			Sound.SoundManager.Instance.Play(Sound.SoundType.SHEET_CHANGE_ARRAW);
-			PagingScrollViewController component = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
-			int pageIndex = component.PageIndex;
-			component.PageSet(pageIndex + 1);
+			PagingScrollViewController pagingController = this.scrollRect_.gameObject.GetComponent<PagingScrollViewController>();
+			int pageIndex = pagingController.PageIndex;
+			pagingController.PageSet(pageIndex + 1);
 		}
 		private void UpdateAllow(PagingScrollViewController.Status status) {
-			PagingScrollViewController.Status status2 = status;
-			switch (status2) {
+			switch (status) {
 			case PagingScrollViewController.Status.Left:
 				this.allowLeft_.SetActive(false);
 				this.allowRight_.SetActive(true);

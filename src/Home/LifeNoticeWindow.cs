@@ -45,11 +45,11 @@ namespace Home
             lifeBuyCompleteWindow_.gameObject.SetActive(false);
             
             // セレクタの生成
-            selector_ = Instantiate( selector_ ) as GameObject;
+            selector_ = Instantiate( selector_ );
             selector_.transform.SetParent( windowRoot_, false );
             selector_.SetActive(false);
             
-            goldNum_.text = 90.ToString();
+            goldNum_.text = Gold.BuyGoldDefine.LIFE_FULL_PACK_PRICE.ToString();
         }
 
         protected override void ShowCalledTask() {

@@ -22,8 +22,7 @@ namespace beans
 			// back key
 			if( SingletonMonobehaviour<Platform>.Instance.IsBackKey() ){
 				// The back key acts the same as pressing result button 2.
-				int num = 2;
-				OnButton(num);
+				OnButton(2);
 			}
 		}
 

@@ -39,8 +39,7 @@ namespace beans
 		{
 			// バックキー押下時
 			if( gm && gm.checkGameMainStateStep()==1 && SingletonMonobehaviour<Platform>.Instance.IsBackKey() ){
-				int num = 1;
-				Close( num );
+				Close( 1 );
 			}
 		}
 

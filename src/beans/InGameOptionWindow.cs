@@ -50,8 +50,7 @@ namespace beans
 			if (webView != null) {
 				webView.Close (true);
 			} else {
-					int num = 6;
-					Close( num );
+					Close( 6 );
 					Sound.SoundManager.Instance.Play(Sound.SoundType.WINDOW_CLOSE);
 				}
 			}

@@ -97,21 +97,21 @@ namespace beans
 		void AnimateUpdate()
 		{
 			if (clearFlag) {
-				bool flag = false; 
+				bool inClearMotion = false; 
 				currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 
 				if (currentBaseState.IsName("TreeClear2") && !anim.IsInTransition (0)) {
-					flag = true;
+					inClearMotion = true;
 				}
 				if (currentBaseState.IsName("TreeClear3") && !anim.IsInTransition (0)) {
-					flag = true;
+					inClearMotion = true;
 				}
 				if (currentBaseState.IsName("TreeClear4") && !anim.IsInTransition (0)) {
-					flag = true;
+					inClearMotion = true;
 				}
 				
 				// エフェクトオブジェクトを作成
-				if (flag && !flagScoreObj) {
+				if (inClearMotion && !flagScoreObj) {
 					// オブジェクトを作成
 					gm.CreateTreeScore((Vector2)this.transform.position,clearScore);
 					flagScoreObj = true;

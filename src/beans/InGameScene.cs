@@ -187,11 +187,11 @@ namespace beans
 			request.SetAttack_	( inGameMain.GetAttackCount() );
 
 			// 殲滅
-			int flag = 0;
+			int annihilate = 0;
 			if ( inGameMain.CheckAllEnemyDestroy() ) {
-				flag = 1;
+				annihilate = 1;
 			}
-			request.SetAnnihilate_	( flag );
+			request.SetAnnihilate_	( annihilate );
 		
 			// ノルマ
 			if ( inGameMain.CheckEndRule_Time() ) {

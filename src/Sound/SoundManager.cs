@@ -50,10 +50,6 @@ namespace Sound
 					DontDestroyOnLoad (obj);
 					mInstance = obj.AddComponent<SoundManager> ();
 				} 
-				else 
-				{
-					
-				}
 				return mInstance;
 			}
 		}

@@ -23,8 +23,8 @@ namespace Sound
 			//SEタイプ初期名
 			textSeName.text = seType.ToString ();
 
-			// Shown range 0 - 108 matches the 109 check in OnNumChange; both must follow the
-			// SoundType count.
+			// Shown range 0 - 108 matches the SoundType.max (109) check in OnNumChange, so it must
+			// follow the SoundType count.
 			string lengthStr = "0 - " + 108;
 			textNumLength.text = lengthStr;
 
@@ -43,14 +43,14 @@ namespace Sound
 		/// <param name="str">入力文字列</param>
 		public void OnNumChange(string str)
 		{
-			string text = inputSeNum.text;
+			string input = inputSeNum.text;
 
 			// Empty or non-numeric input and out-of-range numbers are ignored.
-			int num;
+			int seNumber;
 
-			if (int.TryParse (text, out num) && num >= 0 && num < 109)
+			if (int.TryParse (input, out seNumber) && seNumber >= 0 && seNumber < (int)SoundType.max)
 			{
-				seType = (SoundType)num;
+				seType = (SoundType)seNumber;
 				textSeName.text = seType.ToString ();
 			}
 		}

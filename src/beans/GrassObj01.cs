@@ -17,7 +17,7 @@ namespace beans {
 
 		void Awake()
 		{
-			GameObject objGrass01 = base.transform.Find("Grass01").gameObject;
+			GameObject objGrass01 = transform.Find("Grass01").gameObject;
 			if( objGrass01 ){
 				anim = objGrass01.GetComponent<Animator>();
 			}

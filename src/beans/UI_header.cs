@@ -203,17 +203,17 @@ namespace beans
 				count = 99;
 			}
 
-			GameObject coolTime = objItem1;
+			GameObject objItem = objItem1;
 			switch (itemID)
 			{
 				case 1 :
-					coolTime = objItem1;
+					objItem = objItem1;
 					break;
 				case 2 :
-					coolTime = objItem2;
+					objItem = objItem2;
 					break;
 				case 3 :
-					coolTime = objItem3;
+					objItem = objItem3;
 					break;
 			}
 
@@ -222,7 +222,7 @@ namespace beans
 
 			// items
 			string txt = string.Empty + count;
-			GameObject objText = coolTime.transform.FindChild ("badge/(text)ItemHas").gameObject;
+			GameObject objText = objItem.transform.FindChild ("badge/(text)ItemHas").gameObject;
 			objText.GetComponent<Text> ().text = txt;
 
 		}

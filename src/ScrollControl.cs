@@ -55,7 +55,7 @@ public class ScrollControl : MonoBehaviour  {
     {
         SetPosition(new Vector2(x, 0));
     }
-    public void SetY(float y)
+    public void TestY(float y)
     {
         SetPosition(new Vector2(0, y));
     }

@@ -199,8 +199,8 @@ namespace DownloadScene
 
             // スライダータイマー更新
             sliderMaxPercent_ = (int)status_ / 5f;
-            // Plays the tween on for each step, so the bar animates toward the new cap.
-            tweenValue_.Play();
+            // Restarts the tween for each step, so the bar animates toward the new cap.
+            tweenValue_.Restart();
         }
 
         /// <summary>次のタスクへ</summary>

@@ -20,6 +20,12 @@ namespace UITween
 			Resume();
 		}
 
+		/// <summary>Plays again after a Stop, from where it stopped: the value only moves forward.</summary>
+		public void Restart()
+		{
+			Resume();
+		}
+
 		protected override void Apply(float t)
 		{
 			Current = from_ + (to_ - from_) * t;

@@ -574,7 +574,7 @@ public class ConnectionData
 
 		StageMaster.Response.Stage stageMaster = MasterDataManager.Instance.StageData[nextStageID];
 		// Master stage type 1 marks a gate stage.
-		if(stageMaster.GetType_() == 1) {
+		if(stageMaster.GetType_() == StageMaster.Response.Stage.STAGE_TYPE_GATE) {
 			gateInfo_.gateCheck_ = true;
 		} else {
 			gateInfo_.gateCheck_ = false;
@@ -598,7 +598,7 @@ public class ConnectionData
 		//deepestStageID == 0はログインしてなかったら
 		if(deepestStageID_ != 0 && deepestStageID_ == localDeepestStageID) {
 			StageMaster.Response.Stage data = MasterDataManager.Instance.StageData[localDeepestStageID];
-			if(data.GetType_() == 1) {
+			if(data.GetType_() == StageMaster.Response.Stage.STAGE_TYPE_GATE) {
 				gateInfo_.gateCheck_ = true;
 				gateInfo_.loginGateOpenEffect_ = true;
 				return;

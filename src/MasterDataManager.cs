@@ -218,7 +218,7 @@ public class MasterDataManager
             request.SetSerialNo_(serialNo);
             // The product master is requested per OS; the value is passed through as the server
             // expects it.
-            request.SetOs_(2);
+            request.SetOs_(ProductMaster.Request.OS_TYPE_ANDROID);
 
             return request;
         },

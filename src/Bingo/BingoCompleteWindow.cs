@@ -57,11 +57,11 @@ namespace Bingo
 			BingoReward.Response.Reward info = rewards[rewardIndex_];
 			// Type 0 shows gems and type 1 shows a named item. Any other type keeps the previous
 			// text but still advances the index.
-			if (info.GetType_() == 0)
+			if (info.GetType_() == (int)BingoReward.Response.Reward.Type.COIN)
 			{
                 text_.text = info.GetVal_() + "ジェム";
 			}
-			else if(info.GetType_() == 1)
+			else if(info.GetType_() == (int)BingoReward.Response.Reward.Type.ITEM)
 			{
 				int itemId = info.GetId_();
                 text_.text = MasterDataManager.Instance.ItemData[itemId].Name + "x" + info.GetVal_();

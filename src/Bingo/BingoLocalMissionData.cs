@@ -41,11 +41,11 @@ namespace Bingo {
 				List<int> missions = new List<int>();
 				// Sheet type 1 is 3x3 and type 0 is 5x5; any other type gets no entry, so
 				// GetMissionData returns null for it.
-				if (bingo.Value.GetType_() == 1) {
+				if (bingo.Value.GetType_() == BingoMaster.Response.TYPE_MATRIX3x3) {
 					// AddRange copies, so the shared default arrays are never mutated.
 					missions.AddRange(BingoLocalMissionData.DefaultData[BingoSheetContent.MatrixType.Matrix3]);
 					this.missionData_.Add(bingo.Value.GetId_(), missions);
-				} else if (bingo.Value.GetType_() == 0) {
+				} else if (bingo.Value.GetType_() == BingoMaster.Response.TYPE_MATRIX5x5) {
 					missions.AddRange(BingoLocalMissionData.DefaultData[BingoSheetContent.MatrixType.Matrix5]);
 					this.missionData_.Add(bingo.Value.GetId_(), missions);
 				}

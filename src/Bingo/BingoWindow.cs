@@ -69,10 +69,10 @@ namespace Bingo {
 		/// other types return null and CreateSheet then fails on it.
 		/// </summary>
 		private GameObject CreateSheetObject(int type) {
-			if (type == 0) {
+			if (type == BingoMaster.Response.TYPE_MATRIX5x5) {
 				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix5Prefab_);
 			}
-			if (type == 1) {
+			if (type == BingoMaster.Response.TYPE_MATRIX3x3) {
 				return UnityEngine.Object.Instantiate<GameObject>(this.sheetMatrix3Prefab_);
 			}
 			return null;

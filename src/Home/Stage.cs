@@ -80,11 +80,11 @@ namespace Home
             status_ = Status.Close;
             // Type 1 and 2 stages never get a clear-rule icon; only other types read
             // InGameStageData, which must contain id_.
-            if (stageData.GetType_() == 1)  // ロック状態
+            if (stageData.GetType_() == StageMaster.Response.Stage.STAGE_TYPE_GATE)  // ロック状態
             {
                 status_ = Status.HideLock;
             }
-            else if( stageData.GetType_() == 2 ) // 出現させない状態
+            else if( stageData.GetType_() == StageMaster.Response.Stage.STAGE_TYPE_STOP ) // 出現させない状態
             {
                 status_ = Status.StopClose;
             }

@@ -21,17 +21,17 @@ namespace Home
             // An evaluate type other than 0, 1 or 2 leaves the labels as they were.
             switch(stageData.GetEvaluateType_())
             {
-                case 0: // Score
+                case StageMaster.Response.SCORE: // Score
                     grade1_.text = string.Format(StageEvaluateScore , "0");
                     grade2_.text = string.Format(StageEvaluateScore, stageData.GetGrade2_());
                     grade3_.text = string.Format(StageEvaluateScore, stageData.GetGrade3_());
                     break;
-                case 1: // Time
+                case StageMaster.Response.TIME: // Time
                     grade1_.text = string.Format(StageEvaluateTime , "0");
                     grade2_.text = string.Format(StageEvaluateTime, stageData.GetGrade2_());
                     grade3_.text = string.Format(StageEvaluateTime, stageData.GetGrade3_());
                     break;
-                case 2: // Rate
+                case StageMaster.Response.RATE: // Rate
                     grade1_.text = string.Format(StageEvaluateRate , "0");
                     grade2_.text = string.Format(StageEvaluateRate, stageData.GetGrade2_());
                     grade3_.text = string.Format(StageEvaluateRate, stageData.GetGrade3_());

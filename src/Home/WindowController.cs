@@ -194,8 +194,7 @@ namespace Home
 		{
 			ProductMaster.Request request = new ProductMaster.Request();
 			request.SetSerialNo_(MasterDataManager.Instance.ProductSerialNo);
-			// The OS code 2 is sent as given.
-			request.SetOs_(2);
+			request.SetOs_(ProductMaster.Request.OS_TYPE_ANDROID);
 
 			NetAPI.Instance.RunProductMasterAPI(request, (ProductMaster.Response response) =>
 			{

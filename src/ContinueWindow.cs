@@ -106,7 +106,7 @@ public class ContinueWindow : Home.WindowBase
 			goldContinue_.SetActive(true);
 			textInfo_.text = JemContinueMessage;
 			// The price of 90 is fixed here, not read from the server.
-			goldPrice_.text = 90.ToString();
+			goldPrice_.text = Gold.BuyGoldDefine.CONTINUE_PRICE.ToString();
 		}
 	}
 

@@ -273,7 +273,7 @@ namespace Home
                 string[] routePos = stageDataSplit[field++].Split('/');
                 AddRoutePosition(new Vector3(float.Parse(routePos[0]) , float.Parse(routePos[1]) , 0));
             }
-            Lock = (int.Parse(stageDataSplit[field++]) == 1) ? true : false;
+            Lock = int.Parse(stageDataSplit[field++]) == 1;
             Text = stageDataSplit[field++];
         }
 
